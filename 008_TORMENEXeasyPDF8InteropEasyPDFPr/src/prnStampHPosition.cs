@@ -1,4 +1,4 @@
-namespace TORMENEX.easyPDF8.Interop.EasyPDFPrinter
+namespace TORMENEX.easyPDF.Printer
 {
     using System.Runtime.InteropServices;
     
