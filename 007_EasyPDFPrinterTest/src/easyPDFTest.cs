@@ -206,7 +206,7 @@ namespace EasyPDFPrinterTest
 				// below, or signing cannot open the ID.
 				if (!File.Exists(pfxfilename))
 				{
-					oPDFSetting.SignatureCreateDigitalID(pfxfilename, "password", "Your Name", "US", "Company Name", "Engineering Team", "email@myemailaddr.com", prnSigKeyLength.prnSigKeyLength1024);
+					oPDFSetting.SignatureCreateDigitalID(pfxfilename, "password", "Your Name", "US", "Company Name", "Engineering Team", "email@myemailaddr.com", prnSigKeyLength.PRN_SIG_KEYLEN_1024);
 				}
 
 				oPDFSetting.Signature = true;
@@ -240,7 +240,7 @@ namespace EasyPDFPrinterTest
 			{
 				// An expired licence gets its own Yes/No prompt instead of the raw exception
 				// message.
-				if (e.ErrorCode == prnErrors.prnErrorLicenseExpired)
+				if (e.ErrorCode == prnResult.PRN_R_LICENSE_EXPIRED)
 				{
 					if (MessageBox.Show("Your license has expired.\n\nWould you like to request a trial extension? Clicking Yes will launch your web browser.", "License Expired", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1 ) == DialogResult.Yes)
 					{
@@ -252,13 +252,13 @@ namespace EasyPDFPrinterTest
 					MessageBox.Show(e.Message);
 					// oPrintJob is still null if the exception comes before the job is fetched. In
 					// that case only e.Message is shown.
-					if (e.ErrorCode == prnErrors.prnErrorCreateFile && oPrintJob != null)
+					if (e.ErrorCode == prnResult.PRN_R_CREATE_OUTFILE && oPrintJob != null)
 					{
 						MessageBox.Show(oPrintJob.ConversionResultMessage);
 
-						// The printer's own message is shown only for these three results, which
-						// concern the PDF printer itself rather than the document.
-						if (oPrintJob.ConversionResult == prnConversionResult.prnConversionResultDefaultPrinterNotPDF || oPrintJob.ConversionResult == prnConversionResult.prnConversionResultPrinterDataStreamInvalid || oPrintJob.ConversionResult == prnConversionResult.prnConversionResultPrinterNotInstalled)
+						// The printer's own message is shown only when the printer could not be set, which
+						// concerns the PDF printer itself rather than the document.
+						if (oPrintJob.ConversionResult == prnConversionResult.PRN_CR_SET_PRINTER)
 						{
 							MessageBox.Show(oPrintJob.PrinterResultMessage);
 						}
@@ -281,7 +281,7 @@ namespace EasyPDFPrinterTest
 			// the label at once instead of waiting for the message loop.
 			this.Update();
 
-			return prnMonitorResponse.prnMonitorResponseNone;
+			return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
 		}
 
 		private TORMENEX.easyPDF.Printer.prnMonitorResponse oPrintJobMonitor_OnPrinterUpdate(int uID, TORMENEX.easyPDF.Printer.PrintJobInfo JobInfo)
@@ -289,7 +289,7 @@ namespace EasyPDFPrinterTest
 			label_Status.Text = uID.ToString() + " : Updated";
 			this.Update();
 
-			return prnMonitorResponse.prnMonitorResponseNone;
+			return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
 		}
 
 		private TORMENEX.easyPDF.Printer.prnMonitorResponse oPrintJobMonitor_OnPrinterStart(int uID)
@@ -297,7 +297,7 @@ namespace EasyPDFPrinterTest
 			label_Status.Text = uID.ToString() + " : Printing started";
 			this.Update();
 
-			return prnMonitorResponse.prnMonitorResponseNone;
+			return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
 		}
 		private TORMENEX.easyPDF.Printer.prnMonitorResponse oPrintJobMonitor_OnPageStart(int uID, int PageNumber)
 		{
@@ -305,13 +305,13 @@ namespace EasyPDFPrinterTest
 			label_Status.Text = uID.ToString() + " : Processing page " + (PageNumber + 1).ToString();
 			this.Update();
 
-			return prnMonitorResponse.prnMonitorResponseNone;
+			return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
 		}
 		private TORMENEX.easyPDF.Printer.prnMonitorResponse oPrintJobMonitor_OnPrinterEnd(int uID, int ErrCode)
 		{
 			label_Status.Text = uID.ToString() + " : Printing finished (" + ErrCode.ToString() + ")";
 			this.Update();
-			return prnMonitorResponse.prnMonitorResponseNone;
+			return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
 		}
 
 		/// <summary>
@@ -333,7 +333,7 @@ namespace EasyPDFPrinterTest
 			}
 			catch (TORMENEX.easyPDF.Printer.PrinterException e)
 			{
-				if (e.ErrorCode == prnErrors.prnErrorLicenseExpired)
+				if (e.ErrorCode == prnResult.PRN_R_LICENSE_EXPIRED)
 				{
 					if (MessageBox.Show("Your license has expired.\n\nWould you like to request a trial extension? Clicking Yes will launch your web browser.", "License Expired", MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1 ) == DialogResult.Yes)
 					{
@@ -343,11 +343,11 @@ namespace EasyPDFPrinterTest
 				else
 				{
 					MessageBox.Show(e.Message);
-					if (e.ErrorCode == prnErrors.prnErrorCreateFile && oPrintJob != null)
+					if (e.ErrorCode == prnResult.PRN_R_CREATE_OUTFILE && oPrintJob != null)
 					{
 						MessageBox.Show(oPrintJob.ConversionResultMessage);
 
-						if (oPrintJob.ConversionResult == prnConversionResult.prnConversionResultDefaultPrinterNotPDF || oPrintJob.ConversionResult == prnConversionResult.prnConversionResultPrinterDataStreamInvalid || oPrintJob.ConversionResult == prnConversionResult.prnConversionResultPrinterNotInstalled)
+						if (oPrintJob.ConversionResult == prnConversionResult.PRN_CR_SET_PRINTER)
 						{
 							MessageBox.Show(oPrintJob.PrinterResultMessage);
 						}

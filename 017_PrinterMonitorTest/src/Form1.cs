@@ -48,9 +48,9 @@ namespace PrinterMonitorTest
             }
             catch (PrinterException e)
             {
-                // The hex literal exceeds int.MaxValue, so unchecked is needed for it to compile
-                // as a negative int. Any other code falls through to the generic message.
-                if (e.ErrorCode == unchecked((int) 0x80050004))
+                // An expired licence gets its own prompt; any other code falls through to the
+                // generic message.
+                if (e.ErrorCode == prnResult.PRN_R_LICENSE_EXPIRED)
                 {
                     DialogResult result = MessageBox.Show("Your license has expired.\n\nWould you like to request a trial extension? Clicking Yes will launch your web browser.",
                         "License Expired",
@@ -211,33 +211,33 @@ namespace PrinterMonitorTest
             JobInfo.PDFSetting.UiAlerts = true;
             JobInfo.PDFSetting.UiFileDialog = true;
             JobInfo.PDFSetting.UiPropertiesDialog = true;
-            // Every handler returns PRN_ProcessJob, so no job is ever held back or cancelled by
+            // Every handler returns PRN_MON_CONTINUE_CONVERSION, so no job is ever held back or cancelled by
             // this form.
-            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_ProcessJob;
+            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
         TORMENEX.easyPDF.Printer.prnMonitorResponse printerMonitor_OnPrinterUpdate(int uID, TORMENEX.easyPDF.Printer.PrintJobInfo JobInfo)
         {
             UpdateUIFromThread(uID.ToString() + " : Updated", JobInfo.OutputFileName);
-            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_ProcessJob;
+            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
 
         TORMENEX.easyPDF.Printer.prnMonitorResponse printerMonitor_OnPrinterStart(int uID)
         {
             UpdateUIFromThread(uID.ToString() + " : Printing started", null);
-            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_ProcessJob;
+            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
 
         TORMENEX.easyPDF.Printer.prnMonitorResponse printerMonitor_OnPageStart(int uID, int PageNumber)
         {
             // PageNumber is shown plus one, so a value of 0 displays as "Processing page 1".
             UpdateUIFromThread(uID.ToString() + " : Processing page " + (PageNumber + 1).ToString(), null);
-            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_ProcessJob;
+            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
 
         TORMENEX.easyPDF.Printer.prnMonitorResponse printerMonitor_OnPrinterEnd(int uID, int ErrCode)
         {
             UpdateUIFromThread(uID.ToString() + " : Printing finished (" + ErrCode.ToString() + ")", null);
-            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_ProcessJob;
+            return TORMENEX.easyPDF.Printer.prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
 
         delegate void UpdateUIFromThreadDelegate(string status, string fname);
