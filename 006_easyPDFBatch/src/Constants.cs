@@ -18,7 +18,7 @@ namespace easyPDF_Batch
         /// Values are the paper size codes passed to LayoutPaperSize; the gaps are deliberate,
         /// since codes such as 10 have no entry here.
         /// </summary>
-        public static System.Int32 PaperLetter = 2;
+        public static System.Int32 PaperLetter = 1;
         public static System.Int32 PaperTabloid = 3;
         public static System.Int32 PaperLedger = 4;
         public static System.Int32 PaperLegal = 5;

@@ -71,8 +71,6 @@ namespace easyPDF_Batch
             // Move input file to archive folder
             try
             {
-                // The check is always made against archiveFolder, even when archivePathname points
-                // into the error folder.
                 if (archiveFolder == null || archiveFolder == "" || !Directory.Exists(archiveFolder))
                     throw new DirectoryNotFoundException();
                 // If this fails, the original stays in the watch folder and will be picked up
@@ -95,9 +93,9 @@ namespace easyPDF_Batch
             {
                 BoolObj isCanceled = new BoolObj();
                 OnPageProgress(pageNumber, isCanceled);
-                return isCanceled.value ? prnMonitorResponse.prnMonitorResponseCancel : prnMonitorResponse.prnMonitorResponseContinue;
+                return isCanceled.value ? prnMonitorResponse.PRN_MON_CANCEL_CONVERSION : prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
             }
-            return prnMonitorResponse.prnMonitorResponseContinue;
+            return prnMonitorResponse.PRN_MON_CONTINUE_CONVERSION;
         }
 
         //**************************************************
@@ -111,14 +109,14 @@ namespace easyPDF_Batch
         /// </summary>
         private static string GetErrorMessage(PrinterException ex, PrintJob printJob)
         {
-            if (Convert.ToInt32(ex.ErrorCode) == Convert.ToInt32(prnExceptionCode.prnErrLicenseExpired))
+            if (Convert.ToInt32(ex.ErrorCode) == Convert.ToInt32(prnResult.PRN_R_LICENSE_EXPIRED))
                 return "Your license has expired. Visit http://www.vendor.example/sdk/faqs/requesting-trial-extension.htm to request a trial extension.";
-            else if (Convert.ToInt32(ex.ErrorCode) == Convert.ToInt32(prnExceptionCode.prnErrConversionFailed) && printJob != null)
+            else if (Convert.ToInt32(ex.ErrorCode) == Convert.ToInt32(prnResult.PRN_R_CONVERSION_FAILED) && printJob != null)
             {
                 prnConversionResult result = printJob.ConversionResult;
-                // Office, printer and printer-install failures carry their detail in
+                // Printer and printer-install failures carry their detail in
                 // PrinterResultMessage; every other result uses ConversionResultMessage.
-                return result == prnConversionResult.prnResultOfficeError || result == prnConversionResult.prnResultPrinterError || result == prnConversionResult.prnResultPrinterInstallError ? printJob.PrinterResultMessage : printJob.ConversionResultMessage;
+                return result == prnConversionResult.PRN_CR_CONVERSION_PRINT || result == prnConversionResult.PRN_CR_SET_PRINTER ? printJob.PrinterResultMessage : printJob.ConversionResultMessage;
             }
             return ex.Message;
         }
@@ -134,10 +132,10 @@ namespace easyPDF_Batch
             {
                 Printer printer = new Printer();
                 printer.PrinterSetting.LayoutPaperSize = appData.Printer.PaperSizeCode;
-                printer.PrinterSetting.LayoutPaperOrientation = appData.Printer.PaperPortrait ? prnPaperOrientation.prnOrientationPortrait : prnPaperOrientation.prnOrientationLandscape;
+                printer.PrinterSetting.LayoutPaperOrientation = appData.Printer.PaperPortrait ? prnPaperOrientation.PRN_PAPER_ORIENT_PORTRAIT : prnPaperOrientation.PRN_PAPER_ORIENT_LANDSCAPE;
                 printer.PrinterSetting.LayoutGraphicResolution = Convert.ToInt32(600);
                 printer.PrinterSetting.LayoutScaling = Convert.ToInt32(100);
-                printer.PrinterSetting.LayoutPrintColorType = prnPrintColorType.prnPrintColorTypeColor;
+                printer.PrinterSetting.LayoutPrintColorType = prnPrintColorType.PRN_PRINT_COLOR_COLOR;
                 printer.PrinterSetting.Save();
 
                 IESetting ieSetting = printer.IEPrintJob.IESetting;
@@ -152,10 +150,9 @@ namespace easyPDF_Batch
 
         private static void SetPDFSettings(PDFSetting settings, AppData appData)
         {
-            settings.FontEmbedding = prnFontEmbedding.prnFntEmbNoSubset;
+            settings.FontEmbedding = prnFontEmbedding.PRN_FONT_EMBED_FULLSET;
             settings.FontEmbedAsType0 = Convert.ToBoolean(true);
-            settings.FontSubstitution = prnFontSubstitution.prnFntSubArial;
-            settings.ImageCompression = prnImageCompression.prnImgCmpJpeg;
+            settings.ImageCompression = prnImageCompression.PRN_IMAGE_COMPRESS_JPEG;
             // Downsizing only turns on below 600, the graphic resolution set in
             // SetPrinterSettings; for example 300 downsizes images to 300 dpi, while 600 or more
             // leaves them unchanged.
@@ -174,54 +171,54 @@ namespace easyPDF_Batch
             settings.Security = security;
             if (security)
             {
-                settings.SecurityEncryption = prnSecEncryption.prnEncryption128Bit;
+                settings.SecurityEncryption = prnSecEncryption.PRN_SEC_ENCRYPT_128BITS;
                 settings.SecurityUserPassword = appData.Printer.OpenPassword;
                 settings.SecurityOwnerPassword = appData.Printer.OwnerPassword;
                 // PermPrint and PermExtract use 2 for full, 1 for limited and any other value for
                 // denied.
                 if (appData.Printer.PermPrint == 2)
-                    settings.SecurityPrinting = prnSecPrintingPerm.prnSecPrintingPermitAll;
+                    settings.SecurityPrinting = prnSecPrintingPerm.PRN_SEC_PRINT_PERM_FULL;
                 else if (appData.Printer.PermPrint == 1)
-                    settings.SecurityPrinting = prnSecPrintingPerm.prnSecPrintingPermitLowResolution;
+                    settings.SecurityPrinting = prnSecPrintingPerm.PRN_SEC_PRINT_PERM_LOWRES;
                 else
-                    settings.SecurityPrinting = prnSecPrintingPerm.prnSecPrintingDenied;
+                    settings.SecurityPrinting = prnSecPrintingPerm.PRN_SEC_PRINT_PERM_NONE;
                 if (appData.Printer.PermExtract == 2)
-                    settings.SecurityExtraction = prnSecExtractionPerm.prnSecExtractionPermitAll;
+                    settings.SecurityExtraction = prnSecExtractionPerm.PRN_SEC_EXTR_PERM_FULL;
                 else if (appData.Printer.PermExtract == 1)
-                    settings.SecurityExtraction = prnSecExtractionPerm.prnSecExtractionPermitForAccessibility;
+                    settings.SecurityExtraction = prnSecExtractionPerm.PRN_SEC_EXTR_PERM_ACCESSIBILITY;
                 else
-                    settings.SecurityExtraction = prnSecExtractionPerm.prnSecExtractionDenied;
+                    settings.SecurityExtraction = prnSecExtractionPerm.PRN_SEC_EXTR_PERM_NONE;
                 // PermModify runs from 4, all annotation and modification allowed, down to 0 or
                 // any unmatched value, both denied; 1 allows page insert, remove and rotate
                 // without annotations.
                 if (appData.Printer.PermModify == 4) {
-                    settings.SecurityAnnotation = prnSecAnnotationPerm.prnSecAnnotationPermitAll;
-                    settings.SecurityModification = prnSecModificationPerm.prnSecModificationPermitAll;
+                    settings.SecurityAnnotation = prnSecAnnotationPerm.PRN_SEC_ANNOT_PERM_FULL;
+                    settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_FULL;
                 } else if (appData.Printer.PermModify == 3) {
-                    settings.SecurityAnnotation = prnSecAnnotationPerm.prnSecAnnotationPermitAll;
-                    settings.SecurityModification = prnSecModificationPerm.prnSecModificationDenied;
+                    settings.SecurityAnnotation = prnSecAnnotationPerm.PRN_SEC_ANNOT_PERM_FULL;
+                    settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_NONE;
                 } else if (appData.Printer.PermModify == 2) {
-                    settings.SecurityAnnotation = prnSecAnnotationPerm.prnSecAnnotationPermitBasic;
-                    settings.SecurityModification = prnSecModificationPerm.prnSecModificationDenied;
+                    settings.SecurityAnnotation = prnSecAnnotationPerm.PRN_SEC_ANNOT_PERM_FORM;
+                    settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_NONE;
                 } else if (appData.Printer.PermModify == 1) {
-                    settings.SecurityAnnotation = prnSecAnnotationPerm.prnSecAnnotationDenied;
-                    settings.SecurityModification = prnSecModificationPerm.prnSecModificationInsertRemoveAndRotatePages;
+                    settings.SecurityAnnotation = prnSecAnnotationPerm.PRN_SEC_ANNOT_PERM_NONE;
+                    settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_ASSEMBLY;
                 } else {
-                    settings.SecurityAnnotation = prnSecAnnotationPerm.prnSecAnnotationDenied;
-                    settings.SecurityModification = prnSecModificationPerm.prnSecModificationDenied;
+                    settings.SecurityAnnotation = prnSecAnnotationPerm.PRN_SEC_ANNOT_PERM_NONE;
+                    settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_NONE;
                 }
             }
             settings.Signature = Convert.ToBoolean(false);
             if (appData.Printer.PdfA == 1)
-                settings.StandardPdfAConformance = prnPdfAConformance.prnPdfAConformanceLevel2b;
+                settings.StandardPdfAConformance = prnPdfAConformance.PRN_PDFA_CONFORM_2B;
             else
-                settings.StandardPdfAConformance = prnPdfAConformance.prnPdfANoConformance;
+                settings.StandardPdfAConformance = prnPdfAConformance.PRN_PDFA_CONFORM_NONE;
             if (appData.Printer.PdfX == 2)
-                settings.StandardPdfXConformance = prnPdfXConformance.prnPdfXConformance1a1003;
+                settings.StandardPdfXConformance = prnPdfXConformance.PRN_PDFX_CONFORM_1A;
             else if (appData.Printer.PdfX == 1)
-                settings.StandardPdfXConformance = prnPdfXConformance.prnPdfXConformance1a2001;
+                settings.StandardPdfXConformance = prnPdfXConformance.PRN_PDFX_CONFORM_1A;
             else
-                settings.StandardPdfXConformance = prnPdfXConformance.prnPdfXNoConformance;
+                settings.StandardPdfXConformance = prnPdfXConformance.PRN_PDFX_CONFORM_NONE;
             // A CMYK output profile is needed for any PDF/X level, or for PDF/A when CMYK output
             // is selected; otherwise it is cleared.
             if (appData.Printer.PdfX > 0 || (appData.Printer.PdfA > 0 && appData.Printer.IsCMYK)) {
@@ -261,7 +258,7 @@ namespace easyPDF_Batch
                 // Word, Excel and web-page inputs get dedicated jobs with format options;
                 // everything else goes through the generic job.
                 prnPrintJobType jobType = printer.GetPrintJobTypeOf(inputFilename);
-                if (jobType == prnPrintJobType.prnJobTypeWord)
+                if (jobType == prnPrintJobType.PRN_PRNJOB_WORD)
                 {
                     WordPrintJob wordPrintJob = printer.WordPrintJob;
                     // printJob is kept during the call so a PrinterException can read the job's
@@ -269,9 +266,7 @@ namespace easyPDF_Batch
                     printJob = wordPrintJob;
                     SetPDFSettings(wordPrintJob.PDFSetting, appData);
                     wordPrintJob.PrintRevisions = appData.Printer.WordMarkups;
-                    wordPrintJob.RevisionMode = prnRevisionMode.prnRevSimple;
                     wordPrintJob.ConvertHyperlinks = Convert.ToBoolean(true);
-                    wordPrintJob.ConvertHyperlinksMethod = prnWdHyperlinksMethod.prnHyperlinksWmf;
                     wordPrintJob.HighQualityModeForGraphics = Convert.ToBoolean(true);
                     // The file timeout is reused for initialization as well as the whole-file
                     // limit.
@@ -281,7 +276,7 @@ namespace easyPDF_Batch
                     wordPrintJob.PrintOut(inputFilename, outputFilename);
                     printJob = null;
                 }
-                else if (jobType == prnPrintJobType.prnJobTypeExcel)
+                else if (jobType == prnPrintJobType.PRN_PRNJOB_EXCEL)
                 {
                     ExcelPrintJob excelPrintJob = printer.ExcelPrintJob;
                     printJob = excelPrintJob;
@@ -299,7 +294,7 @@ namespace easyPDF_Batch
                     excelPrintJob.PrintOut(inputFilename, outputFilename);
                     printJob = null;
                 }
-                else if (jobType == prnPrintJobType.prnJobTypeIE)
+                else if (jobType == prnPrintJobType.PRN_PRNJOB_IE)
                 {
                     IEPrintJob ieJob = printer.IEPrintJob;
                     printJob = ieJob;

@@ -157,7 +157,7 @@ namespace easyPDF_Batch
                 string inFilename = Path.GetFileName(inputPathname);
                 // Failed conversions go to the error folder so they are not retried on every pass.
                 string archivePathname = Path.Combine(succeed ? archiveFolder : errorFolder, inFilename);
-                converter.ArchiveOneDoc(inputPathname, archivePathname, archiveFolder);
+                converter.ArchiveOneDoc(inputPathname, archivePathname, succeed ? archiveFolder : errorFolder);
 
                 inputIndex++;
             }
