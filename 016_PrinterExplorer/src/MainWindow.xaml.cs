@@ -1412,7 +1412,7 @@ namespace PrinterExplorer
                 {
                     // Expired licenses get their own prompt. Any other settings failure shows the
                     // SDK message and aborts before converting.
-                    if (ex.ErrorCode == (Int32)PrinterErrorHResult.E_EXPIRE)
+                    if (ex.ErrorCode == prnResult.PRN_R_LICENSE_EXPIRED)
                     {
                         if (MessageBox.Show("Your license has expired.\n\nWould you like to request a trial extension? Clicking Yes will launch your web browser.", "License Expired", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                             Process.Start("http://www.sdk-vendor.example/faqs/requesting-trial-extension.htm");
@@ -1431,7 +1431,7 @@ namespace PrinterExplorer
                 }
                 catch (PrinterException ex)
                 {
-                    if (ex.ErrorCode == (Int32)PrinterErrorHResult.E_EXPIRE)
+                    if (ex.ErrorCode == prnResult.PRN_R_LICENSE_EXPIRED)
                     {
                         if (MessageBox.Show("Your license has expired.\n\nWould you like to request a trial extension? Clicking Yes will launch your web browser.", "License Expired", MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                             Process.Start("http://www.sdk-vendor.example/faqs/requesting-trial-extension.htm");
@@ -1440,11 +1440,11 @@ namespace PrinterExplorer
                     {
                         String strMessage;
                         String strTitle;
-                        if (ex.ErrorCode == (Int32)PrinterErrorHResult.E_FAILED_CONVERT)
+                        if (ex.ErrorCode == prnResult.PRN_R_CONVERSION_FAILED)
                         {
                             // Failures at the printing stage report the printer message. Other
                             // conversion failures report the conversion message.
-                            if ((pj.ConversionResult == PrinterConversionResult.PCR_ERR_PrintStartDoc) || (pj.ConversionResult == PrinterConversionResult.PCR_ERR_PrintPage) || (pj.ConversionResult == PrinterConversionResult.PCR_ERR_PrintEndDoc))
+                            if ((pj.ConversionResult == prnConversionResult.PRN_CR_UNKNOWN_PRINT) || (pj.ConversionResult == prnConversionResult.PRN_CR_CONVERSION_PRINT) || (pj.ConversionResult == prnConversionResult.PRN_CR_PROCESS_GONE_PRINT))
                             {
                                 strTitle = "Print Error";
                                 strMessage = String.Format("Print error: {0}", pj.PrinterResultMessage);

@@ -281,7 +281,7 @@ namespace PrinterExplorer
         WidthUnit = 0;
       }
 
-      // A named paper overrides the custom size; index 0 is "Custom".
+      // A named paper overrides the custom size; index 0 is "Custom Size".
       PaperSize ps =
         comboBoxPaper.SelectedIndex > 0 ?
         MainWindow.GetPaperSize(comboBoxPaper.Text) :

@@ -126,8 +126,8 @@ namespace PrinterExplorer
             // Indexed by comboBoxCompression.SelectedIndex, so the order must match the combo box
             // items and the GenerateCode array.
             TORMENEX.easyPDF.Printer.prnImageCompression[] imageCompression = new TORMENEX.easyPDF.Printer.prnImageCompression[] {
-                        TORMENEX.easyPDF.Printer.prnImageCompression.prnImageCompressJPEG, 
-                        TORMENEX.easyPDF.Printer.prnImageCompression.prnImageCompressZIP
+                        TORMENEX.easyPDF.Printer.prnImageCompression.PRN_IMAGE_COMPRESS_JPEG, 
+                        TORMENEX.easyPDF.Printer.prnImageCompression.PRN_IMAGE_COMPRESS_ZIP
                     };
 
             TORMENEX.easyPDF.Printer.PDFSetting s = printjob.PDFSetting;
@@ -160,17 +160,13 @@ namespace PrinterExplorer
         public void SettingsToForm(TORMENEX.easyPDF.Printer.PDFSetting settings)
         {
             int compression = 0;
-            // Default shares index 0 with JPEG, so a read back and written out again sends JPEG.
-            // Values not listed also stay at 0.
+            // Values not listed stay at 0.
             switch (settings.ImageCompression)
             {
-                case TORMENEX.easyPDF.Printer.prnImageCompression.prnImageCompressDefault:
-                    compression = 0;
-                    break;
-                case TORMENEX.easyPDF.Printer.prnImageCompression.prnImageCompressZIP:
+                case TORMENEX.easyPDF.Printer.prnImageCompression.PRN_IMAGE_COMPRESS_ZIP:
                     compression = 1;
                     break;
-                case TORMENEX.easyPDF.Printer.prnImageCompression.prnImageCompressJPEG:
+                case TORMENEX.easyPDF.Printer.prnImageCompression.PRN_IMAGE_COMPRESS_JPEG:
                     compression = 0;
                     break;
             }

@@ -376,9 +376,9 @@ namespace PrinterExplorer
 
         private void buttonCreate_Click(object sender, RoutedEventArgs e)
         {
-            // One dialog instance is reused, so fields entered earlier stay filled in on the next
-            // open.
-            if (windowCreateDigitalID == null)
+            // One dialog instance is reused until it closes after OK, so fields entered earlier
+            // stay filled in on the next open.
+            if (windowCreateDigitalID == null || !windowCreateDigitalID.IsLoaded)
             {
                 windowCreateDigitalID = new WindowCreateDigitalID();
                 windowCreateDigitalID.Owner = Application.Current.MainWindow;
@@ -399,7 +399,7 @@ namespace PrinterExplorer
                 {
                     // KeyLengthIndex selects from this array: 0 gives 1024 bits and 1 gives 2048
                     // bits. Any other index throws, and the catch below reports it.
-                    prnSigKeyLength[] keyLengths = { prnSigKeyLength.sklFixed1024, prnSigKeyLength.sklFixed2048 };
+                    prnSigKeyLength[] keyLengths = { prnSigKeyLength.PRN_SIG_KEYLEN_1024, prnSigKeyLength.PRN_SIG_KEYLEN_2048 };
                     // Substring(0, 2) keeps the first two characters of the country entry. An
                     // entry shorter than two characters throws, and the catch shows the message.
                     using (Printer printer = new Printer())

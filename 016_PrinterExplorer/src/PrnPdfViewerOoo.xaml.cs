@@ -80,23 +80,23 @@ namespace PrinterExplorer
             // together.
             prnViewerPanel[] panel =
             {
-                prnViewerPanel.prnViewerPanelNone,
-                prnViewerPanel.prnViewerPanelBookmark,
-                prnViewerPanel.prnViewerPanelPages,
+                prnViewerPanel.PRN_VIEWER_PANEL_NONE,
+                prnViewerPanel.PRN_VIEWER_PANEL_BOOKMARK,
+                prnViewerPanel.PRN_VIEWER_PANEL_PAGES,
             };
             prnViewerPageLayout[] pageLayout =
             {
-                prnViewerPageLayout.prnViewerPageLayoutDefault,
-                prnViewerPageLayout.prnViewerPageLayoutSingle,
-                prnViewerPageLayout.prnViewerPageLayoutContinuous,
-                prnViewerPageLayout.prnViewerPageLayoutContinuousFacing,
+                prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_DEFAULT,
+                prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_SINGLE,
+                prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS,
+                prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS_FACING,
             };
             prnViewerMagnification[] magnification =
             {
-                prnViewerMagnification.prnViewerMagnificationDefault,
-                prnViewerMagnification.prnViewerMagnificationFitPage,
-                prnViewerMagnification.prnViewerMagnificationFitWidth,
-                prnViewerMagnification.prnViewerMagnificationFitVisible,
+                prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_DEFAULT,
+                prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITPAGE,
+                prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITWIDTH,
+                prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITVISIBLE,
             };
             PDFSetting settings = printjob.PDFSetting;
             settings.ViewerPanel = panel[comboBoxPanel.SelectedIndex];
@@ -119,34 +119,30 @@ namespace PrinterExplorer
                 // Any value not listed, including values added to the library later, selects the
                 // first item rather than leaving the variable unassigned.
                 default:
-                case prnViewerPanel.prnViewerPanelNone: panel = 0; break;
-                case prnViewerPanel.prnViewerPanelBookmark: panel = 1; break;
-                case prnViewerPanel.prnViewerPanelPages: panel = 2; break;
-                // Layers and Signatures have no combo box entry and show as None; saving the page
-                // afterwards writes None.
-                case prnViewerPanel.prnViewerPanelLayers: panel = 0; break;
-                case prnViewerPanel.prnViewerPanelSignatures: panel = 0; break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_NONE: panel = 0; break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_BOOKMARK: panel = 1; break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_PAGES: panel = 2; break;
+                // Layers has no combo box entry and shows as None; saving the page afterwards
+                // writes None.
+                case prnViewerPanel.PRN_VIEWER_PANEL_LAYERS: panel = 0; break;
             }
             int pageLayout;
             switch (settings.ViewerPageLayout)
             {
                 default:
-                case prnViewerPageLayout.prnViewerPageLayoutDefault: pageLayout = 0; break;
-                case prnViewerPageLayout.prnViewerPageLayoutSingle: pageLayout = 1; break;
-                case prnViewerPageLayout.prnViewerPageLayoutContinuous: pageLayout = 2; break;
-                // TwoColumnLeft shares index 3 with ContinuousFacing, so it is saved back as
-                // ContinuousFacing.
-                case prnViewerPageLayout.prnViewerPageLayoutTwoColumnLeft: pageLayout = 3; break;
-                case prnViewerPageLayout.prnViewerPageLayoutContinuousFacing: pageLayout = 3; break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_DEFAULT: pageLayout = 0; break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_SINGLE: pageLayout = 1; break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS: pageLayout = 2; break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS_FACING: pageLayout = 3; break;
             }
             int magnification;
             switch (settings.ViewerMagnification)
             {
                 default:
-                case prnViewerMagnification.prnViewerMagnificationDefault: magnification = 0; break;
-                case prnViewerMagnification.prnViewerMagnificationFitPage: magnification = 1; break;
-                case prnViewerMagnification.prnViewerMagnificationFitWidth: magnification = 2; break;
-                case prnViewerMagnification.prnViewerMagnificationFitVisible: magnification = 3; break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_DEFAULT: magnification = 0; break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITPAGE: magnification = 1; break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITWIDTH: magnification = 2; break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITVISIBLE: magnification = 3; break;
             }
             comboBoxPanel.SelectedIndex = panel;
             comboBoxPageLayout.SelectedIndex = pageLayout;

@@ -200,26 +200,26 @@ namespace PrinterExplorer
                 }
                 prnWmarkHPosition[] hpositions =
                 {
-                    prnWmarkHPosition.prnWmarkHPositionLeft,
-                    prnWmarkHPosition.prnWmarkHPositionCenter,
-                    prnWmarkHPosition.prnWmarkHPositionRight,
+                    prnWmarkHPosition.PRN_WMARK_HPOS_LEFT,
+                    prnWmarkHPosition.PRN_WMARK_HPOS_CENTER,
+                    prnWmarkHPosition.PRN_WMARK_HPOS_RIGHT,
                 };
                 prnWmarkVPosition[] vpositions =
                 {
-                    prnWmarkVPosition.prnWmarkVPositionTop,
-                    prnWmarkVPosition.prnWmarkVPositionCenter,
-                    prnWmarkVPosition.prnWmarkVPositionBottom,
+                    prnWmarkVPosition.PRN_WMARK_VPOS_TOP,
+                    prnWmarkVPosition.PRN_WMARK_VPOS_CENTER,
+                    prnWmarkVPosition.PRN_WMARK_VPOS_BOTTOM,
                 };
                 prnWmarkZOrder[] zorders =
                 {
-                    prnWmarkZOrder.prnWmarkZOrderTop,
-                    prnWmarkZOrder.prnWmarkZOrderBottom,
+                    prnWmarkZOrder.PRN_WMARK_ZORDER_TOP,
+                    prnWmarkZOrder.PRN_WMARK_ZORDER_BOTTOM,
                 };
                 prnWmarkAlignment[] alignments =
                 {
-                    prnWmarkAlignment.prnWmarkAlignLeft,
-                    prnWmarkAlignment.prnWmarkAlignCenter,
-                    prnWmarkAlignment.prnWmarkAlignRight,
+                    prnWmarkAlignment.PRN_WMARK_ALIGN_LEFT,
+                    prnWmarkAlignment.PRN_WMARK_ALIGN_CENTER,
+                    prnWmarkAlignment.PRN_WMARK_ALIGN_RIGHT,
                 };
 
                 settings.set_WatermarkText(i, text);
@@ -246,12 +246,12 @@ namespace PrinterExplorer
         }
 
         /// <summary>
-        /// Rebuilds the serialized list from the enabled slots only, packing them together, so an
-        /// enabled slot 2 after a disabled slot 1 becomes entry 1 here.
+        /// Rebuilds the serialized list and the list box from the enabled slots only, packing them
+        /// together, so an enabled slot 2 after a disabled slot 1 becomes entry 1 here.
         /// </summary>
         public void SettingsToForm(PDFSetting settings)
         {
-            // The list box items are not refilled here; only the backing list is cleared.
+            listBoxWatermarks.Items.Clear();
             watermarks.Clear();
             for (int i = 0; i < settings.WatermarkCount; i++)
             {
@@ -277,6 +277,7 @@ namespace PrinterExplorer
                     stream.WriteInt((int)settings.get_WatermarkColor(i));
                     stream.WriteInt(settings.get_WatermarkOpacity(i));
                     watermarks.Add(stream.ToString());
+                    listBoxWatermarks.Items.Add(settings.get_WatermarkText(i));
                 }
             }
         }

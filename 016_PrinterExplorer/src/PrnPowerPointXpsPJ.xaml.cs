@@ -245,15 +245,15 @@ namespace PrinterExplorer
             if (this.comboBoxOutputType.SelectedIndex > 0)
             {
                 prnPpOutputType[] values = new prnPpOutputType[] {  
-                                                    prnPpOutputType.prnPpOutputType_Slides,
-                                                    prnPpOutputType.prnPpOutputType_BuildSlides,
-                                                    prnPpOutputType.prnPpOutputType_TwoSlideHandouts,
-                                                    prnPpOutputType.prnPpOutputType_ThreeSlideHandouts,
-                                                    prnPpOutputType.prnPpOutputType_FourSlideHandouts,
-                                                    prnPpOutputType.prnPpOutputType_SixSlideHandouts,
-                                                    prnPpOutputType.prnPpOutputType_NineSlideHandouts,
-                                                    prnPpOutputType.prnPpOutputType_NotesPages,
-                                                    prnPpOutputType.prnPpOutputType_Outline
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_SLIDES,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_BUILDSLIDES,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_TWOSLIDEHANDOUTS,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_THREESLIDEHANDOUTS,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_FOURSLIDEHANDOUTS,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_SIXSLIDEHANDOUTS,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_NINESLIDEHANDOUTS,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_NOTESPAGES,
+                                                    prnPpOutputType.PRN_PP_OUTTYPE_OUTLINE
                                                };
 
                 printjob.OutputType = values[this.comboBoxOutputType.SelectedIndex];
@@ -262,8 +262,8 @@ namespace PrinterExplorer
             if (this.comboBoxHandoutOrder.SelectedIndex > 0)
             {
                 prnPpHandoutOrder[] values = new prnPpHandoutOrder[]{ 
-                                                    prnPpHandoutOrder.prnPpHandoutOrder_HorizontalFirst,
-                                                    prnPpHandoutOrder.prnPpHandoutOrder_VerticalFirst
+                                                    prnPpHandoutOrder.PRN_PP_HANDOUT_HORIZONTAL_FIRST,
+                                                    prnPpHandoutOrder.PRN_PP_HANDOUT_VERTICAL_FIRST
                                                };
                 printjob.HandoutOrder = values[this.comboBoxHandoutOrder.SelectedIndex];
             }
@@ -271,9 +271,9 @@ namespace PrinterExplorer
             if (this.comboBoxColorType.SelectedIndex > 0)
             {
                 prnPpColorType[] values = new prnPpColorType[]{ 
-                                                    prnPpColorType.prnPpColorType_Color,
-                                                    prnPpColorType.prnPpColorType_Grayscale,
-                                                    prnPpColorType.prnPpColorType_BlackAndWhite
+                                                    prnPpColorType.PRN_PP_PRINT_COLOR,
+                                                    prnPpColorType.PRN_PP_PRINT_GRAYSCALE,
+                                                    prnPpColorType.PRN_PP_PRINT_BLACK_AND_WHITE
                                                };
                 printjob.PrintColorType = values[this.comboBoxColorType.SelectedIndex];
             }

@@ -354,7 +354,7 @@ namespace PrinterExplorer
 		{
 			// paper size
 			int iVal = printerSettings.LayoutPaperSize;
-			PaperSize paper = null;
+			PaperSize paper;
 			bool userDefined = false;
 			// Each known size id selects its XAML position 1–9. Any other id is treated as
 			// user-defined, and the combo box and size fields are left as they were.

@@ -189,15 +189,15 @@ namespace PrinterExplorer
                     vOffset *= 72.0 / 25.4;
                 }
 
-                prnStampHPosition[] prnStampHPosition = new prnStampHPosition[] { prnStampHPosition.prnStampHPositionLeft, prnStampHPosition.prnStampHPositionCenter, prnStampHPosition.prnStampHPositionRight };
-                prnStampVPosition[] prnStampVPosition = new prnStampVPosition[] { prnStampVPosition.prnStampVPositionTop, prnStampVPosition.prnStampVPositionCenter, prnStampVPosition.prnStampVPositionBottom };
-                prnStampZOrder[] prnStampZOrder = new prnStampZOrder[] { prnStampZOrder.prnStampZOrderTop, prnStampZOrder.prnStampZOrderBottom };
+                prnStampHPosition[] hPositions = new prnStampHPosition[] { prnStampHPosition.PRN_STAMP_HPOS_LEFT, prnStampHPosition.PRN_STAMP_HPOS_CENTER, prnStampHPosition.PRN_STAMP_HPOS_RIGHT };
+                prnStampVPosition[] vPositions = new prnStampVPosition[] { prnStampVPosition.PRN_STAMP_VPOS_TOP, prnStampVPosition.PRN_STAMP_VPOS_CENTER, prnStampVPosition.PRN_STAMP_VPOS_BOTTOM };
+                prnStampZOrder[] zOrders = new prnStampZOrder[] { prnStampZOrder.PRN_STAMP_ZORDER_TOP, prnStampZOrder.PRN_STAMP_ZORDER_BOTTOM };
 
                 settings.set_StampFileName(index, filename);
                 settings.set_StampFirstPageOnly(index, firstPageOnly);
-                settings.set_StampHPosition(index, prnStampHPosition[hPosition]);
-                settings.set_StampVPosition(index, prnStampVPosition[vPosition]);
-                settings.set_StampZOrder(index, prnStampZOrder[zOrder]);
+                settings.set_StampHPosition(index, hPositions[hPosition]);
+                settings.set_StampVPosition(index, vPositions[vPosition]);
+                settings.set_StampZOrder(index, zOrders[zOrder]);
                 settings.set_StampHOffset(index, hOffset / 72.0);
                 settings.set_StampVOffset(index, vOffset / 72.0);
                 settings.set_StampTransparentColor(index, useTransColor ? transColor : 0xFFFFFFFF);

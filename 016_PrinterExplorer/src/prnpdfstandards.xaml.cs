@@ -91,15 +91,15 @@ namespace PrinterExplorer
 
         public void SettingsFromForm(PrintJob printjob, string formSubtype, bool oem)
         {
-            prnPdfAConformance[] prnPdfAConformance = new prnPdfAConformance[] { prnPdfAConformance.prnPdfAConformanceNone, prnPdfAConformance.prnPdfAConformance1BTC1, prnPdfAConformance.prnPdfAConformance2B, prnPdfAConformance.prnPdfAConformance3B };
-            prnPdfXConformance[] prnPdfXConformance = new prnPdfXConformance[] { prnPdfXConformance.prnPdfXConformanceNone, prnPdfXConformance.prnPdfXConformance1A, prnPdfXConformance.prnPdfXConformance3 };
+            prnPdfAConformance[] pdfAConformances = new prnPdfAConformance[] { prnPdfAConformance.PRN_PDFA_CONFORM_NONE, prnPdfAConformance.PRN_PDFA_CONFORM_1B_TC1, prnPdfAConformance.PRN_PDFA_CONFORM_2B, prnPdfAConformance.PRN_PDFA_CONFORM_3B };
+            prnPdfXConformance[] pdfXConformances = new prnPdfXConformance[] { prnPdfXConformance.PRN_PDFX_CONFORM_NONE, prnPdfXConformance.PRN_PDFX_CONFORM_1A, prnPdfXConformance.PRN_PDFX_CONFORM_3 };
             string[] cmykProfile = new string[] { "CoatedFOGRA27.icc", "CoatedFOGRA39.icc", "JapanColor2001Coated.icc", "JapanColor2001Uncoated.icc", "JapanColor2002Newspaper.icc",
                 "JapanWebCoated.icc", "UncoatedFOGRA29.icc", "USSheetfedCoated.icc", "USSheetfedUncoated.icc", "USWebCoatedSWOP.icc", "USWebUncoated.icc",
                 "WebCoatedFOGRA28.icc" };
 
             PDFSetting pdfSetting = printjob.PDFSetting;
-            pdfSetting.StandardPdfAConformance = prnPdfAConformance[comboBoxPdfA.SelectedIndex];
-            pdfSetting.StandardPdfXConformance = prnPdfXConformance[comboBoxPdfX.SelectedIndex];
+            pdfSetting.StandardPdfAConformance = pdfAConformances[comboBoxPdfA.SelectedIndex];
+            pdfSetting.StandardPdfXConformance = pdfXConformances[comboBoxPdfX.SelectedIndex];
             pdfSetting.StandardCmykProfile = (comboBoxPdfX.SelectedIndex > 0 || (comboBoxPdfA.SelectedIndex > 0 && checkBoxCMYK.IsChecked == true)) ? cmykProfile[comboBoxProfile.SelectedIndex] : string.Empty;
         }
 
@@ -108,21 +108,21 @@ namespace PrinterExplorer
             int indexA = 0;
             switch (settings.StandardPdfAConformance)
             {
-                case prnPdfAConformance.prnPdfAConformanceNone:     indexA = 0;     break;
-                case prnPdfAConformance.prnPdfAConformance1BTC1:
+                case prnPdfAConformance.PRN_PDFA_CONFORM_NONE:     indexA = 0;     break;
+                case prnPdfAConformance.PRN_PDFA_CONFORM_1B_TC1:
                 // Both 1B and 1B_TC1 map to item 1. Saving writes 1B_TC1, so a 1B setting comes
                 // back as 1B_TC1.
-                case prnPdfAConformance.prnPdfAConformance1B:       indexA = 1;     break;
-                case prnPdfAConformance.prnPdfAConformance2B:       indexA = 2;     break;
-                case prnPdfAConformance.prnPdfAConformance3B:       indexA = 3;     break;
+                case prnPdfAConformance.PRN_PDFA_CONFORM_1B:       indexA = 1;     break;
+                case prnPdfAConformance.PRN_PDFA_CONFORM_2B:       indexA = 2;     break;
+                case prnPdfAConformance.PRN_PDFA_CONFORM_3B:       indexA = 3;     break;
             }
 
             int indexX = 0;
             switch (settings.StandardPdfXConformance)
             {
-                case prnPdfXConformance.prnPdfXConformanceNone: indexX = 0;     break;
-                case prnPdfXConformance.prnPdfXConformance1A:   indexX = 1;     break;
-                case prnPdfXConformance.prnPdfXConformance3:    indexX = 2;     break;
+                case prnPdfXConformance.PRN_PDFX_CONFORM_NONE: indexX = 0;     break;
+                case prnPdfXConformance.PRN_PDFX_CONFORM_1A:   indexX = 1;     break;
+                case prnPdfXConformance.PRN_PDFX_CONFORM_3:    indexX = 2;     break;
             }
 
             // Profiles that are unknown or empty leave index 9 selected with the checkbox cleared.

@@ -61,17 +61,17 @@ namespace PrinterExplorer
         /// </summary>
         public void SettingsFromForm(PrintJob printjob, string formSubtype, bool oem)
         {
-            prnViewerPanel[] prnViewerPanel = new prnViewerPanel[] { prnViewerPanel.prnViewerPanelNone, prnViewerPanel.prnViewerPanelBookmark, prnViewerPanel.prnViewerPanelPages, prnViewerPanel.prnViewerPanelLayers, prnViewerPanel.prnViewerPanelAttachments };
-            prnViewerPageLayout[] prnViewerPageLayout = new prnViewerPageLayout[] { prnViewerPageLayout.prnViewerPageLayoutDefault, prnViewerPageLayout.prnViewerPageLayoutSingle, prnViewerPageLayout.prnViewerPageLayoutContinuous, prnViewerPageLayout.prnViewerPageLayoutFacing, prnViewerPageLayout.prnViewerPageLayoutContinuousFacing };
-            prnViewerMagnification[] prnViewerMagnification = new prnViewerMagnification[] { prnViewerMagnification.prnViewerMagnificationDefault, prnViewerMagnification.prnViewerMagnificationFitPage, prnViewerMagnification.prnViewerMagnificationFitWidth, prnViewerMagnification.prnViewerMagnificationFitVisible }; 
-            prnViewerPrintScaling[] prnViewerPrintScaling = new prnViewerPrintScaling[] { prnViewerPrintScaling.prnViewerPrintScalingDefault, prnViewerPrintScaling.prnViewerPrintScalingNone };
+            prnViewerPanel[] panels = new prnViewerPanel[] { prnViewerPanel.PRN_VIEWER_PANEL_NONE, prnViewerPanel.PRN_VIEWER_PANEL_BOOKMARK, prnViewerPanel.PRN_VIEWER_PANEL_PAGES, prnViewerPanel.PRN_VIEWER_PANEL_LAYERS, prnViewerPanel.PRN_VIEWER_PANEL_ATTACHMENTS };
+            prnViewerPageLayout[] pageLayouts = new prnViewerPageLayout[] { prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_DEFAULT, prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_SINGLE, prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS, prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_FACING, prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS_FACING };
+            prnViewerMagnification[] magnifications = new prnViewerMagnification[] { prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_DEFAULT, prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITPAGE, prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITWIDTH, prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITVISIBLE }; 
+            prnViewerPrintScaling[] printScalings = new prnViewerPrintScaling[] { prnViewerPrintScaling.PRN_VIEWER_PRINT_SCALING_DEFAULT, prnViewerPrintScaling.PRN_VIEWER_PRINT_SCALING_NONE };
 
             PDFSetting pdfSettings = printjob.PDFSetting;
 
-            pdfSettings.ViewerPanel = prnViewerPanel[comboBoxPanel.SelectedIndex];
-            pdfSettings.ViewerPageLayout = prnViewerPageLayout[comboBoxPageLayout.SelectedIndex];
-            pdfSettings.ViewerMagnification = prnViewerMagnification[comboBoxMagnification.SelectedIndex];
-            pdfSettings.ViewerPrintScaling = prnViewerPrintScaling[comboBoxPrintScaling.SelectedIndex];
+            pdfSettings.ViewerPanel = panels[comboBoxPanel.SelectedIndex];
+            pdfSettings.ViewerPageLayout = pageLayouts[comboBoxPageLayout.SelectedIndex];
+            pdfSettings.ViewerMagnification = magnifications[comboBoxMagnification.SelectedIndex];
+            pdfSettings.ViewerPrintScaling = printScalings[comboBoxPrintScaling.SelectedIndex];
 
             // IsChecked is a nullable bool. Comparing it with true maps both unchecked and
             // indeterminate to false.
@@ -88,37 +88,37 @@ namespace PrinterExplorer
             int indexPanel = 0;
             switch (settings.ViewerPanel)
             {
-                case prnViewerPanel.prnViewerPanelNone:     indexPanel = 0;     break;
-                case prnViewerPanel.prnViewerPanelBookmark: indexPanel = 1;     break;
-                case prnViewerPanel.prnViewerPanelPages:    indexPanel = 2;     break;
-                case prnViewerPanel.prnViewerPanelLayers:   indexPanel = 3;     break;
-                case prnViewerPanel.prnViewerPanelAttachments: indexPanel = 4;     break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_NONE:     indexPanel = 0;     break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_BOOKMARK: indexPanel = 1;     break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_PAGES:    indexPanel = 2;     break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_LAYERS:   indexPanel = 3;     break;
+                case prnViewerPanel.PRN_VIEWER_PANEL_ATTACHMENTS: indexPanel = 4;     break;
             }
 
             int indexPageLayout = 0;
             switch (settings.ViewerPageLayout)
             {
-                case prnViewerPageLayout.prnViewerPageLayoutDefault:            indexPageLayout = 0;    break;
-                case prnViewerPageLayout.prnViewerPageLayoutSingle:             indexPageLayout = 1;    break;
-                case prnViewerPageLayout.prnViewerPageLayoutContinuous:         indexPageLayout = 2;    break;
-                case prnViewerPageLayout.prnViewerPageLayoutFacing:             indexPageLayout = 3;    break;
-                case prnViewerPageLayout.prnViewerPageLayoutContinuousFacing:   indexPageLayout = 4;    break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_DEFAULT:            indexPageLayout = 0;    break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_SINGLE:             indexPageLayout = 1;    break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS:         indexPageLayout = 2;    break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_FACING:             indexPageLayout = 3;    break;
+                case prnViewerPageLayout.PRN_VIEWER_PAGE_LAYOUT_CONTINUOUS_FACING:   indexPageLayout = 4;    break;
             }
 
             int indexMagnification = 0;
             switch (settings.ViewerMagnification)
             {
-                case prnViewerMagnification.prnViewerMagnificationDefault:      indexMagnification = 0;     break;
-                case prnViewerMagnification.prnViewerMagnificationFitPage:      indexMagnification = 1;     break;
-                case prnViewerMagnification.prnViewerMagnificationFitWidth:     indexMagnification = 2;     break;
-                case prnViewerMagnification.prnViewerMagnificationFitVisible:   indexMagnification = 3;     break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_DEFAULT:      indexMagnification = 0;     break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITPAGE:      indexMagnification = 1;     break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITWIDTH:     indexMagnification = 2;     break;
+                case prnViewerMagnification.PRN_VIEWER_MAGNIFICATION_FITVISIBLE:   indexMagnification = 3;     break;
             }
 
             int indexPrintScaling = 0;
             switch (settings.ViewerPrintScaling)
             {
-                case prnViewerPrintScaling.prnViewerPrintScalingDefault:        indexPrintScaling = 0;     break;
-                case prnViewerPrintScaling.prnViewerPrintScalingNone:           indexPrintScaling = 1;     break;
+                case prnViewerPrintScaling.PRN_VIEWER_PRINT_SCALING_DEFAULT:        indexPrintScaling = 0;     break;
+                case prnViewerPrintScaling.PRN_VIEWER_PRINT_SCALING_NONE:           indexPrintScaling = 1;     break;
             }
             
             comboBoxPanel.SelectedIndex = indexPanel;

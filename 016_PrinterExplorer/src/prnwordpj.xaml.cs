@@ -283,7 +283,7 @@ namespace PrinterExplorer
 			{
 				if (comboBoxPaper.SelectedIndex > 0)
 				{
-					// Entry 0 stands for "Custom" and is never read, because this branch needs an
+					// Entry 0 stands for "Custom Size" and is never read, because this branch needs an
 					// index above 0. The remaining order must match the items of comboBoxPaper.
 					string[] PaperType = new string[]{"",
 				      "PRN_MSO_PAPER_A3", "PRN_MSO_PAPER_A4", "PRN_MSO_PAPER_A5", "PRN_MSO_PAPER_B4",
@@ -547,7 +547,7 @@ namespace PrinterExplorer
 						if (paper.height > paper.width) paper = new PaperSize(paper.height, paper.width, paper.unit);
 					}
 
-					// ConvertToPt yields points, and 72 pt make one inch. For example, 2.54 cm
+					// ConvertToPt yields points, and 72 pt make one inch. For example, 25.4 mm
 					// gives 72 pt, then 1.0.
 					printjob.PageWidth = PaperUtils.ConvertToPt(paper.width, paper.unit) / 72;
 					printjob.PageHeight = PaperUtils.ConvertToPt(paper.height, paper.unit) / 72;

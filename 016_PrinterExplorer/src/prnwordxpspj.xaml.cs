@@ -242,7 +242,7 @@ namespace PrinterExplorer {
             }
             if (this.checkBoxPaper.IsChecked == true) {
                 if (this.comboBoxPaper.SelectedIndex > 0) {
-                    // The entry names follow the paper ComboBox order. Index 0 ("Custom") is null
+                    // The entry names follow the paper ComboBox order. Index 0 ("Custom Size") is null
                     // because that choice goes to the width/height branch instead.
                     string[] values = new string[] { null, "PRN_MSO_PAPER_A3", "PRN_MSO_PAPER_A4", "PRN_MSO_PAPER_A5", "PRN_MSO_PAPER_B4", "PRN_MSO_PAPER_B5", "PRN_MSO_PAPER_LETTER", "PRN_MSO_PAPER_TABLOID", "PRN_MSO_PAPER_LEGAL", "PRN_MSO_PAPER_STATEMENT" };
                     code.SetProperty("printjob", "PaperSize");
@@ -385,7 +385,7 @@ namespace PrinterExplorer {
                     number = 0;
                 }
                 // ConvertToPt turns the unit index into points, and dividing by 72 gives inches:
-                // 2.54 cm becomes 72 pt, which gives 1.0. An unparsable entry becomes a 0 margin
+                // 25.4 mm becomes 72 pt, which gives 1.0. An unparsable entry becomes a 0 margin
                 // rather than skipping the property.
                 printjob.MarginLeft = PaperUtils.ConvertToPt(number, this.comboBoxLeftUnit.SelectedIndex) / 72;
             }
@@ -413,7 +413,7 @@ namespace PrinterExplorer {
             if (this.checkBoxPaper.IsChecked == true) {
                 if (this.comboBoxPaper.SelectedIndex > 0) {
                     // This table is indexed by comboBoxPaper.SelectedIndex, so its order must
-                    // follow the ComboBox items. Slot 0 belongs to "Custom", which this branch
+                    // follow the ComboBox items. Slot 0 belongs to "Custom Size", which this branch
                     // never reads because of the > 0 test.
                     TORMENEX.easyPDF.Printer.prnMsoPaperSize[] values = new TORMENEX.easyPDF.Printer.prnMsoPaperSize[] { TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_LETTER, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_A3, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_A4, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_A5, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_B4, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_B5, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_LETTER, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_TABLOID, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_LEGAL, TORMENEX.easyPDF.Printer.prnMsoPaperSize.PRN_MSO_PAPER_STATEMENT };
                     printjob.PaperSize = values[this.comboBoxPaper.SelectedIndex];

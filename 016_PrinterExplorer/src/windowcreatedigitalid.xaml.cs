@@ -219,11 +219,12 @@ namespace PrinterExplorer
     /// <param name="e">The <see cref="System.ComponentModel.CancelEventArgs"/> instance containing the event data.</param>
     private void Window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
     {
-      if (!this.quitting)
+      if (!this.quitting && this.DialogResult != true)
       {
         this.Hide();
         // Cancelling the close keeps this instance alive and hidden, so its field values remain
-        // for the next showing. Only a call to Quit lets the window really close.
+        // for the next showing. A cancelled close also clears DialogResult, so after OK, and on
+        // Quit, the window really closes.
         e.Cancel = true;
       }
     }
