@@ -289,7 +289,7 @@ namespace ProcessorExplorer
 
 		private void textBoxValidate_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			ValidateControls(FunctionForm.ValidationMode.Highlight);
+			ValidateControls(ValidationMode.Highlight);
 		}
 
 		private void comboBoxHAlign_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using TORMENEX.easyPDF.Processor;
+using TORMENEX.easyPDF.PDFProcessor;
 
 namespace ProcessorExplorer
 {
@@ -280,7 +280,8 @@ namespace ProcessorExplorer
             this.sb.Append("Dim ");
             this.sb.Append(obj);
             this.sb.Append(" As ");
-            this.sb.Append(className);
+            // Callers name the integer type as "int", which VB spells Integer.
+            this.sb.Append(className == "int" ? "Integer" : className);
             this.sb.Append(" = ");
             this.insideAssignment = true;
         }
