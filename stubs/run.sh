@@ -33,6 +33,10 @@ printf '<values>\n<value name="ProgramPath64"\ntype="string">%s</value>\n</value
 # 009 starts "c:\Program Files\Common Files\TORMENEX Technologies\easyPDF 8\" + "/bepconv.exe":
 # on Linux one relative folder name, trailing backslash included.
 ln -sfn "$engine_dir" "$PWD/c:\\Program Files\\Common Files\\TORMENEX Technologies\\easyPDF 8\\"
+# Mono's process start turns that name's '\' into '/', and checks the helper's execute bit.
+mkdir -p "$PWD/c:/Program Files/Common Files/TORMENEX Technologies"
+ln -sfn "$engine_dir" "$PWD/c:/Program Files/Common Files/TORMENEX Technologies/easyPDF 8"
+chmod +x "$engine_dir"/bep*.exe
 
 export LD_LIBRARY_PATH="$engine_dir${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using TORMENEX.easyPDF8.Interop.EasyPDFDocument;
+using TORMENEX.easyPDF.PDFDocument;
 
 using System.Runtime.InteropServices;
 
@@ -148,17 +148,17 @@ namespace WindowsApplication1
 				// returns them.
 				for (int iFormField=0; iFormField<oFormFields.Count; iFormField++)
 				{
-					oFormField					= oFormFields[iFormField];
+					oFormField					= oFormFields[new NameOrIndex(iFormField)];
 
 					sResult     				+= "------------------------------------------------\r\n";
 					sResult						+= "Name:\t"+oFormField.Name+"\r\n\r\n";
 					sResult						+= "Properties:\r\n";
 					switch (oFormField.Type)
 					{
-						case docFormFieldType.docFormFieldTypeText:
+						case docFormFieldType.DOC_FRMTYPE_TEXT:
 							sResult				+= "\tType: Text\r\n";
 							// The cast relies on Type matching the runtime interface; a mismatch
-							// would throw InvalidCastException, which the COMException handler
+							// would throw InvalidCastException, which the PDFDocumentException handler
 							// does not catch.
 							TextField oTextField				= (TextField)oFormField;
 							sResult				+= "\tMultiline: "+oTextField.Multiline+"\r\n";
@@ -178,18 +178,18 @@ namespace WindowsApplication1
 							else
 								sResult			+= "\tN/A\r\n";
 							break;
-						case docFormFieldType.docFormFieldTypeCheck:
+						case docFormFieldType.DOC_FRMTYPE_CHECK:
 							sResult				+= "\tType: Check box\r\n";
 							CheckField oCheckField				= (CheckField)oFormField;
 							sResult				+= printChoiceField(oCheckField);
 							break;
-						case docFormFieldType.docFormFieldTypeRadio:
+						case docFormFieldType.DOC_FRMTYPE_RADIO:
 							sResult				+= "\tType: Radio button\r\n";
 							RadioField oRadioField				= (RadioField)oFormField;
 							sResult				+= "\tNoToggleToOff: "+oRadioField.NoToggleToOff+"\r\n";
 							sResult				+= printChoiceField(oRadioField);
 							break;
-						case docFormFieldType.docFormFieldTypeCombo:
+						case docFormFieldType.DOC_FRMTYPE_COMBO:
 							sResult				+= "\tType: Combo box\r\n";
 							ComboField oComboField				= (ComboField)oFormField;
 							// CustomValue is read only when custom entry is enabled; an empty
@@ -206,7 +206,7 @@ namespace WindowsApplication1
 								sResult			+= "\tCustom Value: Disabled\r\n";
 							sResult				+= printChoiceField(oComboField);
 							break;
-						case docFormFieldType.docFormFieldTypeList:
+						case docFormFieldType.DOC_FRMTYPE_LIST:
 							sResult				+= "\tType: List box\r\n";
 							ListField oListField				= (ListField)oFormField;
 							sResult				+= "\tMultiSelect: "+oListField.MultiSelect+"\r\n";
@@ -221,12 +221,11 @@ namespace WindowsApplication1
 				sResult		+= "------------------------------------------------\r\n";
 				sResult		+= "Done.\r\n";
 			}
-			catch (System.Runtime.InteropServices.COMException oException)
+			catch (PDFDocumentException oException)
 			{
-				// This HRESULT is the one the SDK raises for an expired licence; unchecked is
-				// needed because the constant exceeds int.MaxValue. The error text is still
-				// appended below whatever the user answers.
-				if (oException.ErrorCode == unchecked((int)0x8005000C))
+				// This code is the one the SDK raises for an expired licence. The error text is
+				// still appended below whatever the user answers.
+				if (oException.ErrorCode == docResult.DOC_R_LICENSE_EXPIRED)
 				{
 					string sMsg = "Your license has expired.\n\n" +
 						"Would you like to request a trial extension? Clicking Yes will launch your web browser.";

@@ -136,15 +136,19 @@ namespace EngineStandIn
         /// <summary>The loader service loop: one 37-byte request per connection.</summary>
         internal static void RunLoader(Action listening = null)
         {
+            NamedPipeServerStream next = NewLoaderEnd();
+            if (listening != null) listening();
             while (true)
             {
                 byte[] request = new byte[37];
                 bool complete;
-                using (NamedPipeServerStream loader = new NamedPipeServerStream(LoaderPipeName, PipeDirection.InOut,
-                    NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte))
+                NamedPipeServerStream loader = next;
+                loader.WaitForConnection();
+                // The next end listens before this one closes: under Mono, closing the last end
+                // drops the socket, and a client connecting in between would be lost.
+                next = NewLoaderEnd();
+                using (loader)
                 {
-                    if (listening != null) { listening(); listening = null; }
-                    loader.WaitForConnection();
                     complete = Wire.ReadFully(loader, request, request.Length);
                 }
                 if (!complete)
@@ -162,6 +166,12 @@ namespace EngineStandIn
                 t.IsBackground = true;
                 t.Start();
             }
+        }
+
+        private static NamedPipeServerStream NewLoaderEnd()
+        {
+            return new NamedPipeServerStream(LoaderPipeName, PipeDirection.InOut,
+                NamedPipeServerStream.MaxAllowedServerInstances, PipeTransmissionMode.Byte);
         }
 
         /// <summary>

@@ -24,6 +24,9 @@ namespace Tests.Support
         [DllImport("libc", SetLastError = true)]
         private static extern int symlink(string target, string linkPath);
 
+        [DllImport("libc", SetLastError = true)]
+        private static extern int chmod(string path, int mode);
+
         [DllImport("libdl.so.2")]
         private static extern IntPtr dlopen(string file, int mode);
 
@@ -69,6 +72,18 @@ namespace Tests.Support
                     {
                         if (File.Exists(link) || IsLink(link)) File.Delete(link);
                         symlink(EngineDir, link);
+                    }
+                    // Mono's process start turns the '\' of that name into '/', and checks the
+                    // execute bit of the helper it starts.
+                    string slashed = Path.Combine(Environment.CurrentDirectory, FixedFolder.TrimEnd('\\').Replace('\\', '/'));
+                    if (!Directory.Exists(slashed))
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(slashed));
+                        symlink(EngineDir, slashed);
+                    }
+                    foreach (string exe in Directory.GetFiles(EngineDir, "bep*.exe"))
+                    {
+                        chmod(exe, Convert.ToInt32("755", 8));
                     }
                 }
 
