@@ -6,75 +6,20 @@ using System.Reflection;
 using System.Windows.Forms;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
+using Tests.Support;
 using Xunit;
 
 namespace Tests.Processor
 {
     /// <summary>015 PDFProcessorTest: each button of the real form under Xvfb, its file dialogs
     /// answered and its message boxes read and closed as a user would.</summary>
+    [Collection("WinForms")]
     public class PDFProcessorTestFormTests
     {
-        /// <summary>Answers the open/save dialogs in order (null = Cancel) and records every message box.</summary>
-        sealed class User : IDisposable
-        {
-            readonly Queue<string> answers;
-            readonly Timer timer = new Timer { Interval = 50 };
-            public readonly List<string> Messages = new List<string>();
-
-            public User(params string[] answers)
-            {
-                this.answers = new Queue<string>(answers);
-                timer.Tick += Tick;
-                timer.Start();
-            }
-
-            static object Field(object o, string name)
-            {
-                Type t = o.GetType();
-                while (t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance) == null) t = t.BaseType;
-                return t.GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-            }
-
-            void Tick(object sender, EventArgs e)
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible).Reverse().ToArray())   // topmost first
-                {
-                    if (f.GetType().Name == "DialogForm")
-                    {
-                        object dialog = Field(f, "owner");
-                        string answer = answers.Dequeue();
-                        if (answer == null)
-                            ((Button)Field(dialog, "cancelButton")).PerformClick();
-                        else
-                        {
-                            // Go to the file's folder first (the dialog may start in a folder that
-                            // no longer exists), then enter its name.
-                            object view = Field(dialog, "mwfFileView");
-                            view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, Path.GetDirectoryName(answer) });
-                            ((ComboBox)Field(dialog, "fileNameComboBox")).Text = Path.GetFileName(answer);
-                            ((Button)Field(dialog, "openSaveButton")).PerformClick();
-                        }
-                        return;
-                    }
-                    if (f.GetType().Name == "MessageBoxForm")
-                    {
-                        Messages.Add((string)Field(f, "msgbox_text"));
-                        ((Button[])Field(f, "buttons"))[0].PerformClick();
-                        return;
-                    }
-                }
-            }
-
-            public void Dispose()
-            {
-                timer.Dispose();
-            }
-        }
-
         static List<string> Click(string button, params string[] answers)
         {
             using (PDFProcessorTest.Form1 form = new PDFProcessorTest.Form1())
-            using (User user = new User(answers))
+            using (FormUser user = new FormUser(answers))
             {
                 form.Show();
                 ((Button)form.Controls[button]).PerformClick();

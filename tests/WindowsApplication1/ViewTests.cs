@@ -8,6 +8,7 @@ using Xunit;
 namespace Tests.WindowsApplication1
 {
     /// <summary>010's "View" job (Form1.viewFormFields) on the real form, under Xvfb.</summary>
+    [Collection("WinForms")]
     public class ViewTests : IDisposable
     {
         private readonly string dir;
