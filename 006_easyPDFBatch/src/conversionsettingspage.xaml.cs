@@ -241,7 +241,7 @@ namespace easyPDF_Batch {
 				appData.Printer.OwnerPassword = ownerPw;
 			else appData.Printer.OwnerPassword = string.Empty;
 
-			// The combo index is stored as is: 0 is not allowed, 1 is allowed.
+			// The combo index is stored as is: the levels Converter.SetPDFSettings reads.
 			appData.Printer.PermPrint = comboPermPrint.SelectedIndex;
 			appData.Printer.PermExtract = comboPermExtract.SelectedIndex;
 			appData.Printer.PermModify = comboPermModify.SelectedIndex;
