@@ -473,7 +473,8 @@ namespace EngineStandIn
             {
                 lock (this)
                 {
-                    if (Closed || !Connected.WaitOne(5000)) return null;
+                    if (Closed) return null;
+                    if (!Connected.WaitOne(5000)) { Closed = true; return null; }   // its client never came
                     try
                     {
                         Wire.WriteFrame(Pipe, callback);

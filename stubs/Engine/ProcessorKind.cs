@@ -162,7 +162,7 @@ namespace EngineStandIn
                         foreach (PdfPage p in pages)
                             Annot(p, "FreeText", left, top, left + size * 0.6 * Math.Max(text.Length, 1), top + size * 1.5, text, author, subject, color)
                                 .Elements.SetString("/DA", string.Format(System.Globalization.CultureInfo.InvariantCulture, "/{0} {1} Tf {2:0.###} {3:0.###} {4:0.###} rg",
-                                    fonts[font], size, ((color >> 16) & 0xFF) / 255.0, ((color >> 8) & 0xFF) / 255.0, (color & 0xFF) / 255.0));
+                                    fonts[font], size, (color & 0xFF) / 255.0, ((color >> 8) & 0xFF) / 255.0, ((color >> 16) & 0xFF) / 255.0));
                         return;
                     }
                 case 15:
@@ -382,14 +382,15 @@ namespace EngineStandIn
             return position == 0 ? offset : position == 1 ? (side - size) / 2 + offset : side - size - offset;
         }
 
-        static XColor Color(uint rgb, double opacity)
+        // Colours come as the callers write them: 0x00BBGGRR, red in the low byte.
+        static XColor Color(uint bgr, double opacity)
         {
-            return XColor.FromArgb((int)Math.Round(Math.Max(0, Math.Min(1, opacity)) * 255), (int)((rgb >> 16) & 0xFF), (int)((rgb >> 8) & 0xFF), (int)(rgb & 0xFF));
+            return XColor.FromArgb((int)Math.Round(Math.Max(0, Math.Min(1, opacity)) * 255), (int)(bgr & 0xFF), (int)((bgr >> 8) & 0xFF), (int)((bgr >> 16) & 0xFF));
         }
 
-        PdfArray Rgb(uint rgb)
+        PdfArray Rgb(uint bgr)
         {
-            return new PdfArray(doc, new PdfReal(((rgb >> 16) & 0xFF) / 255.0), new PdfReal(((rgb >> 8) & 0xFF) / 255.0), new PdfReal((rgb & 0xFF) / 255.0));
+            return new PdfArray(doc, new PdfReal((bgr & 0xFF) / 255.0), new PdfReal(((bgr >> 8) & 0xFF) / 255.0), new PdfReal(((bgr >> 16) & 0xFF) / 255.0));
         }
 
         static PdfItem Resolve(PdfItem item)

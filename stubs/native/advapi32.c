@@ -141,8 +141,10 @@ static int launch(const char *app, const char *cmd, PROCESS_INFORMATION *pi)
         pid_t g = fork();
         if (g == 0)
         {
-            close(fds[0]);
-            close(fds[1]);
+            int fd;
+            /* The helper keeps only stdin, stdout and stderr of the caller's descriptors. */
+            for (fd = 3; fd < 1024; fd++)
+                close(fd);
             setsid();
             execvp("mono", argv);
             _exit(127);

@@ -5,6 +5,7 @@ using System.IO;
 using PdfSharp.Pdf;
 using TORMENEX.easyPDF.PDFConverter;
 using Xunit;
+using Tests.Support;
 
 namespace Tests.Converter
 {
@@ -15,7 +16,7 @@ namespace Tests.Converter
 
         public PDF2ImageTests()
         {
-            Tests.Document.DirectLaunch.Prepare();
+            DirectLaunch.Prepare();
             dir = Path.Combine(Path.GetTempPath(), "pdf2image-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using TORMENEX.easyPDF.PDFDocument;
 using Xunit;
+using Tests.Support;
 
 namespace Tests.Document
 {

@@ -142,9 +142,10 @@ namespace Tests.Engine
             string input = Path.Combine(dir, "note.txt");
             File.WriteAllText(input, "note");
             string output = Path.Combine(dir, "note.pdf");
-            // The helper runs in its own process: its ready event can't reach this one, so the
-            // client waits out the launch timeout before it connects.
-            using (Printer printer = new PrinterImpersonator("user", "secret").LaunchPrinter(3000))
+            // The helper runs in its own process: its ready event can't reach this one, so
+            // DirectLaunch sets it when the helper's pipe appears.
+            DirectLaunch.Prepare();
+            using (Printer printer = new PrinterImpersonator("user", "secret").LaunchPrinter(20000))
             {
                 printer.PrintJob.PrintOut(input, output);
             }

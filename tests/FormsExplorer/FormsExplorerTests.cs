@@ -8,6 +8,7 @@ using Microsoft.CSharp;
 using TORMENEX.easyPDF.PDFDocument;
 using Tests.Document;
 using Xunit;
+using Tests.Support;
 
 namespace Tests.FormsExplorerTests
 {

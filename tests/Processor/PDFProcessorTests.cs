@@ -43,14 +43,14 @@ namespace Tests.Processor
         [Fact]
         public void OpenFile_HandleCalls_Close_WritesTheChangedPdf()
         {
-            EngineSetup.EnsureStarted();
+            DirectLaunch.Prepare();
             string dir = NewFolder();
             string input = MakePdf(dir, "in.pdf", 3);
             string output = Path.Combine(dir, "out.pdf");
 
-            // 018's way: the helper bepproc.exe started directly (a short launch timeout, as named
-            // events don't cross processes here).
-            PDFProcessor processor = new PDFProcessor { LaunchTimeout = 4000 };
+            // 018's way: the helper bepproc.exe started directly (DirectLaunch sets its ready event,
+            // as named events don't cross processes here).
+            PDFProcessor processor = new PDFProcessor { LaunchTimeout = 20000 };
             using (PDFProcessorHandle handle = processor.OpenFile(input, output, ""))
             {
                 Assert.Equal(3, handle.GetPageCount());

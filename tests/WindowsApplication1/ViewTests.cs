@@ -4,6 +4,7 @@ using System.Reflection;
 using PdfSharp.Pdf;
 using Tests.Document;
 using Xunit;
+using Tests.Support;
 
 namespace Tests.WindowsApplication1
 {

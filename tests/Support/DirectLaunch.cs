@@ -2,9 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
-using Tests.Support;
 
-namespace Tests.Document
+namespace Tests.Support
 {
     /// <summary>
     /// What tests of clients that start a helper exe themselves (new PDFConverter(),
