@@ -156,9 +156,9 @@ namespace easyPDF_Batch {
 			ownerPw = appData.Printer.OwnerPassword;
 			ownerPwChanged = false;
 
-			comboPermPrint.SelectedIndex = appData.Printer.PermPrint;
-			comboPermExtract.SelectedIndex = appData.Printer.PermExtract;
-			comboPermModify.SelectedIndex = appData.Printer.PermModify;
+			comboPermPrint.SelectedIndex = appData.Printer.PermPrint / 2;
+			comboPermExtract.SelectedIndex = appData.Printer.PermExtract / 2;
+			comboPermModify.SelectedIndex = appData.Printer.PermModify / 4;
 
 			// Standards
 			comboPDFA.SelectedIndex = appData.Printer.PdfA;
@@ -241,10 +241,11 @@ namespace easyPDF_Batch {
 				appData.Printer.OwnerPassword = ownerPw;
 			else appData.Printer.OwnerPassword = string.Empty;
 
-			// The combo index is stored as is: the levels Converter.SetPDFSettings reads.
-			appData.Printer.PermPrint = comboPermPrint.SelectedIndex;
-			appData.Printer.PermExtract = comboPermExtract.SelectedIndex;
-			appData.Printer.PermModify = comboPermModify.SelectedIndex;
+			// Index 0 is not allowed, 1 is allowed: stored as the converter's levels (printing and
+			// extraction 2, changes 4 for full permission; 0 for none).
+			appData.Printer.PermPrint = comboPermPrint.SelectedIndex * 2;
+			appData.Printer.PermExtract = comboPermExtract.SelectedIndex * 2;
+			appData.Printer.PermModify = comboPermModify.SelectedIndex * 4;
 
 			// Standards
 			appData.Printer.PdfA = comboPDFA.SelectedIndex;

@@ -59,9 +59,6 @@ namespace PDF2ImageExplorer
             Mouse.OverrideCursor = null;
         }
 
-        /// <summary>
-        /// A failed conversion throws out of ShowDialog to MainWindow, which shows the message.
-        /// </summary>
         private void RunProgram(string inputFilename, string outputFilename)
         {
             PDFConverter converter = new PDFConverter();
@@ -120,6 +117,11 @@ namespace PDF2ImageExplorer
             try
             {
                 RunProgram(inputFilename, outputFilename);
+            }
+            catch (Exception ex)
+            {
+                // A failed conversion is shown here; the window stays for another try.
+                MessageBox.Show(ex.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             finally
             {

@@ -217,32 +217,12 @@ namespace Tests.PDF2ImageExplorerTests
             File.WriteAllText(Path.Combine(project, "TestPDF2Image.vbproj"), projectGen.GetVbProj());
 
             string log;
-            Assert.True(Run("dotnet", "build TestPDF2Image.sln -nologo", project, out log) == 0, log);
+            Assert.True(ChildProcess.Run("dotnet", "build TestPDF2Image.sln" + ChildProcess.NoBuildServers, project, out log) == 0, log);
 
             // The built program, given input and output, converts through the stand-in.
             string exe = Path.Combine(project, "bin", "Debug", "net48", "TestPDF2Image.exe");
-            Assert.True(Run("mono", "\"" + exe + "\" \"" + input + "\" \"" + Path.Combine(dir, "out.jpg") + "\"", Environment.CurrentDirectory, out log) == 0, log);
+            Assert.True(ChildProcess.Run("mono", "\"" + exe + "\" \"" + input + "\" \"" + Path.Combine(dir, "out.jpg") + "\"", Environment.CurrentDirectory, out log) == 0, log);
             Assert.True(File.Exists(Path.Combine(dir, "out_001.jpg")) && File.Exists(Path.Combine(dir, "out_002.jpg")), log);
-        }
-
-        private static int Run(string file, string args, string cwd, out string log)
-        {
-            ProcessStartInfo psi = new ProcessStartInfo(file, args);
-            psi.WorkingDirectory = cwd;
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.RedirectStandardError = true;
-            // The test host's MSBuild settings are not the child build's.
-            foreach (string name in new[] { "MSBuildExtensionsPath", "MSBuildSDKsPath", "MSBUILD_EXE_PATH", "MSBuildLoadMicrosoftTargetsReadOnly", "VSTEST_HOST_DEBUG" })
-                psi.EnvironmentVariables.Remove(name);
-            using (Process p = Process.Start(psi))
-            {
-                string stdout = p.StandardOutput.ReadToEndAsync().Result;
-                string stderr = p.StandardError.ReadToEnd();
-                p.WaitForExit();
-                log = stdout + stderr;
-                return p.ExitCode;
-            }
         }
     }
 }

@@ -126,16 +126,8 @@ namespace Tests.PrinterExplorerApp
                 "    <Reference Include=\"TORMENEX.easyPDF.Printer\" HintPath=\"" + typeof(Printer).Assembly.Location + "\" />\n" +
                 "  </ItemGroup>\n</Project>\n");
 
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "build Check.vbproj -nologo -v:q -nodeReuse:false -p:UseSharedCompilation=false");
-            info.WorkingDirectory = dir;
-            info.UseShellExecute = false;
-            info.RedirectStandardOutput = true;
-            using (Process build = Process.Start(info))
-            {
-                string log = build.StandardOutput.ReadToEnd();
-                build.WaitForExit();
-                Assert.True(build.ExitCode == 0, log);
-            }
+            string log;
+            Assert.True(ChildProcess.Run("dotnet", "build Check.vbproj" + ChildProcess.NoBuildServers, dir, out log) == 0, log);
             Assert.True(File.Exists(Path.Combine(dir, "bin", "Debug", "net48", "Check.exe")));
         }
 

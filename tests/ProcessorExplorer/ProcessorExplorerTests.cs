@@ -264,20 +264,8 @@ namespace Tests.ProcExplorer
 
             foreach (string dir in new[] { cs, vb })
             {
-                ProcessStartInfo start = new ProcessStartInfo("dotnet", "build TestProcessor.sln -nologo -v:q");
-                start.WorkingDirectory = dir;
-                start.UseShellExecute = false;
-                start.RedirectStandardOutput = true;
-                // The test host's own MSBuild settings must not leak into this build.
-                foreach (string name in start.EnvironmentVariables.Keys.Cast<string>().ToList())
-                    if (name.StartsWith("MSBuild", StringComparison.OrdinalIgnoreCase))
-                        start.EnvironmentVariables.Remove(name);
-                using (Process build = Process.Start(start))
-                {
-                    string log = build.StandardOutput.ReadToEnd();
-                    build.WaitForExit();
-                    Assert.True(build.ExitCode == 0, log);
-                }
+                string log;
+                Assert.True(ChildProcess.Run("dotnet", "build TestProcessor.sln" + ChildProcess.NoBuildServers, dir, out log) == 0, log);
                 Assert.True(File.Exists(Path.Combine(dir, "bin", "Debug", "net48", "TestProcessor.exe")), dir);
             }
         }
