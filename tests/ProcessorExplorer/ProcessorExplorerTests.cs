@@ -204,13 +204,11 @@ namespace Tests.ProcExplorer
             Assert.Equal(expected, Describe(viaRun));
 
             // Build Exe: the generated C# with ProjectGenerator's files, compiled as DoBuildExe does.
-            // Only the processor's construction differs: it asks the loader hosted in this process
-            // for the helper, where the generated direct launch would wait out its 60 s
-            // LaunchTimeout under Mono, whose named events don't cross processes.
+            // Its processor starts the helper directly; DirectLaunch sets the helper's ready event,
+            // which can't cross processes under Mono.
+            DirectLaunch.Prepare();
             PE.ProjectGenerator generator = new PE.ProjectGenerator();
             string main = CsHead + GenerateBody(new PE.CsharpGenerator(), interpreters, 3) + CsTail;
-            Assert.Contains("PDFProcessor processor = new PDFProcessor();", main);
-            main = main.Replace("new PDFProcessor();", "new PDFProcessor() { ForceUseLoader = true };");
             CompilerParameters cp = new CompilerParameters();
             cp.ReferencedAssemblies.Add(Path.Combine(PE.ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFProcessor.dll"));
             cp.ReferencedAssemblies.Add("System.dll");
