@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 
 namespace FormsExplorer
@@ -20,12 +21,18 @@ namespace FormsExplorer
             sb.Append('"');
             foreach (char c in s)
             {
-                // Only quote and backslash are escaped; newlines and other control characters are
-                // copied raw and end up inside the literal.
+                // Quote, backslash, CR, LF and tab are escaped, so a multi-line value stays one
+                // literal.
                 if (c == '"')
                     sb.Append("\\\"");
                 else if (c == '\\')
                     sb.Append("\\\\");
+                else if (c == '\r')
+                    sb.Append("\\r");
+                else if (c == '\n')
+                    sb.Append("\\n");
+                else if (c == '\t')
+                    sb.Append("\\t");
                 else
                     sb.Append(c);
             }
@@ -66,15 +73,31 @@ namespace FormsExplorer
 
         public void DoubleLiteral(double d)
         {
-            // Rounds to one decimal place and uses the current culture's separator, e.g. 2.35 may
-            // give 2.4 or 2,4.
-            sb.AppendFormat("{0:0.0}", d);
+            // The shortest text that reads back as the same value, with a decimal point whatever
+            // the culture, e.g. 1.25 gives 1.25 and 2 gives 2.0.
+            sb.Append(RealText(d));
         }
 
         public void FloatLiteral(double d)
         {
-            // Same rounding as DoubleLiteral plus an f suffix, e.g. 1.25 gives 1.3f.
-            sb.AppendFormat("{0:0.0}f", d);
+            // As DoubleLiteral plus an f suffix, e.g. 1.25 gives 1.25f.
+            sb.Append(RealText(d));
+            sb.Append('f');
+        }
+
+        /// <summary>
+        /// The value in the invariant culture, round-trip, with ".0" added where it would
+        /// otherwise read as an integer (before the exponent, if any).
+        /// </summary>
+        public static string RealText(double d)
+        {
+            string text = d.ToString("R", CultureInfo.InvariantCulture);
+            if (text.IndexOf('.') < 0)
+            {
+                int exponent = text.IndexOf('E');
+                text = exponent < 0 ? text + ".0" : text.Insert(exponent, ".0");
+            }
+            return text;
         }
 
         public void EnumLiteral(string type, string value)

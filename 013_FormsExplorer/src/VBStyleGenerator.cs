@@ -18,11 +18,24 @@ namespace FormsExplorer
         public void StringLiteral(string s)
         {
             sb.Append('"');
-            foreach (char c in s)
+            for (int i = 0; i < s.Length; i++)
             {
-                // A quote inside a VB string is written twice; nothing else is escaped.
+                char c = s[i];
+                // A quote inside a VB string is written twice. VB strings have no escapes, so CR,
+                // LF and tab are joined in as constants: "a" & vbCrLf & "b".
                 if (c == '"')
                     sb.Append("\"\"");
+                else if (c == '\r' && i + 1 < s.Length && s[i + 1] == '\n')
+                {
+                    sb.Append("\" & vbCrLf & \"");
+                    i++;
+                }
+                else if (c == '\r')
+                    sb.Append("\" & vbCr & \"");
+                else if (c == '\n')
+                    sb.Append("\" & vbLf & \"");
+                else if (c == '\t')
+                    sb.Append("\" & vbTab & \"");
                 else
                     sb.Append(c);
             }
@@ -57,12 +70,14 @@ namespace FormsExplorer
 
         public void DoubleLiteral(double d)
         {
-            sb.AppendFormat("{0:0.0}", d);
+            // As CStyleGenerator: round-trip, invariant culture, always with a decimal point.
+            sb.Append(CStyleGenerator.RealText(d));
         }
 
         public void FloatLiteral(double d)
         {
-            sb.AppendFormat("{0:0.0}F", d);
+            sb.Append(CStyleGenerator.RealText(d));
+            sb.Append('F');
         }
 
         public void EnumLiteral(string type, string value)

@@ -143,7 +143,7 @@ namespace PrinterExplorer
 
         public string GetCsProj()
         {
-            return GetProj("Program.cs", "AssemblyInfo.cs", "FormRun.cs", "FormRun.Designer.cs", "Microsoft.CSharp.targets", "", "");
+            return GetProj("");
         }
 
         public string GetVbAssembly()
@@ -255,9 +255,7 @@ namespace PrinterExplorer
 
         public string GetVbProj()
         {
-            return GetProj("TestPrinter.vb", "AssemblyInfo.vb", "FormRun.vb", "FormRun.Designer.vb", "Microsoft.VisualBasic.targets",
-                "    <StartupObject>TestPrinter.TestPrinter</StartupObject>\r\n",
-                "  <ItemGroup>\r\n    <Import Include=\"Microsoft.VisualBasic\" />\r\n    <Import Include=\"System\" />\r\n    <Import Include=\"System.Windows.Forms\" />\r\n  </ItemGroup>\r\n");
+            return GetProj("    <StartupObject>TestPrinter.TestPrinter</StartupObject>\r\n    <MyType>Empty</MyType>\r\n");
         }
 
         /// <summary>
@@ -283,65 +281,39 @@ namespace PrinterExplorer
                 "EndProject\r\n" +
                 "Global\r\n" +
                 "\tGlobalSection(SolutionConfigurationPlatforms) = preSolution\r\n" +
-                "\t\tDebug|x86 = Debug|x86\r\n\t\tRelease|x86 = Release|x86\r\n" +
+                "\t\tDebug|Any CPU = Debug|Any CPU\r\n\t\tRelease|Any CPU = Release|Any CPU\r\n" +
                 "\tEndGlobalSection\r\n" +
                 "\tGlobalSection(ProjectConfigurationPlatforms) = postSolution\r\n" +
-                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Debug|x86.ActiveCfg = Debug|x86\r\n" +
-                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Debug|x86.Build.0 = Debug|x86\r\n" +
-                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Release|x86.ActiveCfg = Release|x86\r\n" +
-                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Release|x86.Build.0 = Release|x86\r\n" +
+                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Debug|Any CPU.ActiveCfg = Debug|Any CPU\r\n" +
+                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Debug|Any CPU.Build.0 = Debug|Any CPU\r\n" +
+                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Release|Any CPU.ActiveCfg = Release|Any CPU\r\n" +
+                "\t\t{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}.Release|Any CPU.Build.0 = Release|Any CPU\r\n" +
                 "\tEndGlobalSection\r\n" +
                 "EndGlobal\r\n";
         }
 
         /// <summary>
-        /// A .NET Framework 4.8 Windows application referencing the SDK's installed assembly.
+        /// An SDK-style .NET Framework 4.8 Windows application that builds every source file of
+        /// the saved folder against the SDK's installed assembly.
         /// </summary>
-        private string GetProj(string program, string assemblyInfo, string form, string formDesigner, string targets, string extraProperties, string extraItems)
+        private string GetProj(string languageProperties)
         {
-            return "<?xml version=\"1.0\" encoding=\"utf-8\"?>\r\n" +
-                "<Project ToolsVersion=\"15.0\" DefaultTargets=\"Build\" xmlns=\"http://schemas.microsoft.com/developer/msbuild/2003\">\r\n" +
-                "  <Import Project=\"$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props\" Condition=\"Exists('$(MSBuildExtensionsPath)\\$(MSBuildToolsVersion)\\Microsoft.Common.props')\" />\r\n" +
+            return "<Project Sdk=\"Microsoft.NET.Sdk\">\r\n" +
                 "  <PropertyGroup>\r\n" +
-                "    <Configuration Condition=\" '$(Configuration)' == '' \">Debug</Configuration>\r\n" +
-                "    <Platform Condition=\" '$(Platform)' == '' \">x86</Platform>\r\n" +
-                "    <ProjectGuid>{6D1B7C1E-4F0B-4E55-9D3A-2B6F3C0A9E11}</ProjectGuid>\r\n" +
                 "    <OutputType>WinExe</OutputType>\r\n" +
+                "    <TargetFramework>net48</TargetFramework>\r\n" +
                 "    <RootNamespace>TestPrinter</RootNamespace>\r\n" +
                 "    <AssemblyName>TestPrinter</AssemblyName>\r\n" +
-                "    <TargetFrameworkVersion>v4.8</TargetFrameworkVersion>\r\n" +
-                extraProperties +
-                "  </PropertyGroup>\r\n" +
-                "  <PropertyGroup Condition=\" '$(Configuration)|$(Platform)' == 'Debug|x86' \">\r\n" +
-                "    <PlatformTarget>x86</PlatformTarget>\r\n" +
-                "    <DebugSymbols>true</DebugSymbols>\r\n" +
-                "    <DebugType>full</DebugType>\r\n" +
-                "    <Optimize>false</Optimize>\r\n" +
-                "    <OutputPath>bin\\Debug\\</OutputPath>\r\n" +
-                "  </PropertyGroup>\r\n" +
-                "  <PropertyGroup Condition=\" '$(Configuration)|$(Platform)' == 'Release|x86' \">\r\n" +
-                "    <PlatformTarget>x86</PlatformTarget>\r\n" +
-                "    <DebugType>pdbonly</DebugType>\r\n" +
-                "    <Optimize>true</Optimize>\r\n" +
-                "    <OutputPath>bin\\Release\\</OutputPath>\r\n" +
+                "    <GenerateAssemblyInfo>false</GenerateAssemblyInfo>\r\n" +
+                languageProperties +
                 "  </PropertyGroup>\r\n" +
                 "  <ItemGroup>\r\n" +
-                "    <Reference Include=\"System\" />\r\n" +
                 "    <Reference Include=\"System.Drawing\" />\r\n" +
                 "    <Reference Include=\"System.Windows.Forms\" />\r\n" +
                 "    <Reference Include=\"TORMENEX.easyPDF.Printer\">\r\n" +
                 "      <HintPath>" + GetInstallDir() + "\\TORMENEX.easyPDF.Printer.dll</HintPath>\r\n" +
                 "    </Reference>\r\n" +
                 "  </ItemGroup>\r\n" +
-                "  <ItemGroup>\r\n" +
-                "    <Compile Include=\"" + assemblyInfo + "\" />\r\n" +
-                "    <Compile Include=\"" + program + "\" />\r\n" +
-                "    <Compile Include=\"" + form + "\">\r\n      <SubType>Form</SubType>\r\n    </Compile>\r\n" +
-                "    <Compile Include=\"" + formDesigner + "\">\r\n      <DependentUpon>" + form + "</DependentUpon>\r\n    </Compile>\r\n" +
-                "    <EmbeddedResource Include=\"FormRun.resx\">\r\n      <DependentUpon>" + form + "</DependentUpon>\r\n    </EmbeddedResource>\r\n" +
-                "  </ItemGroup>\r\n" +
-                extraItems +
-                "  <Import Project=\"$(MSBuildToolsPath)\\" + targets + "\" />\r\n" +
                 "</Project>\r\n";
         }
     }

@@ -280,7 +280,8 @@ namespace PrinterExplorer
             this.sb.Append("Dim ");
             this.sb.Append(obj);
             this.sb.Append(" As ");
-            this.sb.Append(className);
+            // Callers name the integer type as "int", which VB spells Integer.
+            this.sb.Append(className == "int" ? "Integer" : className);
             this.sb.Append(" = ");
             this.insideAssignment = true;
         }

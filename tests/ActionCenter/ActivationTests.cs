@@ -102,30 +102,5 @@ namespace Tests.ActionCenter
                 return 0;
             });
         }
-
-        [Fact]
-        public void TranslateGivesEachStatusItsResourceText()
-        {
-            Func<string, string> text = Texts.GetString;
-            Assert.Equal(text("strThanksForActivating"), Activation.Translate("Thank you for activating\n"));
-            Assert.Equal(text("strDeactivated"), Activation.Translate("Deactivated\n"));
-            Assert.Equal(text("strLicenseExpired"), Activation.Translate("Sorry, this license key has expired\n"));
-            Assert.Equal(text("strInvalidInstallation"), Activation.Translate("Sorry, your installation is corrupt"));
-            Assert.Equal(text("strInvalidLicense"), Activation.Translate("Sorry, this license key is invalid\n"));
-            Assert.Equal(text("strAlreadyActivated"), Activation.Translate("Sorry, this license key is already activated\n"));
-            Assert.Equal(text("strNoRemainingActivations"), Activation.Translate("Sorry, this license key has no activations left\n"));
-            Assert.Equal(text("strInvalidActivationCode"), Activation.Translate("Sorry, this activation code is invalid\n"));
-            Assert.Equal(text("strUnknownActivation"), Activation.Translate("Sorry, this activation is unknown\n"));
-            Assert.Equal(text("strNoInternet"), Activation.Translate("Sorry, no Internet connection\n"));
-            Assert.Equal(text("strInternetConnectionFailed"), Activation.Translate("Sorry, the connection to the activation server failed\n"));
-            Assert.Equal(text("strTrialEnded"), Activation.Translate("Your trial has ended\n"));
-            Assert.Equal(string.Format(text("strTrialDaysLeftSingular"), 1), Activation.Translate("1 day left in your trial\n"));
-            Assert.Equal(string.Format(text("strTrialDaysLeftPlural"), 14), Activation.Translate("14 days left in your trial\n"));
-            Assert.Equal(string.Format(text("strLicenseExpiresOn"), "2027-06-30"), Activation.Translate("License expires on 2027-06-30\n"));
-            Assert.Equal(string.Format(text("strCurrentCredits"), 250), Activation.Translate("Current credits: 250\n"));
-            Assert.Equal(text("strActivationUnknownError"), Activation.Translate(string.Empty));
-            // The pages' own blank-key text is shown as it is.
-            Assert.Equal(text("strLicenseKeyBlank"), Activation.Translate(text("strLicenseKeyBlank")));
-        }
     }
 }

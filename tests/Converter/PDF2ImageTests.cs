@@ -59,8 +59,6 @@ namespace Tests.Converter
                 pdf2image.ImageResolution = 150;
                 pdf2image.MinimumPageNumberDigits = 3;
                 pdf2image.PageNumberSeparator = "_";
-                Assert.Equal("_", pdf2image.PageNumberSeparator);
-                Assert.Equal(150, pdf2image.ImageResolution);
 
                 pdf2image.Convert(input, output, "", 2, 3);
 

@@ -21,7 +21,8 @@ namespace Tests.Document
                 PdfArray annots = new PdfArray(doc);
                 page.Elements["/Annots"] = annots;
 
-                PdfDictionary name = Add(doc, page, fields, annots, "/Tx", "name", 0);
+                // Multiline (bit 13).
+                PdfDictionary name = Add(doc, page, fields, annots, "/Tx", "name", 1 << 12);
                 name.Elements.SetString("/V", "Alice");
                 name.Elements.SetInteger("/MaxLen", 20);
 

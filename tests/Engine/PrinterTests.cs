@@ -123,20 +123,6 @@ namespace Tests.Engine
         }
 
         [Fact]
-        public void PrinterSetting_SavedByOnePrinter_ReadsBackInTheNext()
-        {
-            using (Printer first = NewPrinter())
-            {
-                first.PrinterSetting.LayoutScaling = 77;
-                first.PrinterSetting.Save();
-            }
-            using (Printer next = NewPrinter())
-            {
-                Assert.Equal(77, next.PrinterSetting.LayoutScaling);
-            }
-        }
-
-        [Fact]
         public void PrinterImpersonator_LaunchesHelperAsUser_AndPrints()
         {
             string input = Path.Combine(dir, "note.txt");

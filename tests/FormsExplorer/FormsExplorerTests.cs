@@ -60,7 +60,8 @@ namespace Tests.FormsExplorerTests
 
             TextEntry name = (TextEntry)entries[0];
             Assert.Equal(20, name.maxLen);
-            Assert.False(name.multiline || name.password);
+            Assert.True(name.multiline);
+            Assert.False(name.password);
             Assert.Equal(new[] { "Yes" }, ((CheckEntry)entries[1]).itemValues);
             RadioEntry color = (RadioEntry)entries[2];
             Assert.Equal(new[] { "Red", "Blue" }, color.itemValues);
@@ -82,12 +83,13 @@ namespace Tests.FormsExplorerTests
             string output = Path.Combine(dir, "filled.pdf");
             FormPdf.Make(input);
             List<FormEntry> entries = Read(input);
-            // Text, check on, radio Red, a custom combo value, two of the list's items.
-            List<string[]> values = new List<string[]> { new[] { "Bob \"B\"" }, new[] { "Yes" }, new[] { "Red" }, new[] { "XL" }, new[] { "a", "c" } };
+            // Two lines of text, check on, radio Red, a custom combo value, two of the list's items.
+            const string text = "Bob \"B\"\r\nrow\t2";
+            List<string[]> values = new List<string[]> { new[] { text }, new[] { "Yes" }, new[] { "Red" }, new[] { "XL" }, new[] { "a", "c" } };
 
             string vb = FormCode.Generate("VB.NET", entries, values);
             Assert.Contains("Dim field1 As TextField = CType(doc.FormFields(New NameOrIndex(\"name\")), TextField)", vb);
-            Assert.Contains("field1.Value = \"Bob \"\"B\"\"\"", vb);
+            Assert.Contains("field1.Value = \"Bob \"\"B\"\"\" & vbCrLf & \"row\" & vbTab & \"2\"", vb);
             string java = FormCode.Generate("Java", entries, values);
             Assert.Contains("field4.setCustomValue(\"XL\");", java);
             Assert.Contains("field5.setItemSelected(2, true);", java);
@@ -109,7 +111,7 @@ namespace Tests.FormsExplorerTests
                 doc.LaunchTimeout = 20000;
                 doc.Open(output);
                 FormFields fields = doc.FormFields;
-                Assert.Equal("Bob \"B\"", ((TextField)fields[new NameOrIndex("name")]).Value);
+                Assert.Equal(text, ((TextField)fields[new NameOrIndex("name")]).Value);
                 Assert.True(((CheckField)fields[new NameOrIndex("agree")]).get_ItemSelected(0));
                 Assert.Equal("Red", ((RadioField)fields[new NameOrIndex("color")]).SelectedItemValue);
                 Assert.Equal("XL", ((ComboField)fields[new NameOrIndex("size")]).CustomValue);

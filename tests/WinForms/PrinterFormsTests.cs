@@ -63,7 +63,7 @@ namespace Tests.WinForms
         }
 
         [Fact]
-        public void EasyPDFPrinterTest_PrintToPdf_prints_through_the_monitor_with_a_new_digital_ID_signature_watermark_and_metadata()
+        public void EasyPDFPrinterTest_PrintToPdf_makes_a_digital_ID_and_passes_its_signature_watermark_and_metadata_settings_to_the_printer()
         {
             string input = Path.Combine(dir, "report.txt");
             File.WriteAllText(input, "quarterly report");
@@ -98,6 +98,7 @@ namespace Tests.WinForms
             Assert.Equal("TORMENEX", printed.Info.Creator);
             string raw = Raw(output);
             Assert.Contains("Printed from: " + input, raw);
+            // The stand-in signs nothing: it lists the signature settings it was given.
             Assert.Contains("Signature: true", raw);
             Assert.Contains("SignatureDigitalIDFileName: " + pfx, raw);
             Assert.Contains("WatermarkColor[0]: 16711680", raw);   // Color.Blue as OLE 0x00BBGGRR

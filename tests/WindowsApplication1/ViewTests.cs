@@ -51,7 +51,8 @@ namespace Tests.WindowsApplication1
                 string text = View(form, withFields);
                 string[] expected =
                 {
-                    "Name:\tname\r\n\r\nProperties:\r\n\tType: Text\r\n\tMultiline: False\r\n\tPassword: False\r\n\tMaxLen: 20\r\nValue:\r\n\tAlice\r\n",
+                    // A multiline value is written as it is.
+                    "Name:\tname\r\n\r\nProperties:\r\n\tType: Text\r\n\tMultiline: True\r\n\tPassword: False\r\n\tMaxLen: 20\r\nValue:\r\nAlice",
                     "Name:\tagree\r\n\r\nProperties:\r\n\tType: Check box\r\nValue:\r\n\t[ ]  Yes\r\n",
                     "Name:\tcolor\r\n\r\nProperties:\r\n\tType: Radio button\r\n\tNoToggleToOff: True\r\nValue:\r\n\t[ ]  Red\r\n\t[o]  Blue\r\n",
                     "Name:\tsize\r\n\r\nProperties:\r\n\tType: Combo box\r\n\tCustom Value: N/A\r\nValue:\r\n\t[ ]  S\r\n\t[o]  M\r\n\t[ ]  L\r\n",
