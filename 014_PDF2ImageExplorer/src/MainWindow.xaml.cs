@@ -316,6 +316,25 @@ namespace PDF2ImageExplorer
          }
       }
 
+      private string GetImageFormatStr()
+      {
+         switch(comboBoxImageFormat.SelectedIndex)
+         {
+            case 0:
+               return "CNV_IMAGE_FMT_BMP";
+            case 1:
+               return "CNV_IMAGE_FMT_JPEG";
+            case 2:
+               return "CNV_IMAGE_FMT_PNG";
+            case 3:
+               return "CNV_IMAGE_FMT_GIF";
+            case 4:
+               return "CNV_IMAGE_FMT_TIFF";
+            default:
+               throw new Exception("Invalid image format");
+         }
+      }
+
       private cnvImageColor GetImageColorEnum()
       {
          // The colour is read from Items by index instead of from Text, because Text may still
@@ -331,6 +350,25 @@ namespace PDF2ImageExplorer
                return cnvImageColor.CNV_IMAGE_CLR_8BIT;
             case "RGB Color (24-bit)":
                return cnvImageColor.CNV_IMAGE_CLR_24BIT;
+            default:
+               throw new Exception("Invalid image color");
+         }
+      }
+
+      private string GetImageColorStr()
+      {
+         // Text is used here, while GetImageColorEnum uses the selected item. The two agree only
+         // once the selection has settled.
+         switch(comboBoxImageColor.Text)
+         {
+            case "B&W (1-bit)":
+               return "CNV_IMAGE_CLR_BW";
+            case "Grayscale (8-bit)":
+               return "CNV_IMAGE_CLR_GRAY";
+            case "Paletted Color (8-bit)":
+               return "CNV_IMAGE_CLR_8BIT";
+            case "RGB Color (24-bit)":
+               return "CNV_IMAGE_CLR_24BIT";
             default:
                throw new Exception("Invalid image color");
          }
@@ -362,6 +400,37 @@ namespace PDF2ImageExplorer
                return cnvTiffCompression.CNV_TIFF_COMPRESSION_JPEG;
             case "Uncompressed":
                return cnvTiffCompression.CNV_TIFF_COMPRESSION_NONE;
+            default:
+               throw new Exception("Unknown compression");
+         }
+      }
+
+      private string GetTiffCompressionStr()
+      {
+         switch(comboBoxCompression.Text)
+         {
+            case "Fax Group 3":
+               return "CNV_TIFF_COMPRESSION_CCITTFAX3";
+            case "Fax Group 4":
+               return "CNV_TIFF_COMPRESSION_CCITTFAX4";
+            case "Fax G3 Class F 204x98":
+               return "CNV_TIFF_COMPRESSION_CLASSF204X98_G3";
+            case "Fax G3 Class F 204x196":
+               return "CNV_TIFF_COMPRESSION_CLASSF204X196_G3";
+            case "Fax G4 Class F 204x98":
+               return "CNV_TIFF_COMPRESSION_CLASSF204X98_G4";
+            case "Fax G4 Class F 204x196":
+               return "CNV_TIFF_COMPRESSION_CLASSF204X196_G4";
+            case "LZW":
+               return "CNV_TIFF_COMPRESSION_LZW";
+            case "Packbits":
+               return "CNV_TIFF_COMPRESSION_PACKBITS";
+            case "Run Length (RLE)":
+               return "CNV_TIFF_COMPRESSION_CCITTRLE";
+            case "JPEG":
+               return "CNV_TIFF_COMPRESSION_JPEG";
+            case "Uncompressed":
+               return "CNV_TIFF_COMPRESSION_NONE";
             default:
                throw new Exception("Unknown compression");
          }
@@ -465,14 +534,457 @@ namespace PDF2ImageExplorer
          return settings;
       }
 
+      private string GenerateMainCode(string language, bool gui)
+      {
+         ICodeGenerator gen;
+         string begin;
+         string end;
+
+         switch(language)
+         {
+            case "VB.NET":
+               gen = new VBNetGenerator();
+               // The Tab calls set the starting indent so the generated statements line up inside
+               // the method body of the header text.
+               gen.Tab();
+               gen.Tab();
+               if(!gui)
+                  begin = "Imports TORMENEX.easyPDF.PDFConverter\r\n\r\nModule TestPDF2Image\r\n   Sub Main(Args As String())\r\n      If Args.Length <> 2 Then\r\n         Return\r\n      End If\r\n\r\n      Dim inputFileName As String = Args(0)\r\n      Dim outputFileName As String = Args(1)\r\n";
+               else
+                  begin = "Imports System.Windows.Forms\r\nImports TORMENEX.easyPDF.PDFConverter\r\n\r\nModule TestPDF2Image\r\n   Public Sub RunProgram(converter As PDFConverter, inputFileName As String, outputFileName As String)\r\n";
+               end = gui ? "   End Sub\r\n\r\n   Sub Main(Args As String())\r\n      If Args.Length = 2 Then\r\n         Dim inputFileName As String = Args(0)\r\n         Dim outputFileName As String = Args(1)\r\n         Dim converter As New PDFConverter()\r\n         Try\r\n            RunProgram(converter, inputFileName, outputFileName)\r\n         Catch ex As PDFConverterException\r\n            System.Console.WriteLine(ex.Message)\r\n         Finally\r\n            converter.Dispose()\r\n         End Try\r\n      Else\r\n         If Environment.OSVersion.Version.Major >= 6 Then\r\n            SetProcessDPIAware()\r\n         End If\r\n         Application.EnableVisualStyles()\r\n         Application.SetCompatibleTextRenderingDefault(False)\r\n         Application.Run(New FormRun())\r\n      End If\r\n   End Sub\r\n\r\n   Declare Function SetProcessDPIAware Lib \"user32.dll\" () As Boolean\r\n\r\nEnd Module\r\n" : "   End Sub\r\nEnd Module\r\n";
+               break;
+            case "Java":
+               gen = new JavaGenerator();
+               gen.Tab();
+               gen.Tab();
+               begin = "import com.tormenex.easypdf.converter.*;\r\nimport java.io.File;\r\n\r\npublic class TestPDF2Image\r\n{\r\n   public static void main(String[] args) throws Exception\r\n   {\r\n      if(args.length != 2)\r\n         return;\r\n\r\n      File inputFile = new File(args[0]);\r\n      String inputFileName = inputFile.getCanonicalPath();\r\n\r\n      File outputFile = new File(args[1]);\r\n      String outputFileName = outputFile.getCanonicalPath();\r\n\r\n";
+               end = "   }\r\n}\r\n";
+               break;
+            case "PHP":
+               gen = new PHPGenerator();
+               begin = "<?php\r\nrequire(\"easyPDFConverter.php\");\r\n\r\nif(count($argv) < 3)\r\n{\r\n   echo \"Please pass input file name and output file name.\\n\";\r\n   return;\r\n}\r\n$inputFileName = realpath($argv[1]);\r\nif(!file_exists(dirname($argv[2])))\r\n{\r\n   echo \"Invalid output file name.\\n\";\r\n\treturn;\r\n}\r\n$outputFileName = rtrim(realpath(dirname($argv[2])), DIRECTORY_SEPARATOR) . DIRECTORY_SEPARATOR . basename($argv[2]);\r\n\r\n";
+               end = "?>\r\n";
+               break;
+            case "Python":
+               gen = new PythonGenerator();
+               begin = "import easyPDFConverter\r\nimport sys\r\nimport os.path\r\n\r\nif len(sys.argv) < 3:\r\n   print(\"Please pass input file name and output file name.\")\r\n   sys.exit()\r\ninputFileName = os.path.realpath(sys.argv[1])\r\noutputFileName = os.path.realpath(sys.argv[2])\r\n\r\n";
+               end = "";
+               break;
+            default:
+               gen = new CsharpGenerator();
+               gen.Tab();
+               gen.Tab();
+               gen.Tab();
+               if(!gui)
+                  begin = "using TORMENEX.easyPDF.PDFConverter;\r\n\r\nnamespace TestPDF2Image\r\n{\r\n   class Program\r\n   {\r\n      static void Main(string[] args)\r\n      {\r\n         if(args.Length != 2)\r\n            return;\r\n\r\n         string inputFileName = args[0];\r\n         string outputFileName = args[1];\r\n";
+               else
+                  begin = "using System;\r\nusing System.Windows.Forms;\r\nusing TORMENEX.easyPDF.PDFConverter;\r\n\r\nnamespace TestPDF2Image\r\n{\r\n   class Program\r\n   {\r\n      public static void RunProgram(PDFConverter converter, string inputFileName, string outputFileName)\r\n      {\r\n";
+               end = gui ? "      }\r\n\r\n      [STAThread]\r\n      static void Main(string[] args)\r\n      {\r\n         if(args.Length == 2)\r\n         {\r\n            string inputFileName = args[0];\r\n            string outputFileName = args[1];\r\n            PDFConverter converter = new PDFConverter();\r\n            try\r\n            {\r\n               RunProgram(converter, inputFileName, outputFileName);\r\n            }\r\n            catch(PDFConverterException ex)\r\n            {\r\n               System.Console.WriteLine(ex.Message);\r\n            }\r\n            finally\r\n            {\r\n               converter.Dispose();\r\n            }\r\n         }\r\n         else\r\n         {\r\n            if(Environment.OSVersion.Version.Major >= 6)\r\n               SetProcessDPIAware();\r\n            Application.EnableVisualStyles();\r\n            Application.SetCompatibleTextRenderingDefault(false);\r\n            Application.Run(new FormRun());\r\n         }\r\n      }\r\n\r\n      [System.Runtime.InteropServices.DllImport(\"user32.dll\")]\r\n      private static extern bool SetProcessDPIAware();\r\n   }\r\n}\r\n" : "      }\r\n   }\r\n}\r\n";
+               break;
+         }
+
+         // In C# and VB.NET GUI projects the converter is created and disposed by the emitted Main
+         // around RunProgram. Only the console samples and the Java/PHP/Python outputs create it
+         // here, inside try/finally.
+         if(!gui || language == "Java" || language == "PHP" || language == "Python")
+         {
+            gen.DeclareAndConstruct("PDFConverter", "converter");
+            gen.End();
+            gen.Try();
+         }
+
+         if(oem)
+         {
+            string licenseKey = textBoxLicenseKey.Text;
+            if(licenseKey.Length > 0)
+            {
+               gen.SetProperty("converter", "LicenseKey");
+               gen.ArgString(licenseKey);
+               gen.End();
+            }
+         }
+
+         gen.DeclareAndAssign("PDF2Image", "pdf2image");
+         gen.MemberProperty("converter", "PDF2Image");
+         gen.End();
+
+         gen.SetProperty("pdf2image", "ImageFormat");
+         gen.ArgEnum("cnvImageFormat", GetImageFormatStr());
+         gen.End();
+
+         gen.SetProperty("pdf2image", "ImageColor");
+         gen.ArgEnum("cnvImageColor", GetImageColorStr());
+         gen.End();
+
+         int intValue;
+         // ImageQuality is emitted only where it has an effect: plain JPEG, or TIFF with JPEG
+         // compression.
+         if(comboBoxImageFormat.SelectedIndex == 1 ||
+            (comboBoxImageFormat.SelectedIndex == 4 && comboBoxCompression.Text == "JPEG"))
+         {
+            if (!Int32.TryParse(comboBoxImageQuality.Text, out intValue))
+               intValue = 85;
+            gen.SetProperty("pdf2image", "ImageQuality");
+            gen.ArgInt(intValue);
+            gen.End();
+         }
+         if(comboBoxImageFormat.SelectedIndex == 4) // TIFF
+         {
+            gen.SetProperty("pdf2image", "TiffCompression");
+            gen.ArgEnum("cnvTiffCompression", GetTiffCompressionStr());
+            gen.End();
+
+            int resX;
+            if (!Int32.TryParse(comboBoxImageResolution.Text, out resX))
+               resX = 200;
+            // TIFF uses separate X/Y resolution properties, while the other formats use a single
+            // ImageResolution.
+            gen.SetProperty("pdf2image", "TiffResolutionX");
+            gen.ArgInt(resX);
+            gen.End();
+
+            int resY;
+            if (!Int32.TryParse(comboBoxYResolution.Text, out resY))
+               resY = resX;
+            gen.SetProperty("pdf2image", "TiffResolutionY");
+            gen.ArgInt(resY);
+            gen.End();
+
+            gen.SetProperty("pdf2image", "TiffMultiPage");
+            gen.ArgBool(checkBoxTiffMultiPage.IsChecked == true);
+            gen.End();
+         }
+         else
+         {
+            int res;
+            if (!Int32.TryParse(comboBoxImageResolution.Text, out res))
+               res = 200;
+            gen.SetProperty("pdf2image", "ImageResolution");
+            gen.ArgInt(res);
+            gen.End();
+         }
+
+         gen.SetProperty("pdf2image", "AddPageNumberForSingleFileOutput");
+         gen.ArgBool(checkBoxSingleFilePageNo.IsChecked == true);
+         gen.End();
+
+         if (!Int32.TryParse(comboBoxDigits.Text, out intValue))
+            intValue = 3;
+         gen.SetProperty("pdf2image", "MinimumPageNumberDigits");
+         gen.ArgInt(intValue);
+         gen.End();
+
+         gen.SetProperty("pdf2image", "PageNumberSeparator");
+         gen.ArgString(comboBoxSeparator.Text);
+         gen.End();
+
+         double dblValue;
+         if (!Double.TryParse(textBoxPageTimeout.Text, out dblValue))
+            dblValue = 5;
+         gen.SetProperty("pdf2image", "PageConversionTimeout");
+         gen.ArgInt((int)(dblValue * 60000.0));
+         gen.End();
+
+         if (!Double.TryParse(textBoxFileTimeout.Text, out dblValue))
+            dblValue = 10;
+         gen.SetProperty("pdf2image", "FileConversionTimeout");
+         gen.ArgInt((int)(dblValue * 60000.0));
+         gen.End();
+
+         // The arguments after the two file names are an empty string, then 1 and -1. They are
+         // emitted unchanged for every language.
+         gen.Call("pdf2image", "Convert");
+         gen.ArgVariable("inputFileName");
+         gen.ArgVariable("outputFileName");
+         gen.ArgString("");
+         gen.ArgInt(1);
+         gen.ArgInt(-1);
+         gen.End();
+
+         if(!gui || language == "Java" || language == "PHP" || language == "Python")
+         {
+            gen.Catch("PDFConverterException", "ex");
+            gen.WriteExceptionToConsole("ex");
+            gen.Finally();
+            gen.CallDispose("converter");
+            gen.End();
+            gen.EndTry();
+         }
+
+         // The generator holds the body. Its string form is placed between the language-specific
+         // header and footer.
+         return begin + gen + end;
+      }
+
       private bool DoRefreshCode(string language)
       {
          // The code view always shows the console version (gui=false), while saved projects and
          // built executables use the GUI version.
-         string code = NewConverterProgram().GenerateMainCode(language, false);
+         string code = GenerateMainCode(language, false);
          pageCodeView.UpdateCode(code);
 
          return true;
+      }
+
+      private bool DoSaveProject(string language, string path)
+      {
+         bool success = false;
+         string main = GenerateMainCode(language, true);
+
+         // Every file is checked before any is written, so a clash leaves the folder untouched
+         // instead of half-written.
+         if(language == "Java")
+         {
+            string mainJava = Path.Combine(path, "TestPDF2Image.java");
+            string buildBat = Path.Combine(path, "build.bat");
+            string runBat = Path.Combine(path, "TestPDF2Image.bat");
+
+            if(File.Exists(mainJava))
+            {
+               ErrorFileExists(mainJava);
+               return false;
+            }
+            if(File.Exists(buildBat))
+            {
+               ErrorFileExists(buildBat);
+               return false;
+            }
+            if(File.Exists(runBat))
+            {
+               ErrorFileExists(runBat);
+               return false;
+            }
+
+            ProjectGenerator projectGen = new ProjectGenerator();
+
+            File.WriteAllText(mainJava, main);
+            File.WriteAllText(buildBat, projectGen.GetJavaBuildBat());
+            File.WriteAllText(runBat, projectGen.GetJavaRunBat());
+
+            success = true;
+         }
+         else if(language == "VB.NET")
+         {
+            string assemblyInfoVb = Path.Combine(path, "AssemblyInfo.vb");
+            string programVb = Path.Combine(path, "TestPDF2Image.vb");
+            string mainSln = Path.Combine(path, "TestPDF2Image.sln");
+            string mainVbProj = Path.Combine(path, "TestPDF2Image.vbproj");
+            string formVb = Path.Combine(path, "FormRun.vb");
+            string formDesignerVb = Path.Combine(path, "FormRun.Designer.vb");
+            string formResX = Path.Combine(path, "FormRun.resx");
+
+            if(File.Exists(assemblyInfoVb))
+            {
+               ErrorFileExists(assemblyInfoVb);
+               return false;
+            }
+            if(File.Exists(programVb))
+            {
+               ErrorFileExists(programVb);
+               return false;
+            }
+            if(File.Exists(formVb))
+            {
+               ErrorFileExists(formVb);
+               return false;
+            }
+            if(File.Exists(formDesignerVb))
+            {
+               ErrorFileExists(formDesignerVb);
+               return false;
+            }
+            if(File.Exists(formResX))
+            {
+               ErrorFileExists(formResX);
+               return false;
+            }
+            if(File.Exists(mainSln))
+            {
+               ErrorFileExists(mainSln);
+               return false;
+            }
+            if(File.Exists(mainVbProj))
+            {
+               ErrorFileExists(mainVbProj);
+               return false;
+            }
+
+            ProjectGenerator projectGen = new ProjectGenerator();
+
+            File.WriteAllText(programVb, main);
+
+            File.WriteAllText(formVb, projectGen.GetVbForm());
+            File.WriteAllText(formDesignerVb, projectGen.GetVbFormDesigner(GetOutputExt(), GetOutputFilter()));
+            File.WriteAllText(formResX, projectGen.GetVisualStudioResx());
+
+            File.WriteAllText(assemblyInfoVb, projectGen.GetVbAssembly());
+            File.WriteAllText(mainSln, projectGen.GetVbSln());
+            File.WriteAllText(mainVbProj, projectGen.GetVbProj());
+
+            success = true;
+         }
+         else if(language == "PHP")
+         {
+            string mainPHP = Path.Combine(path, "TestPDF2Image.php");
+            string runBat = Path.Combine(path, "TestPDF2Image.bat");
+            string converterPHP = Path.Combine(path, "easyPDFConverter.php");
+
+            if(File.Exists(mainPHP))
+            {
+               ErrorFileExists(mainPHP);
+               return false;
+            }
+            if(File.Exists(runBat))
+            {
+               ErrorFileExists(runBat);
+               return false;
+            }
+            if(File.Exists(converterPHP))
+            {
+               ErrorFileExists(converterPHP);
+               return false;
+            }
+
+            try
+            {
+               // The PHP/Python sample needs the converter wrapper next to it. If the copy fails,
+               // the method returns false silently, after the existence checks and before anything
+               // else is written.
+               File.Copy(Path.Combine(programPath, "easyPDFConverter.php"), converterPHP, true);
+            }
+            catch
+            {
+               return false;
+            }
+
+            File.WriteAllText(mainPHP, main);
+            File.WriteAllText(runBat, "@php TestPDF2Image.php %1 %2");
+
+            success = true;
+         }
+         else if(language == "Python")
+         {
+            string mainPy = Path.Combine(path, "TestPDF2Image.py");
+            string runBat = Path.Combine(path, "TestPDF2Image.bat");
+            string converterPy = Path.Combine(path, "easyPDFConverter.py");
+
+            if(File.Exists(mainPy))
+            {
+               ErrorFileExists(mainPy);
+               return false;
+            }
+            if(File.Exists(runBat))
+            {
+               ErrorFileExists(runBat);
+               return false;
+            }
+            if(File.Exists(converterPy))
+            {
+               ErrorFileExists(converterPy);
+               return false;
+            }
+
+            try
+            {
+               File.Copy(Path.Combine(programPath, "easyPDFConverter.py"), converterPy, true);
+            }
+            catch
+            {
+               return false;
+            }
+
+            File.WriteAllText(mainPy, main);
+            File.WriteAllText(runBat, "@python TestPDF2Image.py %1 %2");
+
+            success = true;
+         }
+         else
+         {
+            string assemblyInfoCs = Path.Combine(path, "AssemblyInfo.cs");
+            string programCs = Path.Combine(path, "Program.cs");
+            string mainSln = Path.Combine(path, "TestPDF2Image.sln");
+            string mainCsProj = Path.Combine(path, "TestPDF2Image.csproj");
+            string formCs = Path.Combine(path, "FormRun.cs");
+            string formDesignerCs = Path.Combine(path, "FormRun.Designer.cs");
+            string formResX = Path.Combine(path, "FormRun.resx");
+
+            if(File.Exists(assemblyInfoCs))
+            {
+               ErrorFileExists(assemblyInfoCs);
+               return false;
+            }
+            if(File.Exists(programCs))
+            {
+               ErrorFileExists(programCs);
+               return false;
+            }
+            if(File.Exists(formCs))
+            {
+               ErrorFileExists(formCs);
+               return false;
+            }
+            if(File.Exists(formDesignerCs))
+            {
+               ErrorFileExists(formDesignerCs);
+               return false;
+            }
+            if(File.Exists(formResX))
+            {
+               ErrorFileExists(formResX);
+               return false;
+            }
+            if(File.Exists(mainSln))
+            {
+               ErrorFileExists(mainSln);
+               return false;
+            }
+            if(File.Exists(mainCsProj))
+            {
+               ErrorFileExists(mainCsProj);
+               return false;
+            }
+
+            ProjectGenerator projectGen = new ProjectGenerator();
+
+            File.WriteAllText(programCs, main);
+
+            File.WriteAllText(formCs, projectGen.GetCsForm());
+            File.WriteAllText(formDesignerCs, projectGen.GetCsFormDesigner(GetOutputExt(), GetOutputFilter()));
+            File.WriteAllText(formResX, projectGen.GetVisualStudioResx());
+
+            File.WriteAllText(assemblyInfoCs, projectGen.GetCsAssembly());
+            File.WriteAllText(mainSln, projectGen.GetCsSln());
+            File.WriteAllText(mainCsProj, projectGen.GetCsProj());
+
+            success = true;
+         }
+
+         return success;
+      }
+
+      private bool DoBuildExe(string exeFilename)
+      {
+         ProjectGenerator projectGen = new ProjectGenerator();
+
+         Microsoft.CSharp.CSharpCodeProvider provider = new CSharpCodeProvider();
+         CompilerParameters csCompilerParameters = new CompilerParameters();
+         // The generated C# references the converter assembly from the install directory. BuildExe
+         // also copies the DLL next to the output exe so the program can load it at run time.
+         csCompilerParameters.ReferencedAssemblies.Add(ProjectGenerator.GetInstallDir() + @"\TORMENEX.easyPDF.PDFConverter.dll");
+         csCompilerParameters.ReferencedAssemblies.Add("System.dll");
+         csCompilerParameters.ReferencedAssemblies.Add("System.Drawing.dll");
+         csCompilerParameters.ReferencedAssemblies.Add("System.Windows.Forms.dll");
+         csCompilerParameters.GenerateExecutable = true;
+         // x86 with winexe gives a 32-bit GUI executable, so no console window appears when it is
+         // run without arguments.
+         csCompilerParameters.CompilerOptions = "/optimize /platform:x86 /target:winexe";
+         csCompilerParameters.OutputAssembly = exeFilename;
+         CompilerResults report = provider.CompileAssemblyFromSource(csCompilerParameters, projectGen.GetCsAssembly(), projectGen.GetCsForm(), projectGen.GetCsFormDesigner(GetOutputExt(), GetOutputFilter()), GenerateMainCode("C#", true));
+
+         // Warnings do not count as failure, because only a zero error count is treated as
+         // success. The compiler messages themselves are not shown.
+         return report.Errors.Count == 0;
       }
 
       private void BuildExe()
@@ -493,7 +1005,7 @@ namespace PDF2ImageExplorer
             File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.PDFConverter.dll"), Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "TORMENEX.easyPDF.PDFConverter.dll"), true);
             try
             {
-               if (NewConverterProgram().DoBuildExe(saveExeFileDialog.FileName))
+               if (DoBuildExe(saveExeFileDialog.FileName))
                   MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                else
                   MessageBox.Show("Your executable could not be created!", "Build Exe Failed", MessageBoxButton.OK, MessageBoxImage.Error);
@@ -503,14 +1015,6 @@ namespace PDF2ImageExplorer
                MessageBox.Show(ex.Message, "Build Exe Failed", MessageBoxButton.OK, MessageBoxImage.Error);
             }
          }
-      }
-
-      /// <summary>
-      /// The sample code of the settings shown now.
-      /// </summary>
-      private ConverterProgram NewConverterProgram()
-      {
-         return new ConverterProgram(GetPDF2ImageSettings(), GetOutputExt(), GetOutputFilter(), programPath, ErrorFileExists);
       }
 
       private void ErrorFileExists(string filename)
@@ -532,7 +1036,7 @@ namespace PDF2ImageExplorer
                // refuses to write if any target file already exists.
                if (!Directory.Exists(dlg.SelectedPath))
                   Directory.CreateDirectory(dlg.SelectedPath);
-               if (NewConverterProgram().DoSaveProject(comboBoxLangauge.Text, dlg.SelectedPath) && dlg.OpenAfterSave)
+               if (DoSaveProject(comboBoxLangauge.Text, dlg.SelectedPath) && dlg.OpenAfterSave)
                {
                   try
                   {

@@ -1067,7 +1067,7 @@ namespace PrinterExplorer
             {
                 // The temporary folder is empty, so the existing-file checks in DoSaveProject
                 // cannot fail here.
-                if (!NewPrinterProgram().DoSaveProject(language, this.tempRunPath))
+                if (!DoSaveProject(language, this.tempRunPath))
                     return false;
 
                 string fileExt = string.Empty;
@@ -1488,80 +1488,199 @@ namespace PrinterExplorer
         }
 
         /// <summary>
-        /// The sample program of the conversion chosen now, with the ticked pages' settings.
+        /// Builds a complete sample program in the given language. It uses a fixed header (s1), the
+        /// generated statements, and a fixed footer (s2). With gui set, the C# and VB.NET samples
+        /// wrap the work in RunProgram returning bool and start a form when the program gets no two
+        /// arguments. The other languages ignore gui. Returns "" for an unknown class ID.
         /// </summary>
-        private PrinterProgram NewPrinterProgram()
+        private string GenerateMainCode(string language, bool gui)
         {
             int currentIndex = currentClassID;
-            string key = this.oem ? ((PageLicenseKey)formsRegistry["LicenseKey"]).LicenseKey : string.Empty;
-            return new PrinterProgram(JobClassName(currentIndex), key, GeneratePageCode, GetInputFileDefaultExt(currentIndex), GetInputFileFilter(currentIndex), programPath,
-                () => MessageBox.Show("Internal error", "Internal Error", MessageBoxButton.OK, MessageBoxImage.Hand), ErrorFileExists);
-        }
+            ICodeGenerator codeGen;
+            string s1, s2;
+            switch (language)
+            {
+                case "VB.NET":
+                    codeGen = new VBNetGenerator();
+                    // Each Tab call indents the generated statements one level, to match the
+                    // nesting of s1. C# needs three levels, VB.NET and Java two, PHP and Python
+                    // none.
+                    codeGen.Tab();
+                    codeGen.Tab();
+                    s1 = "Imports TORMENEX.easyPDF.Printer\r\n\r\nModule TestPrinter\r\n   Sub Main(Args As String())\r\n      If Args.Length <> 2 Then\r\n         Return\r\n      End If\r\n\r\n      Dim inputFileName As String = Args(0)\r\n      Dim outputFileName As String = Args(1)\r\n";
+                    s2 = "   End Sub\r\nEnd Module\r\n";
+                    if (gui)
+                    {
+                        s1 = "Imports System.Windows.Forms\r\nImports TORMENEX.easyPDF.Printer\r\n\r\nModule TestPrinter\r\n   Public Function RunProgram(inputFileName As String, outputFileName As String, console As Boolean) As Boolean\r\n";
+                        s2 = "   End Function\r\n\r\n   Sub Main(Args As String())\r\n      If Args.Length = 2 Then\r\n         Dim inputFileName As String = Args(0)\r\n         Dim outputFileName As String = Args(1)\r\n         RunProgram(inputFileName, outputFileName, True)\r\n      Else\r\n         If Environment.OSVersion.Version.Major >= 6 Then\r\n            SetProcessDPIAware()\r\n         End If\r\n         Application.EnableVisualStyles()\r\n         Application.SetCompatibleTextRenderingDefault(False)\r\n         Application.Run(New FormRun())\r\n      End If\r\n   End Sub\r\n\r\n   Declare Function SetProcessDPIAware Lib \"user32.dll\" () As Boolean\r\n\r\nEnd Module\r\n";
+                    }
+                    break;
+                case "Java":
+                    codeGen = new JavaGenerator();
+                    codeGen.Tab();
+                    codeGen.Tab();
+                    // Java turns its arguments into canonical absolute paths before passing them
+                    // to the SDK.
+                    s1 = "import com.tormenex.easypdf.printer.*;\r\nimport java.io.File;\r\n\r\npublic class TestPrinter\r\n{\r\n   public static void main(String[] args) throws Exception\r\n   {\r\n      if(args.length != 2)\r\n         return;\r\n\r\n      File inputFile = new File(args[0]);\r\n      String inputFileName = inputFile.getCanonicalPath();\r\n\r\n      File outputFile = new File(args[1]);\r\n      String outputFileName = outputFile.getCanonicalPath();\r\n\r\n";
+                    s2 = "   }\r\n}\r\n";
+                    break;
+                case "PHP":
+                    codeGen = new PHPGenerator();
+                    // $argv includes the script name, hence the count of 3. The output file may
+                    // not exist yet, so only its folder is resolved and the file name is appended.
+                    s1 = "<?php\r\nrequire(\"easyPDFPrinter.php\");\r\n\r\nif(count($argv) != 3)\r\n{\r\n   echo \"Please pass input file name and output file name.\\n\";\r\n   return;\r\n}\r\n$inputFileName = realpath($argv[1]);\r\nif(!file_exists(dirname($argv[2])))\r\n{\r\n   echo \"Invalid output file name.\\n\";\r\n\treturn;\r\n}\r\n$outputFileName = rtrim(realpath(dirname($argv[2])), DIRECTORY_SEPARATOR) . DIRECTORY_SEPARATOR . basename($argv[2]);\r\n\r\n";
+                    s2 = "?>\r\n";
+                    break;
+                case "Python":
+                    codeGen = new PythonGenerator();
+                    s1 = "import easyPDFPrinter\r\nimport sys\r\nimport os.path\r\n\r\nif len(sys.argv) != 3:\r\n   print(\"Please pass input file name and output file name.\")\r\n   sys.exit()\r\ninputFileName = os.path.realpath(sys.argv[1])\r\noutputFileName = os.path.realpath(sys.argv[2])\r\n\r\n";
+                    s2 = "";
+                    break;
+                // Any language not matched above, including "C#", gets C#.
+                default: // C#
+                    codeGen = new CsharpGenerator();
+                    codeGen.Tab();
+                    codeGen.Tab();
+                    codeGen.Tab();
+                    s1 = "using TORMENEX.easyPDF.Printer;\r\n\r\nnamespace TestPrinter\r\n{\r\n   class Program\r\n   {\r\n      static void Main(string[] args)\r\n      {\r\n         if(args.Length != 2)\r\n            return;\r\n\r\n         string inputFileName = args[0];\r\n         string outputFileName = args[1];\r\n";
+                    s2 = "      }\r\n   }\r\n}\r\n";
+                    if (gui)
+                    {
+                        s1 = "using System;\r\nusing System.Windows.Forms;\r\nusing TORMENEX.easyPDF.Printer;\r\n\r\nnamespace TestPrinter\r\n{\r\n   class Program\r\n   {\r\n      public static bool RunProgram(string inputFileName, string outputFileName, bool console)\r\n      {\r\n";
+                        s2 = "      }\r\n\r\n      [STAThread]\r\n      static void Main(string[] args)\r\n      {\r\n         if(args.Length == 2)\r\n         {\r\n            string inputFileName = args[0];\r\n            string outputFileName = args[1];\r\n            RunProgram(inputFileName, outputFileName, true);\r\n         }\r\n         else\r\n         {\r\n            if(Environment.OSVersion.Version.Major >= 6)\r\n               SetProcessDPIAware();\r\n            Application.EnableVisualStyles();\r\n            Application.SetCompatibleTextRenderingDefault(false);\r\n            Application.Run(new FormRun());\r\n         }\r\n      }\r\n\r\n      [System.Runtime.InteropServices.DllImport(\"user32.dll\")]\r\n      private static extern bool SetProcessDPIAware();\r\n   }\r\n}\r\n";
+                    }
+                    break;
+            }
 
-        /// <summary>
-        /// The Printer property, and class, of the chosen conversion's print job; null for an
-        /// unknown class ID.
-        /// </summary>
-        private string JobClassName(int currentIndex)
-        {
+            codeGen.DeclareAndConstruct("Printer", "printer");
+            codeGen.End();
+            // The Java sample sets useLoader to false right after constructing the printer, before
+            // the try block.
+            if (language == "Java")
+            {
+                codeGen.Assign("printer.useLoader");
+                codeGen.BoolVariable("false");
+                codeGen.End();
+            }
+            codeGen.Try();
+
+            // The key shown in the license page is written into the sample as a string literal.
+            if (this.oem)
+            {
+                string key = ((PageLicenseKey)formsRegistry["LicenseKey"]).LicenseKey;
+                if (key.Length > 0)
+                {
+                    codeGen.SetProperty("printer", "LicenseKey");
+                    codeGen.ArgString(key);
+                    codeGen.End();
+                }
+            }
+
             switch (currentIndex)
             {
                 case CID_PrintJob:
-                    return "PrintJob";
+                    codeGen.DeclareAndAssign("PrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "PrintJob");
+                    codeGen.End();
+                    break;
                 case CID_IEPrintJob:
-                    return "IEPrintJob";
+                    codeGen.DeclareAndAssign("IEPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "IEPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_IEExtendedPrintJob:
-                    return "IEExtendedPrintJob";
+                    codeGen.DeclareAndAssign("IEExtendedPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "IEExtendedPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_HTMLPrintJob:
-                    return "HTMLPrintJob";
+                    codeGen.DeclareAndAssign("HTMLPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "HTMLPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_WordPrintJob:
-                    return "WordPrintJob";
+                    codeGen.DeclareAndAssign("WordPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "WordPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_WordPrintJobEx_XPS:
                 case CID_WordPrintJobEx_Native:
-                    return "WordPrintJobEx";
+                    codeGen.DeclareAndAssign("WordPrintJobEx", "printjob");
+                    codeGen.MemberProperty("printer", "WordPrintJobEx");
+                    codeGen.End();
+                    break;
                 case CID_ExcelPrintJob:
-                    return "ExcelPrintJob";
+                    codeGen.DeclareAndAssign("ExcelPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "ExcelPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_ExcelPrintJobEx_XPS:
                 case CID_ExcelPrintJobEx_Native:
-                    return "ExcelPrintJobEx";
+                    codeGen.DeclareAndAssign("ExcelPrintJobEx", "printjob");
+                    codeGen.MemberProperty("printer", "ExcelPrintJobEx");
+                    codeGen.End();
+                    break;
                 case CID_PowerPointPrintJob:
-                    return "PowerPointPrintJob";
+                    codeGen.DeclareAndAssign("PowerPointPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "PowerPointPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_PowerPointPrintJobEx_XPS:
                 case CID_PowerPointPrintJobEx_Native:
-                    return "PowerPointPrintJobEx";
+                    codeGen.DeclareAndAssign("PowerPointPrintJobEx", "printjob");
+                    codeGen.MemberProperty("printer", "PowerPointPrintJobEx");
+                    codeGen.End();
+                    break;
                 case CID_PublisherPrintJob:
-                    return "PublisherPrintJob";
+                    codeGen.DeclareAndAssign("PublisherPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "PublisherPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_PublisherPrintJobEx_XPS:
                 case CID_PublisherPrintJobEx_Native:
-                    return "PublisherPrintJobEx";
+                    codeGen.DeclareAndAssign("PublisherPrintJobEx", "printjob");
+                    codeGen.MemberProperty("printer", "PublisherPrintJobEx");
+                    codeGen.End();
+                    break;
                 case CID_OutlookPrintJob:
-                    return "OutlookPrintJob";
+                    codeGen.DeclareAndAssign("OutlookPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "OutlookPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_VisioPrintJob:
-                    return "VisioPrintJob";
+                    codeGen.DeclareAndAssign("VisioPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "VisioPrintJob");
+                    codeGen.End();
+                    break;
                 case CID_VisioPrintJobEx_XPS:
                 case CID_VisioPrintJobEx_Native:
-                    return "VisioPrintJobEx";
+                    codeGen.DeclareAndAssign("VisioPrintJobEx", "printjob");
+                    codeGen.MemberProperty("printer", "VisioPrintJobEx");
+                    codeGen.End();
+                    break;
                 case CID_ImagePrintJob:
-                    return "ImagePrintJob";
+                    codeGen.DeclareAndAssign("ImagePrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "ImagePrintJob");
+                    codeGen.End();
+                    break;
                 case CID_Word_OpenOfficePrintJob:
                 case CID_Excel_OpenOfficePrintJob:
                 case CID_PowerPoint_OpenOfficePrintJob:
                 case CID_OpenOfficePrintJob:
-                    return "OpenOfficePrintJob";
+                    codeGen.DeclareAndAssign("OpenOfficePrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "OpenOfficePrintJob");
+                    codeGen.End();
+                    break;
                 case CID_GenericPrintJob:
-                    return "GenericPrintJob";
+                    codeGen.DeclareAndAssign("GenericPrintJob", "printjob");
+                    codeGen.MemberProperty("printer", "GenericPrintJob");
+                    codeGen.End();
+                    break;
                 default:
-                    return null;
+                    MessageBox.Show("Internal error", "Internal Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return "";
             }
-        }
 
-        /// <summary>
-        /// The ticked pages' settings of the chosen conversion, written between its print job and
-        /// PrintOut.
-        /// </summary>
-        private void GeneratePageCode(ICodeGenerator codeGen)
-        {
-            int currentIndex = currentClassID;
             // Tracks whether pdfSettings has already been declared in the generated code.
             bool pdfSettingExists = false;
 
@@ -1847,8 +1966,39 @@ namespace PrinterExplorer
                     break;
                 default:
                     MessageBox.Show("Internal error", "Internal Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                    return;
+                    return "";
             }
+
+            codeGen.Call("printjob", "PrintOut");
+            codeGen.ArgVariable("inputFileName");
+            codeGen.ArgVariable("outputFileName");
+            codeGen.End();
+            codeGen.Catch("PrinterException", "ex");
+            // Only C# and VB.NET have the RunProgram wrapper, so only they report errors to the
+            // GUI and return a bool.
+            if (gui && (language != "Java") && (language != "PHP") && (language != "Python"))
+            {
+                codeGen.WriteExceptionToConsoleOrGui("ex");
+                codeGen.Return();
+                codeGen.ArgBool(false);
+                codeGen.End();
+            }
+            else
+                codeGen.WriteExceptionToConsole("ex");
+            codeGen.Finally();
+            // The printer is disposed in the generated finally block, after both success and
+            // failure.
+            codeGen.CallDispose("printer");
+            codeGen.End();
+            codeGen.EndTry();
+            if (gui && (language != "Java") && (language != "PHP") && (language != "Python"))
+            {
+                codeGen.Return();
+                codeGen.ArgBool(true);
+                codeGen.End();
+            }
+
+            return s1 + codeGen.ToString() + s2;
         }
 
         /// <summary>
@@ -1915,9 +2065,32 @@ namespace PrinterExplorer
         /// </summary>
         private bool DoRefreshCode(string language)
         {
-            string s = NewPrinterProgram().GenerateMainCode(language, false);
+            string s = GenerateMainCode(language, false);
             this.pageCodeView.UpdateCode(s);
             return true;
+        }
+
+        /// <summary>
+        /// Compiles the GUI C# sample, its form and its assembly info into a Windows x86 executable
+        /// that references the installed SDK assembly. Any compiler error, warnings excluded, gives
+        /// false.
+        /// </summary>
+        private bool DoBuildExe(string exeFilename)
+        {
+            int currentIndex = currentClassID;
+            var projGen = new ProjectGenerator();
+            CSharpCodeProvider codeProvider = new CSharpCodeProvider();
+            CompilerParameters myParameters = new CompilerParameters();
+            myParameters.ReferencedAssemblies.Add(ProjectGenerator.GetInstallDir() + "\\TORMENEX.easyPDF.Printer.dll");
+            myParameters.ReferencedAssemblies.Add("System.dll");
+            myParameters.ReferencedAssemblies.Add("System.Drawing.dll");
+            myParameters.ReferencedAssemblies.Add("System.Windows.Forms.dll");
+            myParameters.GenerateExecutable = true;
+            // /target:winexe means the built program opens no console window of its own.
+            myParameters.CompilerOptions = "/optimize /platform:x86 /target:winexe";
+            myParameters.OutputAssembly = exeFilename;
+            CompilerResults results = codeProvider.CompileAssemblyFromSource(myParameters, projGen.GetCsAssembly(), projGen.GetCsForm(), projGen.GetCsFormDesigner(GetInputFileDefaultExt(currentIndex), GetInputFileFilter(currentIndex)), GenerateMainCode("C#", true));
+            return (results.Errors.Count == 0);
         }
 
         private void BuildExe()
@@ -1940,7 +2113,7 @@ namespace PrinterExplorer
                 File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.Printer.dll"), Path.Combine(exeDir, "TORMENEX.easyPDF.Printer.dll"), true);
                 try
                 {
-                    if (NewPrinterProgram().DoBuildExe(saveExeFileDialog.FileName))
+                    if (DoBuildExe(saveExeFileDialog.FileName))
                         MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     else
                         MessageBox.Show("Your executable could not be created!", "Build Exe Failed", MessageBoxButton.OK, MessageBoxImage.Hand);
@@ -1958,6 +2131,233 @@ namespace PrinterExplorer
         }
 
         /// <summary>
+        /// Writes the project files for a language into path. Every target file is checked first,
+        /// and any existing file aborts before anything is written, so a partial project never
+        /// replaces user code. PHP and Python also copy the SDK wrapper script, and a failed copy
+        /// returns false without a message.
+        /// </summary>
+        private bool DoSaveProject(String language, String path)
+        {
+            int currentIndex = currentClassID;
+            bool saved = false;
+            string mainCode = GenerateMainCode(language, true);
+
+            // Java projects come with batch files to build and run the sample.
+            if (language == "Java")
+            {
+                String srcName = System.IO.Path.Combine(path, "TestPrinter.java");
+                String buildName = System.IO.Path.Combine(path, "build.bat");
+                String runName = System.IO.Path.Combine(path, "TestPrinter.bat");
+                if (System.IO.File.Exists(srcName))
+                {
+                    this.ErrorFileExists(srcName);
+                    return false;
+                }
+                if (System.IO.File.Exists(buildName))
+                {
+                    this.ErrorFileExists(buildName);
+                    return false;
+                }
+                if (System.IO.File.Exists(runName))
+                {
+                    this.ErrorFileExists(runName);
+                    return false;
+                }
+                var projGen = new ProjectGenerator();
+                System.IO.File.WriteAllText(srcName, mainCode);
+                System.IO.File.WriteAllText(buildName, projGen.GetJavaBuildBat());
+                System.IO.File.WriteAllText(runName, projGen.GetJavaRunBat());
+                saved = true;
+            }
+            else if (language == "VB.NET")
+            {
+                String asmName = System.IO.Path.Combine(path, "AssemblyInfo.vb");
+                String prgName = System.IO.Path.Combine(path, "TestPrinter.vb");
+                String slnName = System.IO.Path.Combine(path, "TestPrinter.sln");
+                String prjName = System.IO.Path.Combine(path, "TestPrinter.vbproj");
+                String formName = System.IO.Path.Combine(path, "FormRun.vb");
+                String formDesignerName = System.IO.Path.Combine(path, "FormRun.Designer.vb");
+                String formResxName = System.IO.Path.Combine(path, "FormRun.resx");
+
+                if (System.IO.File.Exists(asmName))
+                {
+                    this.ErrorFileExists(asmName);
+                    return false;
+                }
+                if (System.IO.File.Exists(prgName))
+                {
+                    this.ErrorFileExists(prgName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formName))
+                {
+                    this.ErrorFileExists(formName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formDesignerName))
+                {
+                    this.ErrorFileExists(formDesignerName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formResxName))
+                {
+                    this.ErrorFileExists(formResxName);
+                    return false;
+                }
+                if (System.IO.File.Exists(slnName))
+                {
+                    this.ErrorFileExists(slnName);
+                    return false;
+                }
+                if (System.IO.File.Exists(prjName))
+                {
+                    this.ErrorFileExists(prjName);
+                    return false;
+                }
+
+                var projGen = new ProjectGenerator();
+                System.IO.File.WriteAllText(prgName, mainCode);
+                System.IO.File.WriteAllText(formName, projGen.GetVbForm());
+                System.IO.File.WriteAllText(formDesignerName, projGen.GetVbFormDesigner(GetInputFileDefaultExt(currentIndex), GetInputFileFilter(currentIndex)));
+                System.IO.File.WriteAllText(formResxName, projGen.GetVisualStudioResx());
+                System.IO.File.WriteAllText(asmName, projGen.GetVbAssembly());
+                System.IO.File.WriteAllText(slnName, projGen.GetVbSln());
+                System.IO.File.WriteAllText(prjName, projGen.GetVbProj());
+                saved = true;
+            }
+            else if (language == "PHP")
+            {
+                String prgName = System.IO.Path.Combine(path, "TestPrinter.php");
+                String cmdName = System.IO.Path.Combine(path, "TestPrinter.bat");
+                String libName = System.IO.Path.Combine(path, "easyPDFPrinter.php");
+
+                if (System.IO.File.Exists(prgName))
+                {
+                    this.ErrorFileExists(prgName);
+                    return false;
+                }
+                if (System.IO.File.Exists(cmdName))
+                {
+                    this.ErrorFileExists(cmdName);
+                    return false;
+                }
+                if (System.IO.File.Exists(libName))
+                {
+                    this.ErrorFileExists(libName);
+                    return false;
+                }
+
+                try
+                {
+                    System.IO.File.Copy(System.IO.Path.Combine(this.programPath, "easyPDFPrinter.php"), libName, true);
+                }
+                catch
+                {
+                    return false;
+                }
+
+                System.IO.File.WriteAllText(prgName, mainCode);
+                // The batch file passes its first two arguments to the script, which expects them
+                // as input and output file names.
+                System.IO.File.WriteAllText(cmdName, "@php TestPrinter.php %1 %2");
+                saved = true;
+            }
+            else if (language == "Python")
+            {
+                String prgName = System.IO.Path.Combine(path, "TestPrinter.py");
+                String cmdName = System.IO.Path.Combine(path, "TestPrinter.bat");
+                String libName = System.IO.Path.Combine(path, "easyPDFPrinter.py");
+
+                if (System.IO.File.Exists(prgName))
+                {
+                    this.ErrorFileExists(prgName);
+                    return false;
+                }
+                if (System.IO.File.Exists(cmdName))
+                {
+                    this.ErrorFileExists(cmdName);
+                    return false;
+                }
+                if (System.IO.File.Exists(libName))
+                {
+                    this.ErrorFileExists(libName);
+                    return false;
+                }
+
+                try
+                {
+                    System.IO.File.Copy(System.IO.Path.Combine(this.programPath, "easyPDFPrinter.py"), libName, true);
+                }
+                catch
+                {
+                    return false;
+                }
+
+                System.IO.File.WriteAllText(prgName, mainCode);
+                System.IO.File.WriteAllText(cmdName, "@python TestPrinter.py %1 %2");
+                saved = true;
+            }
+            else // C#
+            {
+                String asmName = System.IO.Path.Combine(path, "AssemblyInfo.cs");
+                String prgName = System.IO.Path.Combine(path, "Program.cs");
+                String slnName = System.IO.Path.Combine(path, "TestPrinter.sln");
+                String prjName = System.IO.Path.Combine(path, "TestPrinter.csproj");
+                String formName = System.IO.Path.Combine(path, "FormRun.cs");
+                String formDesignerName = System.IO.Path.Combine(path, "FormRun.Designer.cs");
+                String formResxName = System.IO.Path.Combine(path, "FormRun.resx");
+
+                if (System.IO.File.Exists(asmName))
+                {
+                    this.ErrorFileExists(asmName);
+                    return false;
+                }
+                if (System.IO.File.Exists(prgName))
+                {
+                    this.ErrorFileExists(prgName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formName))
+                {
+                    this.ErrorFileExists(formName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formDesignerName))
+                {
+                    this.ErrorFileExists(formDesignerName);
+                    return false;
+                }
+                if (System.IO.File.Exists(formResxName))
+                {
+                    this.ErrorFileExists(formResxName);
+                    return false;
+                }
+                if (System.IO.File.Exists(slnName))
+                {
+                    this.ErrorFileExists(slnName);
+                    return false;
+                }
+                if (System.IO.File.Exists(prjName))
+                {
+                    this.ErrorFileExists(prjName);
+                    return false;
+                }
+
+                var projGen = new ProjectGenerator();
+                System.IO.File.WriteAllText(prgName, mainCode);
+                System.IO.File.WriteAllText(formName, projGen.GetCsForm());
+                System.IO.File.WriteAllText(formDesignerName, projGen.GetCsFormDesigner(GetInputFileDefaultExt(currentIndex), GetInputFileFilter(currentIndex)));
+                System.IO.File.WriteAllText(formResxName, projGen.GetVisualStudioResx());
+                System.IO.File.WriteAllText(asmName, projGen.GetCsAssembly());
+                System.IO.File.WriteAllText(slnName, projGen.GetCsSln());
+                System.IO.File.WriteAllText(prjName, projGen.GetCsProj());
+                saved = true;
+            }
+
+            return saved;
+        }
+
+        /// <summary>
         /// Asks for a folder, creates it if needed, and saves the project for the selected
         /// language. Errors are shown here. A failure to open the folder afterwards is ignored.
         /// </summary>
@@ -1972,7 +2372,7 @@ namespace PrinterExplorer
                 {
                     if (!Directory.Exists(dlg.SelectedPath))
                         Directory.CreateDirectory(dlg.SelectedPath);
-                    if (NewPrinterProgram().DoSaveProject(comboBoxLangauge.Text, dlg.SelectedPath))
+                    if (DoSaveProject(comboBoxLangauge.Text, dlg.SelectedPath))
                     {
                         if (dlg.OpenAfterSave)
                         {

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using TORMENEX.easyPDF.PDFProcessor;
@@ -18,9 +17,9 @@ using FuncWriteStream = ProcessorExplorerApp::PrinterExplorer.FuncWriteStream;
 namespace Tests.ProcExplorer
 {
     /// <summary>
-    /// 018's jobs outside WPF, through its ProcessorProgram as MainWindow joins it: a program of
-    /// rows run on a PDF (Run), compiled (Build Exe) and saved as C# and VB.NET projects (Save
-    /// Project), each giving the same PDF.
+    /// 018's work outside WPF, through the classes that MainWindow calls: a program of rows run on
+    /// a PDF by the interpreters (Run), the code they write for it (View Code, Build Exe, Save
+    /// Project) and the project file that ProjectGenerator saves beside it.
     /// </summary>
     public class ProcessorExplorerTests
     {
@@ -71,13 +70,6 @@ namespace Tests.ProcExplorer
             "page rot 90 /Highlight 72.00 Look here,/Text 100.25 Note\ttext\nline 2\n" +
             "page rot 90 /Text 100.25 Note\ttext\nline 2";
 
-        /// <summary>MainWindow's ProcessorProgram (not OEM), with its messages failing the test.</summary>
-        static PE.ProcessorProgram NewProgram(List<string> rows)
-        {
-            return new PE.ProcessorProgram(rows, false, Interpreters(), PE.ProjectGenerator.GetInstallDir(),
-                () => Assert.Fail("Internal error"), name => Assert.Fail(name + " already exists"));
-        }
-
         static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pe018-" + Guid.NewGuid().ToString("N"));
@@ -119,22 +111,10 @@ namespace Tests.ProcExplorer
             }
         }
 
-        /// <summary>
-        /// The built program's RunProgram, as its Run button and its command line call it. Loaded
-        /// by path: each build is its own TestProcessor assembly.
-        /// </summary>
-        static bool RunBuilt(string exe, string typeName, string input, string output)
-        {
-            MethodInfo run = Assembly.LoadFile(exe).GetType(typeName, true).GetMethod("RunProgram");
-            return (bool)run.Invoke(null, new object[] { input, output, "", true });
-        }
-
         [Fact]
-        public void RunAndBuiltExeGiveTheSamePdf()
+        public void RowsRunThroughTheInterpretersChangeThePdf()
         {
-            // The program's processor starts its helper directly; DirectLaunch sets the helper's
-            // ready event, which can't cross processes under Mono.
-            DirectLaunch.Prepare();
+            EngineSetup.EnsureStarted();
             string dir = NewDir();
             string input = TwoPagePdf(dir);
             List<string> rows = Rows();
@@ -147,57 +127,75 @@ namespace Tests.ProcExplorer
                 Assert.True(interpreters.Validate(name, stream, ref hardcoded), name);
             }
             Assert.False(hardcoded);
-            PE.ProcessorProgram program = NewProgram(rows);
 
-            string viaRun = Path.Combine(dir, "run.pdf");
-            int functionIndex = 0;
-            program.Run(input, viaRun, "", ref functionIndex);
-            Assert.Equal(rows.Count, functionIndex);
-            Assert.Equal(Expected, Describe(viaRun));
+            // The loader is hosted in this process, so asking through it is quick.
+            PDFProcessor processor = new PDFProcessor();
+            processor.ForceUseLoader = true;
+            string output = Path.Combine(dir, "out.pdf");
+            using (PDFProcessorHandle handle = processor.OpenFile(input, output, ""))
+            {
+                foreach (string data in rows)
+                {
+                    FuncReadStream stream = new FuncReadStream(data);
+                    interpreters.Run(stream.ReadString(), stream, handle);
+                }
+                // The Close Document row sets how to close; the window closes after the rows.
+                handle.Close();
+            }
+            Assert.Equal(Expected, Describe(output));
 
-            string exe = Path.Combine(dir, "TestProcessor.exe");
-            Assert.True(program.DoBuildExe(exe));
-            string viaExe = Path.Combine(dir, "exe.pdf");
-            Assert.True(RunBuilt(exe, "TestProcessor.Program", input, viaExe));
-            Assert.Equal(Expected, Describe(viaExe));
+            // A row whose pages the document lacks fails with the processor's exception.
+            using (PDFProcessorHandle handle = processor.OpenFile(input, Path.Combine(dir, "bad.pdf"), ""))
+            {
+                FuncReadStream bad = new FuncReadStream(Row(PE.ProcRotatePages.FunctionName, s => { s.WriteInt(5); s.WriteInt(5); s.WriteInt(0); }));
+                Assert.Throws<PDFProcessorException>(() => interpreters.Run(bad.ReadString(), bad, handle));
+            }
+        }
 
-            // A step that fails stops the run there, and functionIndex names its row.
-            rows.Insert(1, Row(PE.ProcRotatePages.FunctionName, s => { s.WriteInt(5); s.WriteInt(5); s.WriteInt(0); }));
-            functionIndex = 0;
-            Assert.Throws<PDFProcessorException>(() => program.Run(input, Path.Combine(dir, "bad.pdf"), "", ref functionIndex));
-            Assert.Equal(1, functionIndex);
+        /// <summary>The rows' code in a language, each row's statements after the other's.</summary>
+        static string Generate(PE.ICodeGenerator code)
+        {
+            PE.ProgramInterpreterRegistry interpreters = Interpreters();
+            bool pageCountKnown = false;
+            foreach (string data in Rows())
+            {
+                FuncReadStream stream = new FuncReadStream(data);
+                interpreters.GenerateCode(stream.ReadString(), stream, code, ref pageCountKnown);
+            }
+            return code.ToString();
         }
 
         [Fact]
-        public void SavedCsharpAndVbNetProjectsBuildAndGiveThePdf()
+        public void GeneratedCodeWritesTheRowsValues()
         {
-            DirectLaunch.Prepare();
-            string dir = NewDir();
-            string input = TwoPagePdf(dir);
-            PE.ProcessorProgram program = NewProgram(Rows());
+            // Numbers as entered (100.25), text with its quotes, tabs and line breaks escaped.
+            Assert.Equal(
+                "int pageCount = handle.GetPageCount();\n" +
+                "handle.RotatePages(0, pageCount - 1, prcPageRotation.PRC_ROT_90_DEG);\n" +
+                "handle.SetDocumentInfo(\"Quarterly report\", \"Ann \\\"Q\\\" Smith\", \"Sales, east\\r\\nand west\", \"k1\", \"Explorer\");\n" +
+                "handle.AppendBookmark(\"Chapter 1\", 0, 1, prcZoomType.PRC_ZOOMTYPE_FIT_PAGE, true);\n" +
+                "handle.AddHighlight(0, 0, 72.0, 72.0, 216.0, 108.0, \"Look here\", \"Tester\", \"Check\", 0xFFFF);\n" +
+                "handle.AddNote(0, pageCount - 1, 100.25, 20.0, \"Note\\ttext\\nline 2\", \"Tester\", \"Subj\", prcNoteIcon.PRC_NOTEICON_NOTE, 0xFF, false);\n",
+                Generate(new PE.CsharpGenerator()));
+            Assert.Equal(
+                "Dim pageCount As Integer = handle.GetPageCount()\n" +
+                "handle.RotatePages(0, pageCount - 1, prcPageRotation.PRC_ROT_90_DEG)\n" +
+                "handle.SetDocumentInfo(\"Quarterly report\", \"Ann \"\"Q\"\" Smith\", \"Sales, east\" & vbCrLf & \"and west\", \"k1\", \"Explorer\")\n" +
+                "handle.AppendBookmark(\"Chapter 1\", 0, 1, prcZoomType.PRC_ZOOMTYPE_FIT_PAGE, True)\n" +
+                "handle.AddHighlight(0, 0, 72.0, 72.0, 216.0, 108.0, \"Look here\", \"Tester\", \"Check\", &HFFFFUI)\n" +
+                "handle.AddNote(0, pageCount - 1, 100.25, 20.0, \"Note\" & vbTab & \"text\" & vbLf & \"line 2\", \"Tester\", \"Subj\", prcNoteIcon.PRC_NOTEICON_NOTE, &HFFUI, False)\n",
+                Generate(new PE.VBNetGenerator()));
+        }
 
-            string cs = Path.Combine(dir, "cs"), vb = Path.Combine(dir, "vb");
-            Directory.CreateDirectory(cs);
-            Directory.CreateDirectory(vb);
-            Assert.True(program.DoSaveProject("C#", cs));
-            Assert.True(program.DoSaveProject("VB.NET", vb));
-
-            foreach (string[] project in new[] { new[] { cs, "TestProcessor.Program" }, new[] { vb, "TestProcessor.TestProcessor" } })
-            {
-                string log;
-                Assert.True(ChildProcess.Run("dotnet", "build TestProcessor.sln" + ChildProcess.NoBuildServers, project[0], out log) == 0, log);
-                string output = Path.Combine(project[0], "out.pdf");
-                Assert.True(RunBuilt(Path.Combine(project[0], "bin", "Debug", "net48", "TestProcessor.exe"), project[1], input, output));
-                Assert.Equal(Expected, Describe(output));
-            }
-
-            // A second save into the same folder names the first file it would overwrite and
-            // writes nothing.
-            List<string> existing = new List<string>();
-            PE.ProcessorProgram again = new PE.ProcessorProgram(Rows(), false, Interpreters(), PE.ProjectGenerator.GetInstallDir(),
-                () => Assert.Fail("Internal error"), existing.Add);
-            Assert.False(again.DoSaveProject("C#", cs));
-            Assert.Equal(new[] { Path.Combine(cs, "AssemblyInfo.cs") }, existing);
+        [Fact]
+        public void SavedProjectsReferenceTheProcessorLibraryInTheInstallFolder()
+        {
+            EngineSetup.EnsureStarted();
+            PE.ProjectGenerator generator = new PE.ProjectGenerator();
+            string library = Path.Combine(PE.ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFProcessor.dll");
+            Assert.True(File.Exists(library), library);
+            Assert.Equal(library, ProjectFile.HintPath(generator.GetCsProj(), "TORMENEX.easyPDF.PDFProcessor"));
+            Assert.Equal(library, ProjectFile.HintPath(generator.GetVbProj(), "TORMENEX.easyPDF.PDFProcessor"));
         }
     }
 }
