@@ -1,4 +1,3 @@
-using System.IO;
 using PDF2ImageExplorer;
 using Tests.Support;
 using Xunit;
@@ -15,10 +14,7 @@ namespace Tests.PDF2ImageExplorerTests
         public void SavedProjectsReferenceTheConverterLibraryInTheInstallFolder()
         {
             ProjectGenerator generator = new ProjectGenerator();
-            string library = Path.Combine(ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFConverter.dll");
-            Assert.True(File.Exists(library), library);
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetCsProj(), "TORMENEX.easyPDF.PDFConverter"));
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetVbProj(), "TORMENEX.easyPDF.PDFConverter"));
+            ProjectFile.AssertReferencesLibrary(ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFConverter", generator.GetCsProj(), generator.GetVbProj());
         }
     }
 }

@@ -1,4 +1,3 @@
-using System.IO;
 using PrinterExplorer;
 using Tests.Support;
 using Xunit;
@@ -29,10 +28,7 @@ namespace Tests.PrinterExplorerApp
         {
             EngineSetup.EnsureStarted();
             ProjectGenerator generator = new ProjectGenerator();
-            string library = Path.Combine(ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.Printer.dll");
-            Assert.True(File.Exists(library), library);
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetCsProj(), "TORMENEX.easyPDF.Printer"));
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetVbProj(), "TORMENEX.easyPDF.Printer"));
+            ProjectFile.AssertReferencesLibrary(ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.Printer", generator.GetCsProj(), generator.GetVbProj());
         }
     }
 }

@@ -192,10 +192,7 @@ namespace Tests.ProcExplorer
         {
             EngineSetup.EnsureStarted();
             PE.ProjectGenerator generator = new PE.ProjectGenerator();
-            string library = Path.Combine(PE.ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFProcessor.dll");
-            Assert.True(File.Exists(library), library);
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetCsProj(), "TORMENEX.easyPDF.PDFProcessor"));
-            Assert.Equal(library, ProjectFile.HintPath(generator.GetVbProj(), "TORMENEX.easyPDF.PDFProcessor"));
+            ProjectFile.AssertReferencesLibrary(PE.ProjectGenerator.GetInstallDir(), "TORMENEX.easyPDF.PDFProcessor", generator.GetCsProj(), generator.GetVbProj());
         }
     }
 }

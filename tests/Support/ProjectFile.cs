@@ -1,5 +1,6 @@
 using System.IO;
 using System.Xml.Linq;
+using Xunit;
 
 namespace Tests.Support
 {
@@ -16,6 +17,18 @@ namespace Tests.Support
                 if ((string)element.Attribute("Include") == reference)
                     return ((string)element.Element("HintPath")).Replace('\\', Path.DirectorySeparatorChar);
             return null;
+        }
+
+        /// <summary>
+        /// Each project references the client library of that name in the install folder, and the
+        /// library stands there.
+        /// </summary>
+        public static void AssertReferencesLibrary(string installDir, string reference, params string[] projects)
+        {
+            string library = Path.Combine(installDir, reference + ".dll");
+            Assert.True(File.Exists(library), library);
+            foreach (string project in projects)
+                Assert.Equal(library, HintPath(project, reference));
         }
     }
 }
