@@ -52,7 +52,7 @@ namespace ActionCenter
 
       int dpiX = (int)property.GetValue( null, null );
 
-      var nonPublicProperty = typeof( SystemParameters ).GetProperty( "Dpi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static );
+      var nonPublicProperty = typeof( SystemParameters ).GetProperty( "Dpi", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ) ?? property;
       int dpiY = (int) nonPublicProperty.GetValue( null, null );
 
       int px;
@@ -472,6 +472,13 @@ namespace ActionCenter
 
           // we got an <IMG> from iPos to iPosClose
           int iPosSrc = html.IndexOf( "src=\"", iPos );
+
+          if ( iPosSrc < 0 )
+          {
+            startPos = iPos + 4;
+            continue;
+          }
+
           int iPosSrcClose = html.IndexOf( '"', iPosSrc + 5 );
           string imgurl = html.Substring( iPosSrc + 5, ( iPosSrcClose - iPosSrc - 5 ) );
 
