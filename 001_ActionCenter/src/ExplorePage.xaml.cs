@@ -66,7 +66,7 @@ namespace ActionCenter
                 // An empty value means the install path is missing, so the default folder is used.
                 // Any failure here is reported to the user.
                 string installPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "InstallPath", string.Empty);
-                if (installPath.Length == 0)
+                if (string.IsNullOrEmpty(installPath))
                     installPath = @"c:\Program Files\TORMENEX Technologies\easyPDF SDK 8\";
                 Process.Start(Path.Combine(installPath, "CleanPrinterQueue.exe"));
             }
