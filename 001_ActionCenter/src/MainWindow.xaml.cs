@@ -40,9 +40,9 @@ namespace ActionCenter
 
             // Three sources in order: the 64-bit path, then the 32-bit path, then the default
             // folder.
-            string installPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty);
+            string installPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty) ?? string.Empty;
             if (installPath.Length == 0)
-                installPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty);
+                installPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty) ?? string.Empty;
             if (installPath.Length == 0)
                 installPath = @"c:\Program Files\Common Files\TORMENEX Technologies\easyPDF 8\";
             // The OEM state is decided by whether MachineID-Console.exe is absent. When it is,

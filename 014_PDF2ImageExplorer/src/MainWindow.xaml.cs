@@ -42,9 +42,9 @@ namespace PDF2ImageExplorer
 
          // The 64-bit install path is tried first, then the 32-bit one, and last a fixed default
          // folder.
-         programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", String.Empty);
+         programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", String.Empty) ?? String.Empty;
          if (programPath.Length == 0)
-            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", String.Empty);
+            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", String.Empty) ?? String.Empty;
          if (programPath.Length == 0)
             programPath = @"c:\Program Files\Common Files\TORMENEX Technologies\easyPDF 8\";
          // The OEM/trial build is recognised by the absence of MachineID-Console.exe. Only in that
