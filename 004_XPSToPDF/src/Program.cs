@@ -31,10 +31,9 @@ namespace XPSToPDF
             String printerName = "";
             String inputFile = "";
 
-            // Exactly two flag/value pairs are accepted. Any other count returns 0, the same code
-            // as success.
+            // Exactly two flag/value pairs are accepted. Any other count returns -1, an error.
             if (args.Length != 4)
-                return 0;
+                return -1;
 
             // Arguments are read as pairs in either order. An unknown flag is skipped, which
             // leaves its setting empty, and a repeated flag keeps the last value.
@@ -57,8 +56,8 @@ namespace XPSToPDF
             }
             catch (Exception)
             {
-                // Any unexpected exception maps to -1. Return codes are 0 for success or a wrong
-                // argument count, -1 for a failure and -2 for an invalid argument from the queue.
+                // Any unexpected exception maps to -1. Return codes are 0 for success, -1 for a
+                // failure or a wrong argument count and -2 for an invalid argument from the queue.
                 printResult = -1;
             }
             return printResult;

@@ -26,7 +26,7 @@ namespace XPSToPDF
             string sInputfile = "";
             //check command line arguments
             if (args.Length != 4)
-                return 0;
+                return -1;
             // Arguments are read as flag/value pairs, so with exactly four entries args[i + 1]
             // never goes out of range; an unknown flag is skipped and leaves its field empty.
             for (int i = 0; i < args.Length; i = i + 2)
