@@ -421,6 +421,12 @@ namespace easyPDF_Batch
 				// initialization error and the UI returns to idle.
 				MessageBox.Show("Fatal error: easyPDF could not be initialized", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
 				this.WatchStopped();
+				if(this.currentPage == MainPage.Converting)
+				{
+					this.buttonStartLabel1.Text = "Start";
+					this.buttonStart.IsEnabled = true;
+					this.ActivatePage(MainPage.Log);
+				}
 			}
 		}
 
