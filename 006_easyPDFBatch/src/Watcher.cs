@@ -193,6 +193,11 @@ namespace easyPDF_Batch
             {
                 iterationSucceeded = WatchIteration();
             }
+            catch (Exception ex)
+            {
+                if (OnLog != null)
+                    OnLog(watchFolder, ex.Message);
+            }
             finally
             {
                 watchIterationRunning = false;

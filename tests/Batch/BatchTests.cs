@@ -119,6 +119,34 @@ namespace Tests.Batch
         }
 
         [Fact]
+        public void Watcher_MissingWatchFolder_IsLoggedAndWatchingGoesOn()
+        {
+            EngineSetup.EnsureStarted();
+            string root = Path.Combine(Path.GetTempPath(), "batch-" + Guid.NewGuid().ToString("N"));
+            AppData appData = Settings(root);
+            DirectoryEntry dirs = appData.Directories[0];
+            Directory.Delete(dirs.WatchDirectory);
+            List<string> log = new List<string>();
+            AutoResetEvent logged = new AutoResetEvent(false);
+            Watcher watcher = new Watcher(appData);
+            watcher.OnLog += (file, message) => { lock (log) log.Add(Path.GetFileName(file) + "|" + message); logged.Set(); };
+            watcher.StartWatching();
+            try
+            {
+                Assert.True(logged.WaitOne(TimeSpan.FromSeconds(10)), "the failed pass was not logged");
+                lock (log) Assert.StartsWith("in|", log[0]);
+                // Once the folder is back, the next pass converts what it holds.
+                Directory.CreateDirectory(dirs.WatchDirectory);
+                File.WriteAllText(Path.Combine(dirs.WatchDirectory, "late.txt"), "late");
+                Assert.True(SpinWait.SpinUntil(() => { lock (log) return log.Contains("late.txt|Success"); }, TimeSpan.FromSeconds(60)), string.Join("; ", log));
+            }
+            finally
+            {
+                watcher.StopWatching();
+            }
+        }
+
+        [Fact]
         public void Watcher_FailedOrCanceledConversion_MovesInputToErrorFolderWithLibraryMessage()
         {
             EngineSetup.EnsureStarted();
