@@ -138,8 +138,8 @@ namespace easyPDF_Batch {
 			checkBoxWordMarkups.IsChecked = appData.Printer.WordMarkups;
 			comboExcelSheets.SelectedIndex = appData.Printer.ExcelAllSheets ? 1 : 0;
 			textBoxExcelZoom.Text = appData.Printer.ExcelZoom.ToString();
-			checkBoxExcelFit.IsChecked = appData.Printer.ExcelFit;
 			comboExcelFitWidth.Text = appData.Printer.ExcelFitPagesWide.ToString();
+			checkBoxExcelFit.IsChecked = appData.Printer.ExcelFit;
 			checkBoxHtmlBackground.IsChecked = appData.Printer.HtmlBackground;
 			checkBoxHtmlFit.IsChecked = appData.Printer.HtmlFit;
 
