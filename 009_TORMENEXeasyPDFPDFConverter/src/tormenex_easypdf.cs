@@ -151,15 +151,14 @@ namespace TORMENEX.easyPDF.PDFConverter
             this.sandboxPipe.Write(sendRaw, 0, sendRaw.Length);
 
 
-            // The length buffer is reused for the reply size. Each Read here is a single call
-            // whose return count is not checked, so the message-mode pipe is expected to hand over
-            // each frame whole.
-            this.sandboxPipe.Read(sizeBits, 0, sizeBits.Length);
+            // The length buffer is reused for the reply size. Each part is read in a loop
+            // until all of its bytes have arrived, so a frame may come in several pieces.
+            ReadFull(sizeBits, sizeBits.Length);
             buffSize = BitConverter.ToInt32(sizeBits, 0);
 
             byte[] receivedBuff = new byte[buffSize];
 
-            this.sandboxPipe.Read(receivedBuff, 0, buffSize);
+            ReadFull(receivedBuff, buffSize);
 
 
 
@@ -169,6 +168,20 @@ namespace TORMENEX.easyPDF.PDFConverter
             this.sendBuff.Clear();
 
             return receivedBuff;
+        }
+
+        private void ReadFull(byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = this.sandboxPipe.Read(buffer, offset, count - offset);
+                if (read <= 0)
+                {
+                    throw new PDFConverterException("Communication error", cnvResult.CNV_R_INTERNAL);
+                }
+                offset += read;
+            }
         }
 
         /// <summary>

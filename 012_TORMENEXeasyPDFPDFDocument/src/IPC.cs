@@ -433,7 +433,16 @@ namespace TORMENEX.easyPDF.PDFDocument
 
 
             //--- get reply
-            sandboxPipe.Read(quad, 0, quad.Length);
+            int lengthRead = 0;
+            while (lengthRead < quad.Length)
+            {
+                int bytesRead = sandboxPipe.Read(quad, lengthRead, quad.Length - lengthRead);
+                if (bytesRead <= 0)
+                {
+                    throw new PDFDocumentException("Communication error", docResult.DOC_R_INTERNAL);
+                }
+                lengthRead += bytesRead;
+            }
 
             sendLen = BitConverter.ToInt32(quad, 0);
             byte[] byteReceived = new byte[sendLen];

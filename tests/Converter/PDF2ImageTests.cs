@@ -58,6 +58,10 @@ namespace Tests.Converter
                 pdf2image.ImageColor = cnvImageColor.CNV_IMAGE_CLR_24BIT;
                 pdf2image.ImageResolution = 150;
                 pdf2image.MinimumPageNumberDigits = 3;
+                // A reply longer than one pipe read brings arrives whole.
+                string longSeparator = new string('-', 300000);
+                pdf2image.PageNumberSeparator = longSeparator;
+                Assert.Equal(longSeparator, pdf2image.PageNumberSeparator);
                 pdf2image.PageNumberSeparator = "_";
 
                 pdf2image.Convert(input, output, "", 2, 3);
