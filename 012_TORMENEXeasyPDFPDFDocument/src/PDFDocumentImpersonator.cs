@@ -45,9 +45,9 @@ namespace TORMENEX.easyPDF.PDFDocument
         {
             PDFDocument doc = new PDFDocument();
 
-            // Only the user name and one password form are set; ForceUseLoader stays false, so IPC
-            // falls through to a plain Process.Start and these credentials are not used for the
-            // launch.
+            // The user name and one password form are set, and ForceUseLoader is enabled so IPC
+            // launches through the loader and these credentials are used for the launch.
+            doc.LoaderSettings.ForceUseLoader = true;
             doc.LoaderSettings.UserName = userName;
             // A non-null SecureString takes priority, matching IPC, which reads Password only when
             // SecurePassword is null.
