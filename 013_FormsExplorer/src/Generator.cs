@@ -481,7 +481,7 @@ namespace FormsExplorer
         public void ArgFloat(double d)
         {
             BeginArg();
-            cstyle.DoubleLiteral(d);
+            cstyle.FloatLiteral(d);
         }
 
         /// <summary>
