@@ -131,9 +131,7 @@ namespace FormsExplorer
                 string className = entry.type + "Field";
                 string obj = "field" + (i + 1);
                 gen.DeclareAndAssign(className, obj);
-                // BoolVariable writes the text as it is; an Arg here would count as a second value
-                // after the arguments of the call before.
-                gen.BoolVariable(FieldExpression(language, className, entry.name));
+                gen.ArgVariable(FieldExpression(language, className, entry.name));
                 gen.End();
 
                 ChoiceEntry choice = entry as ChoiceEntry;

@@ -261,6 +261,7 @@ namespace FormsExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
 
 
@@ -293,6 +294,7 @@ namespace FormsExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
 
 
@@ -857,6 +859,7 @@ namespace FormsExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
 
 
@@ -889,6 +892,7 @@ namespace FormsExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
 
 

@@ -226,6 +226,7 @@ public class VBNetGenerator : ICodeGenerator
 
     // The line stays open; one value must follow, then End.
     insideAssignment = true;
+    firstArg         = true;
   }
   public void AssignAndConstruct(string className,string obj)
   {
@@ -257,6 +258,7 @@ public class VBNetGenerator : ICodeGenerator
     sb.Append(" = ");
 
     insideAssignment = true;
+    firstArg         = true;
   }
   public void DeclareAndConstruct(string className, string obj)
   {
