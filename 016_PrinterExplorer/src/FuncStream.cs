@@ -1,5 +1,6 @@
 using System.Text;
 using System;
+using System.Globalization;
 using System.Windows.Controls;
 
 namespace PrinterExplorer
@@ -48,9 +49,9 @@ namespace PrinterExplorer
                 sb.Append(',');
             }
             blank = false;
-            // Appended with the current culture, so a culture using ',' as decimal mark splits one
-            // double into two fields; ReadDouble also parses with the current culture.
-            sb.Append(v);
+            // Appended with the invariant culture, so the decimal mark is always '.' and never splits
+            // one double into two fields; ReadDouble also parses with the invariant culture.
+            sb.Append(v.ToString(CultureInfo.InvariantCulture));
         }
 
         public void WriteString(string v)
@@ -131,7 +132,7 @@ namespace PrinterExplorer
         public double ReadDouble()
         {
             Validate();
-            double v = double.Parse(paramStrs[paraIndex]);
+            double v = double.Parse(paramStrs[paraIndex], CultureInfo.InvariantCulture);
             paraIndex++;
             return v;
         }

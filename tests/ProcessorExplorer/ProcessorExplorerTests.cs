@@ -150,6 +150,21 @@ namespace Tests.ProcExplorer
                 FuncReadStream bad = new FuncReadStream(Row(PE.ProcRotatePages.FunctionName, s => { s.WriteInt(5); s.WriteInt(5); s.WriteInt(0); }));
                 Assert.Throws<PDFProcessorException>(() => interpreters.Run(bad.ReadString(), bad, handle));
             }
+
+            // Where ',' is the decimal mark, a row keeps its numbers and the fields after them.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                FuncReadStream note = new FuncReadStream(Rows()[4]);
+                note.ReadString(); note.ReadInt(); note.ReadInt();
+                Assert.Equal(100.25, note.ReadDouble());
+                Assert.Equal(0, note.ReadInt());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         /// <summary>The rows' code in a language, each row's statements after the other's.</summary>
