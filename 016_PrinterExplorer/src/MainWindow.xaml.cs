@@ -299,9 +299,9 @@ namespace PrinterExplorer
             // The 64-bit path value is tried first, then the plain one, then a fixed default.
             // Registry.GetValue returns the supplied string.Empty when the value is missing, so
             // Length is used for the check.
-            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty);
+            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty) ?? string.Empty;
             if (programPath.Length == 0)
-                programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty);
+                programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty) ?? string.Empty;
             if (programPath.Length == 0)
                 programPath = @"c:\Program Files\Common Files\TORMENEX Technologies\easyPDF 8\";
 
@@ -996,7 +996,8 @@ namespace PrinterExplorer
                     sb.Append("digital signatures.");
                     Select("PDFSettings.Signature");
                 }
-                MessageBox.Show(sb.ToString(), "Incompatible Settings", MessageBoxButton.OK, MessageBoxImage.Hand);
+                if (showMessages)
+                    MessageBox.Show(sb.ToString(), "Incompatible Settings", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
 
@@ -1010,7 +1011,8 @@ namespace PrinterExplorer
                 else
                     sb.Append("OpenOfficePrintJob");
                 sb.Append(" does not support encryption and digital signatures at the same time.");
-                MessageBox.Show(sb.ToString(), "Incompatible Settings", MessageBoxButton.OK, MessageBoxImage.Hand);
+                if (showMessages)
+                    MessageBox.Show(sb.ToString(), "Incompatible Settings", MessageBoxButton.OK, MessageBoxImage.Hand);
                 return false;
             }
 
