@@ -18,6 +18,7 @@ namespace PrinterExplorer
         public PrnExcelPJ()
         {
             this.InitializeComponent();
+            this.normalTextBoxBackground = this.textBoxZoom.Background;
         }
 
         /// <summary>
@@ -31,8 +32,8 @@ namespace PrinterExplorer
             double dummyDouble;
             int dummyInt;
 
-            // Before the page is loaded the controls are not ready and normalTextBoxBackground is
-            // still unset, so validation reports success without touching anything.
+            // Before the page is loaded the controls are not ready, so validation reports success
+            // without touching anything.
             if (!this.IsLoaded)
                 return true;
 

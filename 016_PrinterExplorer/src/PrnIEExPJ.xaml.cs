@@ -19,6 +19,7 @@ namespace PrinterExplorer
         public PrnIEExPJ()
         {
             InitializeComponent();            
+            normalTextBoxBackground = textBoxLeft.Background;
         }
 
         /// <summary>

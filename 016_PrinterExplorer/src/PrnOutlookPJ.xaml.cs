@@ -16,6 +16,7 @@ namespace PrinterExplorer
         public PrnOutlookPJ()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxQueueWait.Background;
         }
 
         #endregion Construction

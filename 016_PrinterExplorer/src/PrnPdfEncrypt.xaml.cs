@@ -14,6 +14,7 @@ namespace PrinterExplorer
         public PrnPdfEncrypt()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxOpenPassword.Background;
         }
 
         #endregion Construction

@@ -15,6 +15,7 @@ namespace PrinterExplorer
         public PrnPdfImage()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxQuality.Background;
         }
 
         #endregion Construction

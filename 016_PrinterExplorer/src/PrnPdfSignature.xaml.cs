@@ -24,6 +24,7 @@ namespace PrinterExplorer
         public PrnPdfSignature()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxDigitalID.Background;
         }
 
         public bool IsSignatureOn

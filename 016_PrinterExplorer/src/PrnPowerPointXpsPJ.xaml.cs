@@ -19,6 +19,7 @@ namespace PrinterExplorer
         public PrnPowerPointXpsPJ()
         {
             InitializeComponent();            
+            normalTextBoxBackground = textBoxQueueWait.Background;
         }
 
         private void Page_Loaded(object sender, RoutedEventArgs e)

@@ -10,6 +10,7 @@ namespace PrinterExplorer
 		public PrnPublisherXpsPJ()
 		{
 			InitializeComponent();
+			normalTextBoxBackground = textBoxTimeout.Background;
 		}
 
 		/// <summary>

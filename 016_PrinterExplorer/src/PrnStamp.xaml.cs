@@ -16,6 +16,7 @@ namespace PrinterExplorer
 		public PrnStamp()
 		{
 			InitializeComponent();
+			normalTextBoxBackground = textBoxImage.Background;
 		}
 
 		private void Window_Loaded(object sender, RoutedEventArgs e)

@@ -20,6 +20,7 @@ namespace PrinterExplorer
         public PrnVisioPJ()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxZoom.Background;
         }
 
         /// <summary>

@@ -17,6 +17,7 @@ namespace PrinterExplorer
         public PrnVisioXpsPJ()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxZoom.Background;
         }
 
         /// <summary>

@@ -29,6 +29,7 @@ namespace PrinterExplorer
 		public PrnPrintJob()
 			{
 			InitializeComponent();
+			normalTextBoxBackground = textBoxFrom.Background;
 
 			comboBoxOfficePreference.SelectedIndex=0;
 			comboBoxWebBrowserPreference.SelectedIndex=0;

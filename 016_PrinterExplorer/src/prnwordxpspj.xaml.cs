@@ -13,6 +13,7 @@ namespace PrinterExplorer {
 
         public PrnWordXpsPJ() {
             InitializeComponent();
+            this.normalTextBoxBackground = this.textBoxLeft.Background;
         }
 
         /// <summary>

@@ -28,6 +28,7 @@ namespace ProcessorExplorer
         public ProcAddAttachmentAnnot()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxFileName.Background;
 
             // The two unit boxes mirror each other through their SelectionChanged handlers, so
             // setting one also sets the other.

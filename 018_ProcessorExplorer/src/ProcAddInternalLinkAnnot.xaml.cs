@@ -18,6 +18,7 @@ namespace ProcessorExplorer
         public ProcAddInternalLinkAnnot()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxLeft.Background;
             // Every combo box starts with a selection, so that UpdateControls and the saved
             // indexes never see -1.
             this.comboBoxLeftUnit.SelectedIndex = 0;

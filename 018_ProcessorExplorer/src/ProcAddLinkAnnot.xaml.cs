@@ -36,6 +36,7 @@ namespace ProcessorExplorer
 		public ProcAddLinkAnnot()
 		{
 			InitializeComponent();
+			normalTextBoxBackground = textBoxLeft.Background;
 			
 			comboBoxLeftUnit.SelectedIndex = 0;
 			comboBoxRightUnit.SelectedIndex = 0;

@@ -19,6 +19,7 @@ namespace ProcessorExplorer
         public ProcAddRubberStampAnnot()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxLeft.Background;
             comboBoxLeftUnit.SelectedIndex = 0;
             comboBoxRightUnit.SelectedIndex = 0;
             comboBoxTopUnit.SelectedIndex = 0;

@@ -15,6 +15,7 @@ namespace ProcessorExplorer
         public ProcAddShapeAnnot()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxLeft.Background;
 
             // Starts every unit box on points and the shape on Rectangle, so that SelectedIndex is
             // never -1 before settings are loaded.

@@ -22,6 +22,7 @@ namespace ProcessorExplorer
 		public ProcAddStamp()
 		{
 			InitializeComponent();
+			normalTextBoxBackground = textBoxImage.Background;
 			// Setting the alignment indices also fires their handlers, which fill in the "from
 			// page" labels.
 			comboBoxHUnit.SelectedIndex = 0;

@@ -24,6 +24,7 @@ namespace ProcessorExplorer
         public ProcAppendBookmark()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxCaption.Background;
 
             comboBoxZoom.SelectedIndex = 1;
         }

@@ -18,6 +18,7 @@ namespace ProcessorExplorer
         public ProcCropPages()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxLeft.Background;
 
             // Selecting a unit raises its SelectionChanged handler, which copies that unit to the
             // other three boxes; all are set to points here.

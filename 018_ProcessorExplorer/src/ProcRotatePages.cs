@@ -17,6 +17,7 @@ namespace ProcessorExplorer
         public ProcRotatePages()
         {
             InitializeComponent();
+            normalTextBoxBackground = textBoxFrom.Background;
             comboBoxRotate.SelectedIndex = 0;
         }
 

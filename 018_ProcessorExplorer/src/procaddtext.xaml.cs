@@ -20,6 +20,7 @@ namespace ProcessorExplorer {
 		/// </summary>
         public ProcAddText() {
 			InitializeComponent();
+			normalTextBoxBackground = textBoxFrom.Background;
 
 			comboBoxHUnit.SelectedIndex = 0;
 			comboBoxVUnit.SelectedIndex = 0;
