@@ -324,7 +324,7 @@ namespace PrinterExplorer
                 printjob.IncludeDocProps = checkBoxDocProperties.IsChecked == true;
             }
 
-            if (this.checkBoxBitmapFonts.IsChecked == true)
+            if (this.checkBoxBitmapFonts.IsChecked == false)
             {
                 printjob.BitmapNonEmbeddableFonts = checkBoxBitmapFonts.IsChecked == true;
             }
