@@ -100,8 +100,7 @@ namespace PrinterExplorer
 					code.End();
 				}
 
-				// BitmapFonts has no XAML default, so it is treated as off and written only when
-				// unchecked; SettingsFromForm instead writes it only when checked.
+				// BitmapFonts is written only when unchecked, as SettingsFromForm does.
 				if (checkBoxBitmapFonts.IsChecked == false)
 				{
 					code.SetProperty("printjob", "BitmapNonEmbeddableFonts");
@@ -156,7 +155,7 @@ namespace PrinterExplorer
 				if (checkBoxDocProperties.IsChecked == true)
 					printjob.IncludeDocProps = checkBoxDocProperties.IsChecked == true;
 
-				if (checkBoxBitmapFonts.IsChecked == true)
+				if (checkBoxBitmapFonts.IsChecked == false)
 					printjob.BitmapNonEmbeddableFonts = checkBoxBitmapFonts.IsChecked == true;
 
 				if (int.TryParse(textBoxTimeout.Text, out timeout) && timeout != 120)
