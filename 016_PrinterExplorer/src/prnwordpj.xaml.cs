@@ -173,7 +173,7 @@ namespace PrinterExplorer
 			}
 
 			int intValue;
-			if (!Int32.TryParse(textBoxAddInTimeout.Text, out intValue))
+			if (textBoxAddInTimeout.Text != "infinite" && !Int32.TryParse(textBoxAddInTimeout.Text, out intValue))
 			{
 				isValid = false;
 				if (validationMode == ValidationMode.MessageBox)
