@@ -219,6 +219,7 @@ namespace PDF2ImageExplorer {
 			sb.Append(obj);
 			sb.Append(" = ");
 			insideAssignment = true;
+			firstArg = true;
 		}
 
 		/** Declares an object of the given type and immediately assigns a value to it. */
@@ -231,6 +232,7 @@ namespace PDF2ImageExplorer {
 			sb.Append(obj);
 			sb.Append(" = ");
 			insideAssignment = true;
+			firstArg = true;
 		}
 
 		/** Declares an object of the given type and immediately calls the

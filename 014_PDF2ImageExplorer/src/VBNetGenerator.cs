@@ -267,6 +267,7 @@ namespace PDF2ImageExplorer
             this.sb.Append(obj);
             this.sb.Append(" = ");
             this.insideAssignment = true;
+            this.firstArg = true;
         }
 
         public void DeclareAndAssign(string className, string obj)
@@ -284,6 +285,7 @@ namespace PDF2ImageExplorer
             this.sb.Append(className);
             this.sb.Append(" = ");
             this.insideAssignment = true;
+            this.firstArg = true;
         }
 
         public void DeclareAndConstruct(string className, string obj)

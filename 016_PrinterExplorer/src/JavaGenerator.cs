@@ -210,6 +210,7 @@ namespace PrinterExplorer
             // The value comes from one argument or a following Call, and End writes the closing
             // ";". For example, Assign("x"), Call("a","b"), End gives "x = a.b();".
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndAssign(string className, string obj)
         {
@@ -223,6 +224,7 @@ namespace PrinterExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndConstruct(string className, string obj)
         {

@@ -215,6 +215,7 @@ namespace PrinterExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndAssign(string className, string obj)
         {

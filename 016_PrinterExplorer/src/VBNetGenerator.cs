@@ -266,6 +266,7 @@ namespace PrinterExplorer
             this.sb.Append(obj);
             this.sb.Append(" = ");
             this.insideAssignment = true;
+            this.firstArg = true;
         }
 
         public void DeclareAndAssign(string className, string obj)
@@ -284,6 +285,7 @@ namespace PrinterExplorer
             this.sb.Append(className == "int" ? "Integer" : className);
             this.sb.Append(" = ");
             this.insideAssignment = true;
+            this.firstArg = true;
         }
 
         public void DeclareAndConstruct(string className, string obj)

@@ -218,6 +218,7 @@ namespace ProcessorExplorer {
 			sb.Append(obj);
 			sb.Append(" = ");
 			insideAssignment = true;
+			firstArg = true;
 		}
 
 		/** Declares an object of the given type and immediately assigns a value to it. */
@@ -230,6 +231,7 @@ namespace ProcessorExplorer {
 			sb.Append(obj);
 			sb.Append(" = ");
 			insideAssignment = true;
+			firstArg = true;
 		}
 
 		/** Declares an object of the given type and immediately calls the

@@ -214,6 +214,7 @@ namespace ProcessorExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndAssign(string className, string obj)
         {

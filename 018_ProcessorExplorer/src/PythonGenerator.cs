@@ -75,7 +75,7 @@ namespace ProcessorExplorer
 		/// Python needs no declaration, so this only checks the position and writes nothing.
 		/// </summary>
 		public void Declare(string className, string obj) { if (this.insideParens || this.insideAssignment) { throw new Exception("Cannot start function here"); } }
-		public void Assign(string obj) { if (this.insideParens || this.insideAssignment) { throw new Exception("Cannot start function here"); } this.isCatchEmpty = false; for (int i = 0; i < this.tabs; i++) { this.sb.Append('\t'); } this.lineTabbed = true; this.sb.Append(obj); this.sb.Append(" = "); this.insideAssignment = true; }
+		public void Assign(string obj) { if (this.insideParens || this.insideAssignment) { throw new Exception("Cannot start function here"); } this.isCatchEmpty = false; for (int i = 0; i < this.tabs; i++) { this.sb.Append('\t'); } this.lineTabbed = true; this.sb.Append(obj); this.sb.Append(" = "); this.insideAssignment = true; this.firstArg = true; }
 		public void DeclareAndAssign(string className, string obj) { this.Assign(obj); }
 		public void DeclareAndConstruct(string className, string obj) { if (this.insideParens || this.insideAssignment) { throw new Exception("Cannot start function here"); } this.isCatchEmpty = false; for (int i = 0; i < this.tabs; i++) { this.sb.Append('\t'); } this.lineTabbed = true; this.sb.Append(obj); this.sb.Append(" = "); this.sb.Append(apiNamespace); this.sb.Append(className); this.sb.Append('('); this.insideParens = true; this.firstArg = true; }
 		public void Call(string obj, string name)
