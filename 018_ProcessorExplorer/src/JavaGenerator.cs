@@ -209,6 +209,7 @@ namespace ProcessorExplorer
             // The value comes from one argument or a following Call, and End writes the closing
             // ";". For example, Assign("x"), Call("a","b"), End gives "x = a.b();".
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndAssign(string className, string obj)
         {
@@ -222,6 +223,7 @@ namespace ProcessorExplorer
             sb.Append(obj);
             sb.Append(" = ");
             insideAssignment = true;
+            firstArg = true;
         }
         public void DeclareAndConstruct(string className, string obj)
         {
