@@ -1000,11 +1000,10 @@ namespace PDF2ImageExplorer
          bool? result = saveExeFileDialog.ShowDialog();
          if (result == true)
          {
-            // The DLL is copied before compiling, and outside the try block, so an exception here
-            // is swallowed by buttonBuild_Click with no message.
-            File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.PDFConverter.dll"), Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "TORMENEX.easyPDF.PDFConverter.dll"), true);
             try
             {
+               // The DLL is copied before compiling, so a failed copy is reported like a failed build.
+               File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.PDFConverter.dll"), Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "TORMENEX.easyPDF.PDFConverter.dll"), true);
                if (DoBuildExe(saveExeFileDialog.FileName))
                   MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                else

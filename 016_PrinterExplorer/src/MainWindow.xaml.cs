@@ -2109,12 +2109,12 @@ namespace PrinterExplorer
             if (saveExeFileDialog.ShowDialog() ?? false)
             {
                 String exeDir = Path.GetDirectoryName(saveExeFileDialog.FileName);
-                // The SDK assembly is copied next to the executable before compiling, so the built
-                // program can load it. The copy overwrites an existing file and is outside the try
-                // block, so its failure goes to the caller's handler.
-                File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.Printer.dll"), Path.Combine(exeDir, "TORMENEX.easyPDF.Printer.dll"), true);
                 try
                 {
+                    // The SDK assembly is copied next to the executable before compiling, so the built
+                    // program can load it. The copy overwrites an existing file, and its failure is
+                    // reported like a failed build.
+                    File.Copy(Path.Combine(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.Printer.dll"), Path.Combine(exeDir, "TORMENEX.easyPDF.Printer.dll"), true);
                     if (DoBuildExe(saveExeFileDialog.FileName))
                         MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     else

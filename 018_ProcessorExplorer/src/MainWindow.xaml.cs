@@ -60,11 +60,11 @@ namespace ProcessorExplorer
          //
          //  program path
          //
-         programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty);
+         programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty) ?? string.Empty;
          // Falls back from the 64-bit registry value, to the plain value, to a fixed default
          // folder. The path is then always non-empty, although the folder may not exist.
          if (programPath.Length==0)
-            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty);
+            programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty) ?? string.Empty;
          if (programPath.Length == 0)
             programPath = @"c:\Program Files\Common Files\TORMENEX Technologies\easyPDF 8\";
 
@@ -549,14 +549,14 @@ namespace ProcessorExplorer
 
          if (saveExeFileDialog.ShowDialog() == true)
          {
-            //
-            //  overwrite PDFProcessor.dll
-            //
-            File.Copy(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.PDFProcessor.dll"),
-                      Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "TORMENEX.easyPDF.PDFProcessor.dll"), true);
-
             try
             {
+               //
+               //  overwrite PDFProcessor.dll
+               //
+               File.Copy(Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location), "TORMENEX.easyPDF.PDFProcessor.dll"),
+                         Path.Combine(Path.GetDirectoryName(saveExeFileDialog.FileName), "TORMENEX.easyPDF.PDFProcessor.dll"), true);
+
                if (DoBuildExe(saveExeFileDialog.FileName))
                   System.Windows.MessageBox.Show("Your executable has been successfully created.", "Build Exe Done", MessageBoxButton.OK, MessageBoxImage.Information);
                else
