@@ -72,7 +72,7 @@ namespace ProcessorExplorer
             sb.AppendLine("}");
             for (int i = 0; i < tabs * tabSpaces; i++)
                 sb.Append(' ');
-            // The catch-all always binds $e, which is the variable that Rethrow throws.
+            // The catch-all always binds $e, which is the variable that Rethrow must be given.
             sb.AppendLine("catch(Exception $e)");
             for (int i = 0; i < tabs * tabSpaces; i++)
                 sb.Append(' ');
@@ -117,7 +117,9 @@ namespace ProcessorExplorer
             tabs--;
             for (int i = 0; i < tabs * tabSpaces; i++)
                 sb.Append(' ');
-            sb.AppendLine("throw $e;");
+            sb.Append("throw $");
+            sb.Append(name);
+            sb.AppendLine(";");
         }
         public void EndTry()
         {
