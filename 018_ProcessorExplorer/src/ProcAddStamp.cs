@@ -459,8 +459,10 @@ namespace ProcessorExplorer
 			int hunit = stream.ReadInt();
 			double voffset = stream.ReadDouble();
 			int vunit = hunit;
-			stream.ReadBool();
+			bool setcolor = stream.ReadBool();
 			uint color = (uint)stream.ReadInt();
+			if (!setcolor)
+				color = 0xffffffff;
 			double zoom = stream.ReadDouble();
 
 			// Page numbers are zero-based, so a 10-page document gives 9 as its last page.
