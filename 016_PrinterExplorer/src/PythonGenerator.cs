@@ -69,7 +69,7 @@ namespace PrinterExplorer
 		/// The closing parenthesis of a condition call stays on this line, so the colon lands right
 		/// after it.
 		/// </summary>
-		public void Then() { this.insideIf = false; this.sb.AppendLine(":"); this.tabs++; }
+		public void Then() { this.insideIf = false; this.lineTabbed = false; this.sb.AppendLine(":"); this.tabs++; }
 		public void Else() { this.tabs--; for (int i = 0; i < this.tabs; i++) { this.sb.Append('\t'); } this.sb.AppendLine("else:"); this.tabs++; }
 		public void EndIf() { this.tabs--; }
 		/// <summary>
