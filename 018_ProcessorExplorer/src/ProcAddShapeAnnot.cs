@@ -304,14 +304,13 @@ namespace ProcessorExplorer
         {
             // Fields must be read in the order WriteToStream writes them: from, to, left, unit,
             // right, top, bottom, shape, border colour, width, fill colour, opacity, text,
-            // subject, author. Here topPos receives the value written as the right position, and
-            // rightPos receives the value written as the top position.
+            // subject, author.
             int fromPage = stream.ReadInt();
             int toPage = stream.ReadInt();
             double leftPos = stream.ReadDouble();
             int leftUnit = stream.ReadInt();
-            double topPos = stream.ReadDouble();
             double rightPos = stream.ReadDouble();
+            double topPos = stream.ReadDouble();
             double bottomPos = stream.ReadDouble();
             int shape = stream.ReadInt();
             uint color = (uint)stream.ReadInt();
@@ -349,8 +348,8 @@ namespace ProcessorExplorer
                 code.ArgInt(toPage);
 
             code.ArgDimension(leftPos, leftUnit);
-            code.ArgDimension(rightPos, leftUnit);
             code.ArgDimension(topPos, leftUnit);
+            code.ArgDimension(rightPos, leftUnit);
             code.ArgDimension(bottomPos, leftUnit);
             code.ArgDouble(lineWidth);
             code.ArgString(text);
@@ -374,8 +373,8 @@ namespace ProcessorExplorer
             int toPage = stream.ReadInt();
             double leftPos = stream.ReadDouble();
             int leftUnit = stream.ReadInt();
-            double topPos = stream.ReadDouble();
             double rightPos = stream.ReadDouble();
+            double topPos = stream.ReadDouble();
             double bottomPos = stream.ReadDouble();
             int shape = stream.ReadInt();
             uint color = (uint)stream.ReadInt();
@@ -399,8 +398,8 @@ namespace ProcessorExplorer
             {
                 // Inches to points: 1 inch is 72 points, so the default left of 1 inch becomes 72.
                 leftPos *= 72d;
-                rightPos *= 72d;
                 topPos *= 72d;
+                rightPos *= 72d;
                 bottomPos *= 72d;
             }
             else if (leftUnit == 2)
@@ -408,12 +407,12 @@ namespace ProcessorExplorer
                 // Millimetres to points is 72 / 25.4. For example, 10 mm becomes about 28.35
                 // points.
                 leftPos *= 2.834645669291339;
-                rightPos *= 2.834645669291339;
                 topPos *= 2.834645669291339;
+                rightPos *= 2.834645669291339;
                 bottomPos *= 2.834645669291339;
             }
 
-            handle.AddSquareCircle(fromPage, toPage, leftPos, rightPos, topPos,
+            handle.AddSquareCircle(fromPage, toPage, leftPos, topPos, rightPos,
                 bottomPos, lineWidth, text, author, subject, shape == 0, fillColor,
                 color, opacity);
         }
