@@ -176,7 +176,7 @@ namespace TORMENEX.easyPDF.Printer
 				}
 			}
 
-			// Grant everyone modify/synchronize access so that services or elevated apps can also use the Event. Fix for issue #63700.
+			// Grant everyone modify/synchronize access so that services or elevated apps can also use the Event.
 			Guid uuid = Guid.NewGuid();
 			// The default Guid format gives exactly 36 characters (hex digits and hyphens), and
 			// the loader message below copies exactly 36.
@@ -426,7 +426,7 @@ namespace TORMENEX.easyPDF.Printer
 
 		public IPC StartPrinterMonitor()
 		{
-			// Grant everyone modify/synchronize access so that services or elevated apps can also use the Event. Fix for issue #63700.
+			// Grant everyone modify/synchronize access so that services or elevated apps can also use the Event.
 			EventWaitHandleSecurity eventSecurity = new EventWaitHandleSecurity();
 			SecurityIdentifier everyoneSID = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
 			NTAccount everyoneAccount = everyoneSID.Translate(typeof(NTAccount)) as NTAccount;
