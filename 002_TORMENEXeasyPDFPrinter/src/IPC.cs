@@ -144,20 +144,20 @@ namespace TORMENEX.easyPDF.Printer
 			// Services run in session 0, so this is treated as running under a service or system
 			// account.
 			bool isSysAccount = System.Diagnostics.Process.GetCurrentProcess().SessionId == 0;
-			bool needUserSwitch = loaderSettings.UserName != null && loaderSettings.UserName.Length > 0;
+			bool hasUserName = loaderSettings.UserName != null && loaderSettings.UserName.Length > 0;
 			
 			bool hasPlainPassword = loaderSettings.Password != null && loaderSettings.Password.Length > 0;
 			bool hasSecurePassword = loaderSettings.SecurePassword != null && loaderSettings.SecurePassword.Length > 0;
 			
-			bool needsLoader = hasPlainPassword || hasSecurePassword;
+			bool hasPassword = hasPlainPassword || hasSecurePassword;
 			
 			bool canUseServiceLoader = isSysAccount || loaderSettings.ForceUseLoader;
 			// Three launch paths follow. The loader service pipe is used when it is allowed and
 			// either no user name or no password is given. Logon as another user is used when it
 			// is allowed and both are given. Otherwise the helper is started directly from this
 			// process.
-			bool needsNetAuth = canUseServiceLoader && (!needUserSwitch || !needsLoader);
-			if (needsNetAuth && !isSysAccount)
+			bool useLoader = canUseServiceLoader && (!hasUserName || !hasPassword);
+			if (useLoader && !isSysAccount)
 			{
 				try
 				{
@@ -231,7 +231,7 @@ namespace TORMENEX.easyPDF.Printer
 
 				IntPtr phToken = IntPtr.Zero;
 
-				if (needsNetAuth)
+				if (useLoader)
 				{
 					// The loader gets a 37-byte message: one leading byte, then the 36 UUID
 					// characters as single bytes. This is lossless because every character is
