@@ -44,14 +44,13 @@ namespace TORMENEX.easyPDF.PDFConverter
         public IPC(int launchTimeout, LoaderSettings loaderSettings)
         {
             int startTime = System.Environment.TickCount; 
-            int remainTime = 0;
+            int elapsedTime = 0;
             
             bool bUseLoader = loaderSettings.ForceUseLoader;
             
             
             // The loader path is taken only when ForceUseLoader is set. AutoStartLoader and the
             // credential fields are not read here.
-            bool bDirectAccess = bUseLoader;
 
 
             Guid sandboxPipeGUID = Guid.NewGuid();
@@ -67,7 +66,7 @@ namespace TORMENEX.easyPDF.PDFConverter
 
             String tormenexCommonDir = "c:\\Program Files\\Common Files\\TORMENEX Technologies\\easyPDF 8\\";
             
-            if (bDirectAccess)
+            if (bUseLoader)
             {
                 //generate packet format
                 //[C],[pipe GUID]
@@ -82,8 +81,8 @@ namespace TORMENEX.easyPDF.PDFConverter
                     // ms elapsed, the connect gets 59800 ms. Once less than 50 ms would remain, it
                     // gets 50 ms instead, so a late connect still has a short wait and is never
                     // handed zero or a negative timeout.
-                    remainTime = System.Environment.TickCount - startTime;
-                    int timeoutRemaining = (launchTimeout > remainTime + IPC.MinTimeout) ? (launchTimeout - remainTime) : IPC.MinTimeout;
+                    elapsedTime = System.Environment.TickCount - startTime;
+                    int timeoutRemaining = (launchTimeout > elapsedTime + IPC.MinTimeout) ? (launchTimeout - elapsedTime) : IPC.MinTimeout;
                     loaderPipe.Connect(timeoutRemaining);
                     loaderPipe.Write(loaderSendBuff, 0, loaderSendBuff.Length);
                 }
@@ -105,8 +104,8 @@ namespace TORMENEX.easyPDF.PDFConverter
             }
 
 
-            remainTime = System.Environment.TickCount - startTime;
-            Int32 timeoutRemain = (launchTimeout > remainTime + IPC.MinTimeout) ? (launchTimeout - remainTime) : IPC.MinTimeout;
+            elapsedTime = System.Environment.TickCount - startTime;
+            Int32 timeoutRemain = (launchTimeout > elapsedTime + IPC.MinTimeout) ? (launchTimeout - elapsedTime) : IPC.MinTimeout;
             // The same budget is recomputed after launching, so the time spent starting or
             // notifying is subtracted before the pipe connect.
             this.sandboxPipe.Connect(timeoutRemain);
