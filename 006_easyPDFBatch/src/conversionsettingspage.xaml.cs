@@ -276,16 +276,16 @@ namespace easyPDF_Batch {
 
 			// True means no error: the box is unchecked, or it is checked and holds a confirmed
 			// password.
-			Boolean borderError1 = (checkOpenPassword.IsChecked == false) || (openPw != null && openPw.Length > 0);
-			Boolean borderError2 = (checkOwnerPassword.IsChecked == false) || (ownerPw != null && ownerPw.Length > 0);
+			Boolean openPasswordValid = (checkOpenPassword.IsChecked == false) || (openPw != null && openPw.Length > 0);
+			Boolean ownerPasswordValid = (checkOwnerPassword.IsChecked == false) || (ownerPw != null && ownerPw.Length > 0);
 			// Two checked boxes with equal passwords (including both empty) turn both borders red.
 			if ((checkOpenPassword.IsChecked ?? false) && (checkOwnerPassword.IsChecked ?? false) &&
 				openPw == ownerPw) {
-				borderError1 = false;
-				borderError2 = false;
+				openPasswordValid = false;
+				ownerPasswordValid = false;
 			}
-			borderOpenPassword.BorderBrush = borderError1 ? null : Brushes.Red;
-			borderOwnerPassword.BorderBrush = borderError2 ? null : Brushes.Red;
+			borderOpenPassword.BorderBrush = openPasswordValid ? null : Brushes.Red;
+			borderOwnerPassword.BorderBrush = ownerPasswordValid ? null : Brushes.Red;
 
 			// Security
 			textBoxOpenPassword.IsEnabled = labelOpenPassword.IsEnabled = checkOpenPassword.IsChecked ?? false;
