@@ -542,14 +542,14 @@ namespace TORMENEX.easyPDF.Printer
 			this.SendCallHeader(FuncCallMethod, ifaceId, methodId);
 		}
 
-		public void GetProperty(int ifaceId, int proeprtyId)
+		public void GetProperty(int ifaceId, int propertyId)
 		{
-			this.SendCallHeader(FuncGetProperty, ifaceId, proeprtyId);
+			this.SendCallHeader(FuncGetProperty, ifaceId, propertyId);
 		}
 
-		public void SetProperty(int ifaceId, int proeprtyId)
+		public void SetProperty(int ifaceId, int propertyId)
 		{
-			this.SendCallHeader(FuncSetProperty, ifaceId, proeprtyId);
+			this.SendCallHeader(FuncSetProperty, ifaceId, propertyId);
 		}
 
 		public static String ErrorCodeToMessage(prnResult errorCode)

@@ -206,14 +206,14 @@ namespace TORMENEX.easyPDF.PDFConverter
             SendCallHeader(FuncCallMethod, ifaceId, methodId);
         }
 
-        public void GetProperty(Int32 ifaceId, Int32 proeprtyId)
+        public void GetProperty(Int32 ifaceId, Int32 propertyId)
         {
-            SendCallHeader(FuncGetProperty, ifaceId, proeprtyId);
+            SendCallHeader(FuncGetProperty, ifaceId, propertyId);
         }
 
-        public void SetProperty(Int32 ifaceId, Int32 proeprtyId)
+        public void SetProperty(Int32 ifaceId, Int32 propertyId)
         {
-            SendCallHeader(FuncSetProperty, ifaceId, proeprtyId);  
+            SendCallHeader(FuncSetProperty, ifaceId, propertyId);  
         }
 
 

@@ -488,14 +488,14 @@ namespace TORMENEX.easyPDF.PDFDocument
             SendCallHeader(FuncCallMethod, ifaceId, methodId);
         }
 
-        public void GetProperty(int ifaceId, int proeprtyId)
+        public void GetProperty(int ifaceId, int propertyId)
         {
-            SendCallHeader(FuncGetProperty, ifaceId, proeprtyId);
+            SendCallHeader(FuncGetProperty, ifaceId, propertyId);
         }
 
-        public void SetProperty(int ifaceId, int proeprtyId)
+        public void SetProperty(int ifaceId, int propertyId)
         {
-            SendCallHeader(FuncSetProperty, ifaceId, proeprtyId);
+            SendCallHeader(FuncSetProperty, ifaceId, propertyId);
         }
 
         public static string ErrorCodeToMessage(docResult errorCode)
