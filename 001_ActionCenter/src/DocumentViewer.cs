@@ -170,17 +170,17 @@ namespace ActionCenter
         }
       }
 
-      using ( MemoryStream memry = new MemoryStream() )
+      using ( MemoryStream memoryStream = new MemoryStream() )
       {
         if ( results.Count == 0 )
           return string.Empty;
 
         // Only the first matching entry is used when several match.
-        results.ElementAt( 0 ).Extract( memry );
-        memry.Flush();
-        memry.Position = 0;
+        results.ElementAt( 0 ).Extract( memoryStream );
+        memoryStream.Flush();
+        memoryStream.Position = 0;
 
-        using ( StreamReader reader = new StreamReader( memry ) )
+        using ( StreamReader reader = new StreamReader( memoryStream ) )
         {
           return reader.ReadToEnd();
         }
@@ -195,18 +195,18 @@ namespace ActionCenter
     {
       var results = zip.SelectEntries( path );
 
-      using ( MemoryStream memry = new MemoryStream() )
+      using ( MemoryStream memoryStream = new MemoryStream() )
       {
         if ( results.Count == 0 )
           return null;
 
-        results.ElementAt( 0 ).Extract( memry );
-        memry.Flush();
-        memry.Position = 0;
+        results.ElementAt( 0 ).Extract( memoryStream );
+        memoryStream.Flush();
+        memoryStream.Position = 0;
 
         List<string> lines = new List<string>();
         
-        using ( StreamReader reader = new StreamReader( memry ) )
+        using ( StreamReader reader = new StreamReader( memoryStream ) )
         {
           while ( !reader.EndOfStream )
           {
@@ -227,7 +227,7 @@ namespace ActionCenter
     {
       var results = zip.SelectEntries( url );
 
-      using ( MemoryStream memry = new MemoryStream() )
+      using ( MemoryStream memoryStream = new MemoryStream() )
       {
         if ( results.Count == 0 )
         {
@@ -236,11 +236,11 @@ namespace ActionCenter
           return string.Empty;
         }
 
-        results.ElementAt( 0 ).Extract( memry );
-        memry.Flush();
-        memry.Position = 0;
+        results.ElementAt( 0 ).Extract( memoryStream );
+        memoryStream.Flush();
+        memoryStream.Position = 0;
 
-        byte[] bytes = memry.ToArray();
+        byte[] bytes = memoryStream.ToArray();
 
         width = 0;
         height = 0;

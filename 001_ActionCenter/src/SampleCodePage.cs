@@ -59,8 +59,8 @@ namespace ActionCenter
             {
                 // Reads the all-users Documents folder from the Explorer "Shell Folders" key under
                 // HKLM. The result is null when the value is absent or is not a string.
-                RegistryKey or = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders");
-                object value = or.GetValue("Common Documents");
+                RegistryKey shellFolders = Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Explorer\\Shell Folders");
+                object value = shellFolders.GetValue("Common Documents");
                 return value as string;
             }
         }
@@ -130,14 +130,14 @@ namespace ActionCenter
                 // result is empty.
                 if (Directory.GetFiles(subdir, "*.cs").Length + Directory.GetFiles(subdir, "*.vb").Length == 0)
                 {
-                    string[] files = Directory.GetDirectories(subdir);
-                    if (files.Length == 0)
+                    string[] subdirs = Directory.GetDirectories(subdir);
+                    if (subdirs.Length == 0)
                     {
                         return string.Empty;
                     }
                     else
                     {
-                        parent = files[0];
+                        parent = subdirs[0];
                     }
                 }
                 else
