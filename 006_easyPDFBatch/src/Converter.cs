@@ -133,16 +133,16 @@ namespace easyPDF_Batch
                 Printer printer = new Printer();
                 printer.PrinterSetting.LayoutPaperSize = appData.Printer.PaperSizeCode;
                 printer.PrinterSetting.LayoutPaperOrientation = appData.Printer.PaperPortrait ? prnPaperOrientation.PRN_PAPER_ORIENT_PORTRAIT : prnPaperOrientation.PRN_PAPER_ORIENT_LANDSCAPE;
-                printer.PrinterSetting.LayoutGraphicResolution = Convert.ToInt32(600);
-                printer.PrinterSetting.LayoutScaling = Convert.ToInt32(100);
+                printer.PrinterSetting.LayoutGraphicResolution = 600;
+                printer.PrinterSetting.LayoutScaling = 100;
                 printer.PrinterSetting.LayoutPrintColorType = prnPrintColorType.PRN_PRINT_COLOR_COLOR;
                 printer.PrinterSetting.Save();
 
                 IESetting ieSetting = printer.IEPrintJob.IESetting;
                 ieSetting.PrintBGColor = appData.Printer.HtmlBackground;
                 ieSetting.ShrinkToFit = appData.Printer.HtmlFit;
-                ieSetting.DisableScriptDebugger = Convert.ToBoolean(true);
-                ieSetting.DisplayErrorDialogOnEveryError = Convert.ToBoolean(false);
+                ieSetting.DisableScriptDebugger = true;
+                ieSetting.DisplayErrorDialogOnEveryError = false;
                 ieSetting.Save();
             }
             catch { }
@@ -151,7 +151,7 @@ namespace easyPDF_Batch
         private static void SetPDFSettings(PDFSetting settings, AppData appData)
         {
             settings.FontEmbedding = prnFontEmbedding.PRN_FONT_EMBED_FULLSET;
-            settings.FontEmbedAsType0 = Convert.ToBoolean(true);
+            settings.FontEmbedAsType0 = true;
             settings.ImageCompression = prnImageCompression.PRN_IMAGE_COMPRESS_JPEG;
             // Downsizing only turns on below 600, the graphic resolution set in
             // SetPrinterSettings; for example 300 downsizes images to 300 dpi, while 600 or more
@@ -159,7 +159,7 @@ namespace easyPDF_Batch
             settings.ImageDownsizing = appData.Printer.ImageResolution < 600;
             settings.ImageDownsizeResolution = appData.Printer.ImageResolution;
             settings.ImageQuality = appData.Printer.ImageQuality;
-            settings.MetaData = Convert.ToBoolean(true);
+            settings.MetaData = true;
             settings.MetaDataCreator = "easyPDF Batch 8";
             settings.MetaDataTitle = appData.Printer.Title;
             settings.MetaDataAuthor = appData.Printer.Author;
@@ -208,7 +208,7 @@ namespace easyPDF_Batch
                     settings.SecurityModification = prnSecModificationPerm.PRN_SEC_MODIFY_PERM_NONE;
                 }
             }
-            settings.Signature = Convert.ToBoolean(false);
+            settings.Signature = false;
             if (appData.Printer.PdfA == 1)
                 settings.StandardPdfAConformance = prnPdfAConformance.PRN_PDFA_CONFORM_2B;
             else
@@ -266,8 +266,8 @@ namespace easyPDF_Batch
                     printJob = wordPrintJob;
                     SetPDFSettings(wordPrintJob.PDFSetting, appData);
                     wordPrintJob.PrintRevisions = appData.Printer.WordMarkups;
-                    wordPrintJob.ConvertHyperlinks = Convert.ToBoolean(true);
-                    wordPrintJob.HighQualityModeForGraphics = Convert.ToBoolean(true);
+                    wordPrintJob.ConvertHyperlinks = true;
+                    wordPrintJob.HighQualityModeForGraphics = true;
                     // The file timeout is reused for initialization as well as the whole-file
                     // limit.
                     wordPrintJob.InitializationTimeout = appData.Printer.FileTimeout;
@@ -287,7 +287,7 @@ namespace easyPDF_Batch
                         excelPrintJob.FitToPagesWide = appData.Printer.ExcelFitPagesWide;
                     else
                         excelPrintJob.Zoom = appData.Printer.ExcelZoom;
-                    excelPrintJob.HighQualityModeForGraphics = Convert.ToBoolean(true);
+                    excelPrintJob.HighQualityModeForGraphics = true;
                     excelPrintJob.InitializationTimeout = appData.Printer.FileTimeout;
                     excelPrintJob.PageConversionTimeout = appData.Printer.PageTimeout;
                     excelPrintJob.FileConversionTimeout = appData.Printer.FileTimeout;
@@ -299,7 +299,7 @@ namespace easyPDF_Batch
                     IEPrintJob ieJob = printer.IEPrintJob;
                     printJob = ieJob;
                     SetPDFSettings(ieJob.PDFSetting, appData);
-                    ieJob.ConvertHyperlinks = Convert.ToBoolean(true);
+                    ieJob.ConvertHyperlinks = true;
                     ieJob.InitializationTimeout = appData.Printer.FileTimeout;
                     ieJob.PageConversionTimeout = appData.Printer.PageTimeout;
                     ieJob.FileConversionTimeout = appData.Printer.FileTimeout;
