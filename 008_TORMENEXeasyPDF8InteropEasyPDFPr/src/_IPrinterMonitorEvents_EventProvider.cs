@@ -46,7 +46,7 @@ namespace TORMENEX.easyPDF8.Interop.EasyPDFPrinter
 
 			((IConnectionPointContainer)m_wkConnectionPointContainer.Target).FindConnectionPoint(
 				ref gGuid, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPoint = pCP;
             m_aEventSinkHelpers = new ArrayList();
         }
 
