@@ -283,7 +283,7 @@ namespace XPSToPDF
                         // and server.
                         UInt32 productType = (UInt32)objManagementObject.GetPropertyValue("ProductType");
 
-                        return (productType != 1);
+                        return (productType != VER_NT_WORKSTATION);
                     }
                 }
             }
