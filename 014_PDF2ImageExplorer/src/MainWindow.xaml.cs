@@ -993,8 +993,8 @@ namespace PDF2ImageExplorer
          // folder.
          if (saveExeFileDialog.FileName.Length == 0)
          {
-            string mydocs = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-            saveExeFileDialog.InitialDirectory = mydocs;
+            string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+            saveExeFileDialog.InitialDirectory = desktopPath;
             saveExeFileDialog.FileName = "TestPDF2Image.exe";
          }
          bool? result = saveExeFileDialog.ShowDialog();

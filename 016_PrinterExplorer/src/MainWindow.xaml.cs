@@ -297,8 +297,8 @@ namespace PrinterExplorer
             this.InitializeComponent();
 
             // The 64-bit path value is tried first, then the plain one, then a fixed default.
-            // Registry.GetValue returns the supplied string.Empty when the value is missing, so
-            // Length is used for the check.
+            // A missing value gives the supplied string.Empty and a missing key gives null, which
+            // becomes string.Empty too, so Length is used for the check.
             programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath64", string.Empty) ?? string.Empty;
             if (programPath.Length == 0)
                 programPath = (string)Registry.GetValue(@"HKEY_LOCAL_MACHINE\SOFTWARE\TORMENEX Technologies\easyPDF 8", "ProgramPath", string.Empty) ?? string.Empty;

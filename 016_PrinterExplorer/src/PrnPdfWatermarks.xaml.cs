@@ -49,7 +49,7 @@ namespace PrinterExplorer
                 bool firstPageOnly = stream.ReadBool();
                 int hpos = stream.ReadInt();
                 int vpos = stream.ReadInt();
-                int align = stream.ReadInt();
+                int zorder = stream.ReadInt();
                 int textalign = stream.ReadInt();
                 // Offsets are divided by 72 before being emitted, so hoffset is treated as points,
                 // and unit is passed along for the dimension argument; for example 144 gives 2.0.
@@ -107,9 +107,8 @@ namespace PrinterExplorer
                 code.End();
                 code.SetIndexedProperty("pdfSettings", "WatermarkZOrder");
                 code.ArgInt(i);
-                // The field read as align is the z-order, not a text alignment; 0 is top and 1 is
-                // bottom.
-                code.ArgEnum("prnWmarkZOrder", zorders[align]);
+                // 0 is top and 1 is bottom.
+                code.ArgEnum("prnWmarkZOrder", zorders[zorder]);
                 code.End();
                 code.SetIndexedProperty("pdfSettings", "WatermarkTextAlignment");
                 code.ArgInt(i);
@@ -174,7 +173,7 @@ namespace PrinterExplorer
                 bool firstPageOnly = stream.ReadBool();
                 int hpos = stream.ReadInt();
                 int vpos = stream.ReadInt();
-                int align = stream.ReadInt();
+                int zorder = stream.ReadInt();
                 int textalign = stream.ReadInt();
                 double hoffset = stream.ReadDouble();
                 int unit = stream.ReadInt();
@@ -226,7 +225,7 @@ namespace PrinterExplorer
                 settings.set_WatermarkFirstPageOnly(i, firstPageOnly);
                 settings.set_WatermarkHPosition(i, hpositions[hpos]);
                 settings.set_WatermarkVPosition(i, vpositions[vpos]);
-                settings.set_WatermarkZOrder(i, zorders[align]);
+                settings.set_WatermarkZOrder(i, zorders[zorder]);
                 settings.set_WatermarkTextAlignment(i, alignments[textalign]);
                 // Points are then divided by 72 before being stored, so unit 1 at 0.5 goes in as
                 // 0.5 and unit 2 at 25.4 goes in as 1.0.

@@ -400,7 +400,7 @@ namespace ProcessorExplorer
          //
          //  generate code for each function
          //
-         bool temPath = false;
+         bool pageCountKnown = false;
          bool missingProperty = false;
          foreach (string data in program)
          {
@@ -411,7 +411,7 @@ namespace ProcessorExplorer
             {
                if (stream.Eof == false)
                {
-                  interpreters.GenerateCode(functionName, stream, code, ref temPath);
+                  interpreters.GenerateCode(functionName, stream, code, ref pageCountKnown);
                }
                else
                {

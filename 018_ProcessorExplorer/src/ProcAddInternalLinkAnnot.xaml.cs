@@ -433,9 +433,8 @@ namespace ProcessorExplorer
             double right = stream.ReadDouble();
             double top = stream.ReadDouble();
             double bottom = stream.ReadDouble();
-            // This slot holds the destination page number written after the bottom position, not a
-            // unit.
-            int cm = stream.ReadInt();
+            // The destination page number is written after the bottom position.
+            int destPage = stream.ReadInt();
             int destType = stream.ReadInt();
             double destLeft = stream.ReadDouble();
             double destTop = stream.ReadDouble();
@@ -481,7 +480,7 @@ namespace ProcessorExplorer
             code.ArgDimension(top, leftUnit);
             code.ArgDimension(right, leftUnit);
             code.ArgDimension(bottom, leftUnit);
-            code.ArgInt(cm);
+            code.ArgInt(destPage);
             code.ArgEnum("prcDestinationType", destTypeStr[destType]);
             code.ArgDimension(destLeft, leftUnit);
             code.ArgDimension(destTop, leftUnit);
@@ -501,7 +500,7 @@ namespace ProcessorExplorer
             double right = stream.ReadDouble();
             double top = stream.ReadDouble();
             double bottom = stream.ReadDouble();
-            int cm = stream.ReadInt();
+            int destPage = stream.ReadInt();
             int destType = stream.ReadInt();
             double destLeft = stream.ReadDouble();
             double destTop = stream.ReadDouble();
@@ -546,9 +545,8 @@ namespace ProcessorExplorer
                 prcAnnotBorderStyle.PRC_BORDERSTYLE_UNDERLINE_THIN, prcAnnotBorderStyle.PRC_BORDERSTYLE_UNDERLINE_MEDIUM,
                 prcAnnotBorderStyle.PRC_BORDERSTYLE_UNDERLINE_THICK
             };
-            // The rectangle is passed as left, top, right, bottom, and cm is the destination page
-            // number.
-            handle.AddInternalLink(from, to, left, top, right, bottom, cm, destTypeEnumValue[destType], destLeft,
+            // The rectangle is passed as left, top, right, bottom, then the destination page.
+            handle.AddInternalLink(from, to, left, top, right, bottom, destPage, destTypeEnumValue[destType], destLeft,
                 destTop, borderStyleEnumValue[borderStyle], color);
         }
 

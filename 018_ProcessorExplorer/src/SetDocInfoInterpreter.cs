@@ -25,13 +25,13 @@ namespace ProcessorExplorer
 
         public String GenerateCode(FuncReadStream stream, ICodeGenerator code, ref bool pageCountKnown)
 		{
-			// The reads follow the saved order: title, author, subject, keywords, custom, then the
+			// The reads follow the saved order: title, author, subject, keywords, creator, then the
 			// XMP flag. Run reads in the same order.
 			String title = stream.ReadString();
 			String author = stream.ReadString();
 			String subject = stream.ReadString();
 			String keywords = stream.ReadString();
-			String custom = stream.ReadString();
+			String creator = stream.ReadString();
 			bool fXMP = stream.ReadBool();
 
 			// The XMP flag only picks which method is called. Both methods take the same five
@@ -41,7 +41,7 @@ namespace ProcessorExplorer
 			code.ArgString(author);
 			code.ArgString(subject);
 			code.ArgString(keywords);
-			code.ArgString(custom);
+			code.ArgString(creator);
 
 			code.End();
 
@@ -55,13 +55,13 @@ namespace ProcessorExplorer
 			String author = stream.ReadString();
 			String subject = stream.ReadString();
 			String keywords = stream.ReadString();
-			String custom = stream.ReadString();
+			String creator = stream.ReadString();
 			bool fXMP = stream.ReadBool();
 
 			if (fXMP)
-				handle.SetDocumentInfoXMP(title, author, subject, keywords, custom);
+				handle.SetDocumentInfoXMP(title, author, subject, keywords, creator);
 			else
-				handle.SetDocumentInfo(title, author, subject, keywords, custom);
+				handle.SetDocumentInfo(title, author, subject, keywords, creator);
 		}
 	}
 }
