@@ -235,59 +235,55 @@ namespace PrinterExplorer
         /// </summary>
         public void GenerateCode(ICodeGenerator code, string formSubtype, bool oem)
         {
-            double num;
+            double waitSeconds;
             // A wait of 0.2 seconds is treated as the default and is left out. The tolerance is
             // there because a parsed double rarely equals 0.2 exactly. Seconds become whole
             // milliseconds, so 1.5 gives 1500.
-            if (double.TryParse(textBoxWait.Text, out num) && (Math.Abs((double)(num - 0.2)) > 1E-06))
+            if (double.TryParse(textBoxWait.Text, out waitSeconds) && (Math.Abs(waitSeconds - 0.2) > 1E-06))
             {
                 code.SetProperty("printjob", "WaitTimeAfterPageIsLoaded");
-                code.ArgInt((int) Math.Round((double) (num * 1000.0)));
+                code.ArgInt((int) Math.Round(waitSeconds * 1000.0));
                 code.End();
             }
-            double num2;
-            if (double.TryParse(textBoxLeft.Text, out num2))
+            double marginLeft;
+            if (double.TryParse(textBoxLeft.Text, out marginLeft))
             {
                 code.SetProperty("printjob", "MarginLeft");
-                code.ArgDimension(num2 / 72.0, comboBoxLeftUnit.SelectedIndex);
+                code.ArgDimension(marginLeft / 72.0, comboBoxLeftUnit.SelectedIndex);
                 code.End();
             }
-            double num3;
-            if (double.TryParse(textBoxRight.Text, out num3))
+            double marginRight;
+            if (double.TryParse(textBoxRight.Text, out marginRight))
             {
                 code.SetProperty("printjob", "MarginRight");
-                code.ArgDimension(num3 / 72.0, comboBoxRightUnit.SelectedIndex);
+                code.ArgDimension(marginRight / 72.0, comboBoxRightUnit.SelectedIndex);
                 code.End();
             }
-            double num4;
-            if (double.TryParse(textBoxTop.Text, out num4))
+            double marginTop;
+            if (double.TryParse(textBoxTop.Text, out marginTop))
             {
                 code.SetProperty("printjob", "MarginTop");
-                code.ArgDimension(num4 / 72.0, comboBoxTopUnit.SelectedIndex);
+                code.ArgDimension(marginTop / 72.0, comboBoxTopUnit.SelectedIndex);
                 code.End();
             }
-            double num5;
-            if (double.TryParse(textBoxBottom.Text, out num5))
+            double marginBottom;
+            if (double.TryParse(textBoxBottom.Text, out marginBottom))
             {
                 code.SetProperty("printjob", "MarginBottom");
-                code.ArgDimension(num5 / 72.0, comboBoxBottomUnit.SelectedIndex);
+                code.ArgDimension(marginBottom / 72.0, comboBoxBottomUnit.SelectedIndex);
                 code.End();
             }
             // Each option is written only when it differs from the default. ResumeOnError and
             // Use64bitIE default to checked, so they are written only when unchecked. The other
             // check boxes are written only when checked. An indeterminate (null) check box writes
             // nothing.
-            bool? isChecked = checkBoxResumeOnError.IsChecked;
-            bool flag = false;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxResumeOnError.IsChecked == false)
             {
                 code.SetProperty("printjob", "ResumeOnError");
                 code.ArgBool((bool) checkBoxResumeOnError.IsChecked);
                 code.End();
             }
-            isChecked = checkBoxAutoAdjustPaperSize.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxAutoAdjustPaperSize.IsChecked == true)
             {
                 code.SetProperty("printjob", "AutoAdjustPaperSize");
                 code.ArgBool((bool) checkBoxAutoAdjustPaperSize.IsChecked);
@@ -304,37 +300,35 @@ namespace PrinterExplorer
                 code.ArgEnum("prnContentOrientation", orientations[comboBoxContentOrientation.SelectedIndex]);
                 code.End();
             }
-            isChecked = checkBoxBGColor.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxBGColor.IsChecked == true)
             {
                 code.SetProperty("printjob", "ApplyBGColorToPaper");
                 code.ArgBool((bool) checkBoxBGColor.IsChecked);
                 code.End();
             }
-            int index = comboBoxWidthUnit.SelectedIndex;
-            double num6 = 0.0;
-            if (!double.TryParse(textBoxWidth.Text, out num6))
+            int widthUnit = comboBoxWidthUnit.SelectedIndex;
+            double width = 0.0;
+            if (!double.TryParse(textBoxWidth.Text, out width))
             {
-                num6 = 0.0;
+                width = 0.0;
             }
-            double num7 = 0.0;
-            if (!double.TryParse(textBoxHeight.Text, out num7))
+            double height = 0.0;
+            if (!double.TryParse(textBoxHeight.Text, out height))
             {
-                num7 = 0.0;
+                height = 0.0;
             }
             // A missing, non-numeric, zero or negative width or height drops both values. They
             // fall back to 612 x 792 pt, which at 72 pt per inch is 8.5 x 11. The unit is forced
             // back to index 0 together with them.
-            if ((num6 <= 0.0) || (num7 <= 0.0))
+            if ((width <= 0.0) || (height <= 0.0))
             {
-                num6 = 612.0;
-                num7 = 792.0;
-                index = 0;
+                width = 612.0;
+                height = 792.0;
+                widthUnit = 0;
             }
             // Paper index 0 means a custom size taken from the width and height boxes. Any later
             // entry is looked up by its displayed text.
-            PaperSize paperSize = (comboBoxPaper.SelectedIndex > 0) ? MainWindow.GetPaperSize((string) comboBoxPaper.Text) : new PaperSize(num6, num7, index);
+            PaperSize paperSize = (comboBoxPaper.SelectedIndex > 0) ? MainWindow.GetPaperSize(comboBoxPaper.Text) : new PaperSize(width, height, widthUnit);
             // Portrait forces width <= height and landscape forces width >= height. For example,
             // 792 x 612 in portrait becomes 612 x 792. A square size is left unchanged.
             if (comboBoxOrientation.SelectedIndex == 0)
@@ -354,28 +348,22 @@ namespace PrinterExplorer
             code.SetProperty("printjob", "PageHeight");
             code.ArgDimension(paperSize.height / 72.0, paperSize.unit);
             code.End();
-            isChecked = checkBoxResolution.IsChecked;
-            flag = true;
-            double num8;
+            double resolution;
             // Resolution is written only when its check box is checked and the text parses. A
             // valid number is ignored while the box is unchecked.
-            if ((isChecked.GetValueOrDefault() == flag) && (isChecked.HasValue && double.TryParse(comboBoxResolution.Text, out num8)))
+            if (checkBoxResolution.IsChecked == true && double.TryParse(comboBoxResolution.Text, out resolution))
             {
                 code.SetProperty("printjob", "Resolution");
-                code.ArgDouble(num8);
+                code.ArgDouble(resolution);
                 code.End();
             }
-            isChecked = checkBoxHStitch.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxHStitch.IsChecked == true)
             {
                 code.SetProperty("printjob", "HorizontalStitching");
                 code.ArgBool((bool) checkBoxHStitch.IsChecked);
                 code.End();
             }
-            isChecked = checkBox64bit.IsChecked;
-            flag = false;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBox64bit.IsChecked == false)
             {
                 code.SetProperty("printjob", "Use64bitIE");
                 code.ArgBool((bool) checkBox64bit.IsChecked);
@@ -389,42 +377,38 @@ namespace PrinterExplorer
         /// </summary>
         public void SettingsFromForm(TORMENEX.easyPDF.Printer.IEExtendedPrintJob printjob, string formSubtype, bool oem)
         {
-            double num;
-            if (double.TryParse(textBoxWait.Text, out num) && (Math.Abs((double)(num - 0.2)) > 1E-06))
+            double waitSeconds;
+            if (double.TryParse(textBoxWait.Text, out waitSeconds) && (Math.Abs(waitSeconds - 0.2) > 1E-06))
             {
-                printjob.WaitTimeAfterPageIsLoaded = (int) Math.Round((double) (num * 1000.0));
+                printjob.WaitTimeAfterPageIsLoaded = (int) Math.Round(waitSeconds * 1000.0);
             }
-            double num2;
-            if (double.TryParse(textBoxLeft.Text, out num2))
+            double marginLeft;
+            if (double.TryParse(textBoxLeft.Text, out marginLeft))
             {
                 // The margin is converted to points in its own unit, then divided by 72. With the
                 // default 0.5 in, that gives 36 pt and then 0.5.
-                printjob.MarginLeft = PaperUtils.ConvertToPt(num2, comboBoxLeftUnit.SelectedIndex) / 72.0;
+                printjob.MarginLeft = PaperUtils.ConvertToPt(marginLeft, comboBoxLeftUnit.SelectedIndex) / 72.0;
             }
-            double num3;
-            if (double.TryParse(textBoxRight.Text, out num3))
+            double marginRight;
+            if (double.TryParse(textBoxRight.Text, out marginRight))
             {
-                printjob.MarginRight = PaperUtils.ConvertToPt(num3, comboBoxRightUnit.SelectedIndex) / 72.0;
+                printjob.MarginRight = PaperUtils.ConvertToPt(marginRight, comboBoxRightUnit.SelectedIndex) / 72.0;
             }
-            double num4;
-            if (double.TryParse(textBoxTop.Text, out num4))
+            double marginTop;
+            if (double.TryParse(textBoxTop.Text, out marginTop))
             {
-                printjob.MarginTop = PaperUtils.ConvertToPt(num4, comboBoxTopUnit.SelectedIndex) / 72.0;
+                printjob.MarginTop = PaperUtils.ConvertToPt(marginTop, comboBoxTopUnit.SelectedIndex) / 72.0;
             }
-            double num5;
-            if (double.TryParse(textBoxBottom.Text, out num5))
+            double marginBottom;
+            if (double.TryParse(textBoxBottom.Text, out marginBottom))
             {
-                printjob.MarginBottom = PaperUtils.ConvertToPt(num5, comboBoxBottomUnit.SelectedIndex) / 72.0;
+                printjob.MarginBottom = PaperUtils.ConvertToPt(marginBottom, comboBoxBottomUnit.SelectedIndex) / 72.0;
             }
-            bool? isChecked = checkBoxResumeOnError.IsChecked;
-            bool flag = false;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxResumeOnError.IsChecked == false)
             {
                 printjob.ResumeOnError = (bool) checkBoxResumeOnError.IsChecked;
             }
-            isChecked = checkBoxAutoAdjustPaperSize.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxAutoAdjustPaperSize.IsChecked == true)
             {
                 printjob.AutoAdjustPaperSize = (bool) checkBoxAutoAdjustPaperSize.IsChecked;
             }
@@ -433,30 +417,28 @@ namespace PrinterExplorer
                 prnContentOrientation[] orientations = new prnContentOrientation[] { prnContentOrientation.PRN_CONTENT_ORIENT_HORIZONTAL, prnContentOrientation.PRN_CONTENT_ORIENT_VERTICAL };
                 printjob.ContentOrientation = orientations[comboBoxContentOrientation.SelectedIndex];
             }
-            isChecked = checkBoxBGColor.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxBGColor.IsChecked == true)
             {
                 printjob.ApplyBGColorToPaper = (bool) checkBoxBGColor.IsChecked;
             }
-            int index = comboBoxWidthUnit.SelectedIndex;
-            double num6 = 0.0;
-            if (!double.TryParse(textBoxWidth.Text, out num6))
+            int widthUnit = comboBoxWidthUnit.SelectedIndex;
+            double width = 0.0;
+            if (!double.TryParse(textBoxWidth.Text, out width))
             {
-                num6 = 0.0;
+                width = 0.0;
             }
-            double num7 = 0.0;
-            if (!double.TryParse(textBoxHeight.Text, out num7))
+            double height = 0.0;
+            if (!double.TryParse(textBoxHeight.Text, out height))
             {
-                num7 = 0.0;
+                height = 0.0;
             }
-            if ((num6 <= 0.0) || (num7 <= 0.0))
+            if ((width <= 0.0) || (height <= 0.0))
             {
-                num6 = 612.0;
-                num7 = 792.0;
-                index = 0;
+                width = 612.0;
+                height = 792.0;
+                widthUnit = 0;
             }
-            PaperSize paperSize = (comboBoxPaper.SelectedIndex > 0) ? MainWindow.GetPaperSize((string) comboBoxPaper.Text) : new PaperSize(num6, num7, index);
+            PaperSize paperSize = (comboBoxPaper.SelectedIndex > 0) ? MainWindow.GetPaperSize(comboBoxPaper.Text) : new PaperSize(width, height, widthUnit);
             if (comboBoxOrientation.SelectedIndex == 0)
             {
                 if (paperSize.width > paperSize.height)
@@ -472,22 +454,16 @@ namespace PrinterExplorer
             // 8.5 and 792 pt gives 11.
             printjob.PageWidth = PaperUtils.ConvertToPt(paperSize.width, paperSize.unit) / 72.0;
             printjob.PageHeight = PaperUtils.ConvertToPt(paperSize.height, paperSize.unit) / 72.0;
-            isChecked = checkBoxResolution.IsChecked;
-            flag = true;
-            double num8;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue) && double.TryParse(comboBoxResolution.Text, out num8))
+            double resolution;
+            if (checkBoxResolution.IsChecked == true && double.TryParse(comboBoxResolution.Text, out resolution))
             {
-                printjob.Resolution = num8;
+                printjob.Resolution = resolution;
             }
-            isChecked = checkBoxHStitch.IsChecked;
-            flag = true;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBoxHStitch.IsChecked == true)
             {
                 printjob.HorizontalStitching = (bool) checkBoxHStitch.IsChecked;
             }
-            isChecked = checkBox64bit.IsChecked;
-            flag = false;
-            if (((isChecked.GetValueOrDefault() == flag) && isChecked.HasValue))
+            if (checkBox64bit.IsChecked == false)
             {
                 printjob.Use64bitIE = (bool) checkBox64bit.IsChecked;
             }
