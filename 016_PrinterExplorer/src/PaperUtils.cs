@@ -175,8 +175,8 @@ namespace PrinterExplorer {
                     comboBoxOrientation.SelectedIndex = (width > height) ? 1 : 0;
 
                     int unit = comboBoxWidthUnit.SelectedIndex;
-                    double f2 = ConvertToPt(Math.Min(width, height), unit);
-                    double f3 = ConvertToPt(Math.Max(width, height), unit);
+                    double shortSide = ConvertToPt(Math.Min(width, height), unit);
+                    double longSide = ConvertToPt(Math.Max(width, height), unit);
 
                     int n = 0;
                     bool found = false;
@@ -185,9 +185,9 @@ namespace PrinterExplorer {
                         // Sizes are compared in points by shorter and longer side, so a paper
                         // matches in either orientation. The 0.0001 tolerance absorbs rounding
                         // from unit conversion.
-                        double f0 = ConvertToPt(Math.Min(info.width, info.height), info.unit);
-                        double f1 = ConvertToPt(Math.Max(info.width, info.height), info.unit);
-                        if (Math.Abs(f2 - f0) < 0.0001 && Math.Abs(f3 - f1) < 0.0001) {
+                        double paperShortSide = ConvertToPt(Math.Min(info.width, info.height), info.unit);
+                        double paperLongSide = ConvertToPt(Math.Max(info.width, info.height), info.unit);
+                        if (Math.Abs(shortSide - paperShortSide) < 0.0001 && Math.Abs(longSide - paperLongSide) < 0.0001) {
                             // There is no break, so if several papers match, the last one is
                             // selected. The n + 1 skips the Custom Size item.
                             comboBoxPaper.SelectedIndex = n + 1;

@@ -257,27 +257,27 @@ namespace PrinterExplorer
       // The width unit index is used for both dimensions, because the unit selection handlers keep
       // width and height units equal.
       int WidthUnit = comboBoxWidthUnit.SelectedIndex;
-      double val;
+      double width;
 
       // Get page width
-      if (!double.TryParse(textBoxWidth.Text, out val))
+      if (!double.TryParse(textBoxWidth.Text, out width))
       {
-        val = 0.0;
+        width = 0.0;
       }
 
       // Get page heigth
-      double heig;
-      if (!double.TryParse(textBoxHeight.Text, out heig))
+      double height;
+      if (!double.TryParse(textBoxHeight.Text, out height))
       {
-        heig = 0.0;
+        height = 0.0;
       }
       // A zero, negative or unparsable width or height replaces both with US Letter, and the unit
       // is forced to points (index 0) to match those values.
-      if (val <= 0.0 || heig <= 0.0)
+      if (width <= 0.0 || height <= 0.0)
       {
         // Invalid width/height defaults to US Letter in points.
-        val = US_LETTER_WIDTH;
-        heig = US_LETTER_HEIGHT;
+        width = US_LETTER_WIDTH;
+        height = US_LETTER_HEIGHT;
         WidthUnit = 0;
       }
 
@@ -285,7 +285,7 @@ namespace PrinterExplorer
       PaperSize ps =
         comboBoxPaper.SelectedIndex > 0 ?
         MainWindow.GetPaperSize(comboBoxPaper.Text) :
-        new PaperSize(val, heig, WidthUnit);
+        new PaperSize(width, height, WidthUnit);
 
       // Portrait requires height >= width and landscape requires width >= height; the dimensions
       // are swapped when needed, keeping the unit.
@@ -418,33 +418,33 @@ namespace PrinterExplorer
     public void SettingsFromForm(HTMLPrintJob printjob, String formSubtype, bool oem)
     {
       int WidthUnit = comboBoxWidthUnit.SelectedIndex;
-      double val;
+      double width;
 
       // Get page width
-      if (!double.TryParse(textBoxWidth.Text, out val))
+      if (!double.TryParse(textBoxWidth.Text, out width))
       {
-        val = 0.0;
+        width = 0.0;
       }
 
       // Get page heigth
-      double heig;
-      if (!double.TryParse(textBoxHeight.Text, out heig))
+      double height;
+      if (!double.TryParse(textBoxHeight.Text, out height))
       {
-        heig = 0.0;
+        height = 0.0;
       }
       // Same fallback as in GenerateCode: both dimensions become US Letter in points.
-      if (val <= 0.0 || heig <= 0.0)
+      if (width <= 0.0 || height <= 0.0)
       {
         // Invalid width/height defaults to US Letter in points.
-        val = US_LETTER_WIDTH;
-        heig = US_LETTER_HEIGHT;
+        width = US_LETTER_WIDTH;
+        height = US_LETTER_HEIGHT;
         WidthUnit = 0;
       }
 
       PaperSize ps =
         comboBoxPaper.SelectedIndex > 0 ?
         MainWindow.GetPaperSize(comboBoxPaper.Text) :
-        new PaperSize(val, heig, WidthUnit);
+        new PaperSize(width, height, WidthUnit);
 
       if (comboBoxOrientation.SelectedIndex == 0)
       {
