@@ -197,13 +197,13 @@ namespace PrinterExplorer
 			int color = 0;
 			// Unparsable text falls back to black (0).
 			if (!int.TryParse(textBoxColor.Text, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.CurrentCulture.NumberFormat, out color)) color = 0;
-			// The text is RRGGBB while the value passed to FromArgb is built with red and blue
+			// The text is the library's BBGGRR while the value passed to FromArgb is built with red and blue
 			// swapped: 0x112233 becomes 0x332211. Alpha stays 0.
 			cd.Color = System.Drawing.Color.FromArgb(((color & 255) << 16) | (color & 65280) | ((color & 16711680) >> 16));
 			if (cd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 			    // Keeps the low 24 bits to drop alpha, then swaps red and blue back so the text
-			    // reads RRGGBB again.
+			    // reads BBGGRR again.
 			    color = cd.Color.ToArgb() & 16777215;
 				textBoxColor.Text = string.Format("{0:X6}", ((color & 255) << 16) | (color & 65280) | ((color & 16711680) >> 16));
 			}

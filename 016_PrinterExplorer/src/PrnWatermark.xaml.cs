@@ -317,17 +317,17 @@ namespace PrinterExplorer
                 CultureInfo.CurrentCulture.NumberFormat, out x))
                 x = 0;
 
-            // The text box holds RRGGBB, but the Windows Forms color is built from an int read as
-            // BGR, so the red and blue bytes are swapped before use. Example: "FF0000" parses to
-            // 0xFF0000 and becomes 0x0000FF, which FromArgb reads as red 255, green 0, blue 0. The
-            // alpha byte stays zero.
+            // The text box holds the library's BBGGRR value (red in the low byte), while FromArgb
+            // reads RRGGBB, so the red and blue bytes are swapped before use. Example: "0000FF"
+            // parses to 0x0000FF and becomes 0xFF0000, which FromArgb reads as red 255, green 0,
+            // blue 0. The alpha byte stays zero.
             dlg.Color = System.Drawing.Color.FromArgb(
                 ((x & 0x000000ff) << 16) | (x & 0x0000ff00) | ((x & 0x00ff0000) >> 16));
 
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // The alpha byte is masked off and red and blue are swapped back, so the text box
-                // always gets six uppercase hex digits in RRGGBB order. Example: pure green gives
+                // always gets six uppercase hex digits in BBGGRR order. Example: pure green gives
                 // 0x00FF00 and the text "00FF00".
                 x = dlg.Color.ToArgb() & 0x00ffffff;
                 this.textBoxColor.Text = string.Format("{0:X6}", 
@@ -431,7 +431,7 @@ namespace PrinterExplorer
 
             stream.WriteBool(this.checkBoxOutline.IsChecked == true);
 
-            // The color is written as the RRGGBB value read straight from the text, with no byte
+            // The color is written as the BBGGRR value read straight from the text, with no byte
             // swap. WriteToForm formats the int back with X6, so the two must stay in step.
             // Invalid text is written as 0, which is black.
             if (!int.TryParse(this.textBoxColor.Text, NumberStyles.HexNumber, 

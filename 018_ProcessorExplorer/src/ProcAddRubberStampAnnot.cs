@@ -280,20 +280,19 @@ namespace ProcessorExplorer
 
         private void buttonColor_Click(object sender, RoutedEventArgs e)
         {
-            // The text box holds RRGGBB, while the int passed to Color.FromArgb is laid out with
-            // red in the low byte, so red and blue are swapped before the colour goes into the
-            // dialog.
+            // The text box holds BBGGRR, red in the low byte, while Color.FromArgb takes red in
+            // bits 16-23, so red and blue are swapped before the colour goes into the dialog.
             ColorDialog dlg = new ColorDialog();
             int iColor;
             if (!int.TryParse(textBoxColor.Text, NumberStyles.HexNumber, NumberFormatInfo.CurrentInfo,
                 out iColor))
                 iColor = 0;
-            // For example, "FF0000" gives 0x0000FF, and FromArgb with an alpha of zero reads that
-            // as red in the low byte.
+            // For example, "0000FF" (red) gives 0xFF0000, which FromArgb with an alpha of zero
+            // reads as red.
             dlg.Color = Color.FromArgb((iColor & 0xFF) << 16 | iColor & 0xFF00 | (iColor & 0xFF0000) >> 16);
             if (dlg.ShowDialog() == DialogResult.OK)
             {
-                // Alpha is masked off. The swap below puts the ARGB result back into the RRGGBB
+                // Alpha is masked off. The swap below puts the ARGB result back into the BBGGRR
                 // order used in the text box.
                 iColor = dlg.Color.ToArgb() & 0xFFFFFF;
                 textBoxColor.Text = string.Format("{0:X6}", (iColor & 0xFF) << 16 | iColor & 0xFF00 | (iColor & 0xFF0000) >> 16);

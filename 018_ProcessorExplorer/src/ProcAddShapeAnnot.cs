@@ -34,7 +34,7 @@ namespace ProcessorExplorer
 
         private bool ValidateColor(string s)
         {
-            // Requires exactly six hex digits (RRGGBB) with no prefix. Upper and lower case are
+            // Requires exactly six hex digits (BBGGRR) with no prefix. Upper and lower case are
             // both accepted.
             if (s.Length != 6)
                 return false;
@@ -259,7 +259,7 @@ namespace ProcessorExplorer
             comboBoxLeftUnit.SelectedIndex = comboBoxRightUnit.SelectedIndex = comboBoxTopUnit.SelectedIndex = comboBoxBottomUnit.SelectedIndex;
         }
 
-        // Swaps the red and blue bytes between RRGGBB text order and the dialog's ARGB order.
+        // Swaps the red and blue bytes between BBGGRR text order and the dialog's ARGB order.
         private static int SwapRedBlue(int value)
         {
             // Example: 0x112233 becomes 0x332211. The alpha byte is never set, so it stays zero.

@@ -318,7 +318,7 @@ namespace ProcessorExplorer
 
             if (!int.TryParse(textBoxColor.Text, NumberStyles.HexNumber, CultureInfo.CurrentCulture.NumberFormat, out intNumber))
                 intNumber = 0;
-            // The text holds red in the high byte, while Color.FromArgb takes red in bits 16-23
+            // The text holds red in the low byte, while Color.FromArgb takes red in bits 16-23
             // and blue in the low byte, so the outer bytes are swapped; e.g. "0000FF" (255)
             // becomes 0xFF0000 before it reaches the dialog.
             intNumber = ((intNumber & 0xFF) << 16) | (intNumber & 0xFF00) | ((intNumber & 0xFF0000) >> 16);

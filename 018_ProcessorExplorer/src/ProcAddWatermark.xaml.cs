@@ -380,13 +380,13 @@ namespace ProcessorExplorer {
             {
                 i = 0;
 			} 
-            // Swaps the red and blue bytes between the stored 0xRRGGBB value and the order the
+            // Swaps the red and blue bytes between the stored 0xBBGGRR value and the order the
             // dialog's Color uses. For example 0x112233 becomes 0x332211.
             colorDlg.Color = System.Drawing.Color.FromArgb(((i&0xff)<<16)|(i&0xff00)|((i&0xff0000)>>16));
 
 			if (colorDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK) 
             {
-				// Drops the alpha byte before swapping back into RRGGBB text.
+				// Drops the alpha byte before swapping back into BBGGRR text.
 				i = (colorDlg.Color.ToArgb() & 0xffffff);
 				textBoxColor.Text = String.Format("{0:X6}",((i&0xff)<<16)|(i&0xff00)|((i&0xff0000)>>16));
 			}

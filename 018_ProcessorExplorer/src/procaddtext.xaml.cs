@@ -242,7 +242,7 @@ namespace ProcessorExplorer {
 			stream.WriteDouble(doubleValue);
 			stream.WriteInt(comboBoxEmbed.SelectedIndex);
 
-			// This parses the RRGGBB text as one hex integer, so "FF0000" is stored as 0xFF0000.
+			// This parses the BBGGRR text as one hex integer, so "FF0000" is stored as 0xFF0000.
 			if (!int.TryParse(textBoxColor.Text, NumberStyles.HexNumber, CultureInfo.CurrentCulture.NumberFormat, out intValue)) {
 				intValue = 0;
 			}
@@ -281,7 +281,7 @@ namespace ProcessorExplorer {
 			if (!int.TryParse(textBoxColor.Text, NumberStyles.HexNumber, CultureInfo.CurrentCulture.NumberFormat, out intValue)) {
 				intValue = 0;
 			}
-			// The text holds RRGGBB, and this swaps the low and high bytes before building the
+			// The text holds BBGGRR, and this swaps the low and high bytes before building the
 			// dialog colour. For example, "1A2B3C" becomes 0x3C2B1A. A text that does not parse
 			// falls back to 0, which is black.
 			cd.Color = System.Drawing.Color.FromArgb(
@@ -320,7 +320,7 @@ namespace ProcessorExplorer {
 			string font = stream.ReadString();
 			double size = stream.ReadDouble();
 			int embedding = stream.ReadInt();
-			// The stored integer is reinterpreted as 0x00RRGGBB for the library call.
+			// The stored integer is passed as 0x00BBGGRR to the library call.
 			uint color = (uint)stream.ReadInt();
 
 			// A negative page number means the last page. The pageCount variable is declared only
