@@ -310,28 +310,28 @@ namespace PrinterExplorer
         private void buttonColor_Click(object sender, RoutedEventArgs e)
         {
             var dlg = new ColorDialog();
-            int x;
+            int color;
 
             // Text that is not valid hex makes the picker open on black instead of failing.
             if (!int.TryParse(this.textBoxColor.Text, NumberStyles.HexNumber, 
-                CultureInfo.CurrentCulture.NumberFormat, out x))
-                x = 0;
+                CultureInfo.CurrentCulture.NumberFormat, out color))
+                color = 0;
 
             // The text box holds the library's BBGGRR value (red in the low byte), while FromArgb
             // reads RRGGBB, so the red and blue bytes are swapped before use. Example: "0000FF"
             // parses to 0x0000FF and becomes 0xFF0000, which FromArgb reads as red 255, green 0,
             // blue 0. The alpha byte stays zero.
             dlg.Color = System.Drawing.Color.FromArgb(
-                ((x & 0x000000ff) << 16) | (x & 0x0000ff00) | ((x & 0x00ff0000) >> 16));
+                ((color & 0x000000ff) << 16) | (color & 0x0000ff00) | ((color & 0x00ff0000) >> 16));
 
             if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 // The alpha byte is masked off and red and blue are swapped back, so the text box
                 // always gets six uppercase hex digits in BBGGRR order. Example: pure green gives
                 // 0x00FF00 and the text "00FF00".
-                x = dlg.Color.ToArgb() & 0x00ffffff;
+                color = dlg.Color.ToArgb() & 0x00ffffff;
                 this.textBoxColor.Text = string.Format("{0:X6}", 
-                    (((x & 0x000000ff) << 16) | (x & 0x0000ff00) | ((x & 0x00ff0000) >> 16)));
+                    (((color & 0x000000ff) << 16) | (color & 0x0000ff00) | ((color & 0x00ff0000) >> 16)));
             }
         }
 

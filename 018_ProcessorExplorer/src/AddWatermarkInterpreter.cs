@@ -20,7 +20,7 @@ namespace ProcessorExplorer {
 
             // 1 means all pages and 2 means first page only. The API flag that follows is true
             // only for first page only.
-            int i = stream.ReadInt();
+            int range = stream.ReadInt();
 
             int hpos = stream.ReadInt();
             int vpos = stream.ReadInt();
@@ -75,9 +75,9 @@ namespace ProcessorExplorer {
             // unit handling is left to ArgDimension.
             code.ArgDimension(hOffset / 72.0, hUnit);
             code.ArgDimension(vOffset / 72.0, vUnit);
-            // A stored 1 (all pages) passes false. Any other value passes true, which matches i ==
+            // A stored 1 (all pages) passes false. Any other value passes true, which matches range ==
             // 2 in Run.
-            if (i == 1) {
+            if (range == 1) {
                 code.ArgBool(false);
             }  
             else {
@@ -113,7 +113,7 @@ namespace ProcessorExplorer {
 
             String text = stream.ReadString();
 
-            int i = stream.ReadInt();
+            int range = stream.ReadInt();
 
             int hpos = stream.ReadInt();
             int vpos = stream.ReadInt();
@@ -164,12 +164,12 @@ namespace ProcessorExplorer {
                 // The offsets go back to inches, so 1 in is 72 pt and passes as 1.0. The trailing
                 // empty string is the layer name, matching the generated code.
                 handle.AddWatermarkOnLayer(e1[hpos], e2[vpos], e3[zorder], e4[alignment],
-                    hOffset / 72.0, vOffset / 72.0, i == 2, font,
+                    hOffset / 72.0, vOffset / 72.0, range == 2, font,
                     fontSize, e5[embed], angle, color, opacity, outline, text,
                     showOnScreen, printOnPaper, exportToPdf, "");
             } else {
                 handle.AddWatermark(e1[hpos], e2[vpos], e3[zorder], e4[alignment],
-                    hOffset / 72.0, vOffset / 72.0, i == 2, font,
+                    hOffset / 72.0, vOffset / 72.0, range == 2, font,
                     fontSize, e5[embed], angle, color, opacity, outline, text);
             }
 	

@@ -248,9 +248,9 @@ namespace ProcessorExplorer {
 		/// </summary>
 		public override void ReadFromStream(FuncReadStream stream) {
 			textBoxText.Text = stream.ReadString();
-			int i = stream.ReadInt();
+			int range = stream.ReadInt();
 			// A stored 1 means all pages. Any other value selects first page only.
-			if (i==1)
+			if (range==1)
 				radioButtonRange1.IsChecked = true;
 			else 
 				radioButtonRange2.IsChecked = true;

@@ -21,17 +21,17 @@ namespace ProcessorExplorer
         /// Private backing event lets this class invoke the subscribers; OnRunProgram only forwards
         /// add and remove.
         /// </summary>
-        private event OnRunProgramHandler h;
+        private event OnRunProgramHandler runProgram;
 
         public event OnRunProgramHandler OnRunProgram
         {
             add
             {
-                h += value;
+                runProgram += value;
             }
             remove
             {
-                h -= value;
+                runProgram -= value;
             }
         }
 
@@ -107,7 +107,7 @@ namespace ProcessorExplorer
 
             // With no subscriber nothing runs; with several, only the last handler's result
             // counts.
-            if (h != null && h(inputFilename, outputFilename, password))
+            if (runProgram != null && runProgram(inputFilename, outputFilename, password))
             {
                 if (checkBoxOpen.IsChecked == true)
                 {
