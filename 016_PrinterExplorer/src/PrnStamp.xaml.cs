@@ -39,17 +39,12 @@ namespace PrinterExplorer
 
 		private void UpdateControls()
 		{
-			Label l1 = labelColor1;
-			Label l2 = labelColor2;
-			TextBox t = textBoxColor;
-			Button b = buttonColor;
-
 			bool enabled;
 
-			b.IsEnabled = enabled = checkBoxColor.IsChecked == true;
-			t.IsEnabled = enabled;
-			l2.IsEnabled = enabled;
-			l1.IsEnabled = enabled;
+			buttonColor.IsEnabled = enabled = checkBoxColor.IsChecked == true;
+			textBoxColor.IsEnabled = enabled;
+			labelColor2.IsEnabled = enabled;
+			labelColor1.IsEnabled = enabled;
 		}
 
 		/// <summary>
@@ -263,13 +258,13 @@ namespace PrinterExplorer
 
 			stream.WriteString(textBoxImage.Text);
 			stream.WriteBool(radioButtonRange2.IsChecked == true);
-			stream.WriteInt((int)comboBoxHAlign.SelectedIndex);
-			stream.WriteInt((int)comboBoxVAlign.SelectedIndex);
-			stream.WriteInt((int)comboBoxZOrder.SelectedIndex);
+			stream.WriteInt(comboBoxHAlign.SelectedIndex);
+			stream.WriteInt(comboBoxVAlign.SelectedIndex);
+			stream.WriteInt(comboBoxZOrder.SelectedIndex);
 			// Unparsable offsets are saved as 0.
 			if (!double.TryParse(textBoxHOffset.Text, out offset)) offset = 0;
 			stream.WriteDouble(offset);
-			stream.WriteInt((int)comboBoxHUnit.SelectedIndex);
+			stream.WriteInt(comboBoxHUnit.SelectedIndex);
 			if (!double.TryParse(textBoxVOffset.Text, out offset)) offset = 0;
 			stream.WriteDouble(offset);
 			stream.WriteBool(checkBoxColor.IsChecked == true);
