@@ -116,7 +116,7 @@ namespace ActionCenter
           return;
 
         //
-        // populate treeview with hhc using HHCParser
+        // populate treeview with hhc using ParseHHCTree
         //
         treeView1.BeginInit();
 

@@ -28,10 +28,10 @@ namespace TORMENEX.easyPDF.PDFDocument
                 c.Send(IndexOrName);
                 c.ExecuteRemote();
 
-                int result;
+                int fieldId;
                 // Reply order is fixed: the id first, then the type; swapping these reads would
                 // mix them up.
-                c.Receive(out result);
+                c.Receive(out fieldId);
                 int fieldType;
                 c.Receive(out fieldType);
 
@@ -40,17 +40,17 @@ namespace TORMENEX.easyPDF.PDFDocument
                 switch ((docFormFieldType)fieldType)
                 {
                     case docFormFieldType.DOC_FRMTYPE_UNKNOWN:
-                        return new FormField(c, result);
+                        return new FormField(c, fieldId);
                     case docFormFieldType.DOC_FRMTYPE_TEXT:
-                        return new TextField(c, result);
+                        return new TextField(c, fieldId);
                     case docFormFieldType.DOC_FRMTYPE_CHECK:
-                        return new CheckField(c, result);
+                        return new CheckField(c, fieldId);
                     case docFormFieldType.DOC_FRMTYPE_RADIO:
-                        return new RadioField(c, result);
+                        return new RadioField(c, fieldId);
                     case docFormFieldType.DOC_FRMTYPE_COMBO:
-                        return new ComboField(c, result);
+                        return new ComboField(c, fieldId);
                     case docFormFieldType.DOC_FRMTYPE_LIST:
-                        return new ListField(c, result);
+                        return new ListField(c, fieldId);
                     default:
                         // A type code outside the enum means client and helper disagree on the
                         // protocol.

@@ -305,17 +305,17 @@ namespace ProcessorExplorer
 			stream.WriteString(textBoxPassword.Password);
 
 			// Page numbers
-			int iDummy;
+			int pageNumber;
 
             // Text that does not parse is saved as 0 instead of failing, so the stream layout
             // stays fixed. Page and position default to 0, zoom to 100.
-            if (!Int32.TryParse(textBoxStampPageNo.Text, out iDummy))
-			    iDummy = 0;
-            stream.WriteInt(iDummy);
+            if (!Int32.TryParse(textBoxStampPageNo.Text, out pageNumber))
+			    pageNumber = 0;
+            stream.WriteInt(pageNumber);
             
-            if (!Int32.TryParse(textBoxDestPageNum.Text, out iDummy))
-				iDummy = 0;
-			stream.WriteInt(iDummy);
+            if (!Int32.TryParse(textBoxDestPageNum.Text, out pageNumber))
+				pageNumber = 0;
+			stream.WriteInt(pageNumber);
 
 			// Position and rescale
 
