@@ -22,7 +22,8 @@ namespace FormsExplorer
             foreach (char c in s)
             {
                 // Quote, backslash, CR, LF and tab are escaped, so a multi-line value stays one
-                // literal.
+                // literal; any other control character and the line and paragraph separators,
+                // which C# reads as line ends, are written as \uXXXX.
                 if (c == '"')
                     sb.Append("\\\"");
                 else if (c == '\\')
@@ -33,6 +34,8 @@ namespace FormsExplorer
                     sb.Append("\\n");
                 else if (c == '\t')
                     sb.Append("\\t");
+                else if (char.IsControl(c) || c == '\u2028' || c == '\u2029')
+                    sb.AppendFormat("\\u{0:X4}", (int)c);
                 else
                     sb.Append(c);
             }

@@ -22,7 +22,8 @@ namespace FormsExplorer
             {
                 char c = s[i];
                 // A quote inside a VB string is written twice. VB strings have no escapes, so CR,
-                // LF and tab are joined in as constants: "a" & vbCrLf & "b".
+                // LF and tab are joined in as constants: "a" & vbCrLf & "b"; any other control
+                // character and the line and paragraph separators, as ChrW(&H2028).
                 if (c == '"')
                     sb.Append("\"\"");
                 else if (c == '\r' && i + 1 < s.Length && s[i + 1] == '\n')
@@ -36,6 +37,8 @@ namespace FormsExplorer
                     sb.Append("\" & vbLf & \"");
                 else if (c == '\t')
                     sb.Append("\" & vbTab & \"");
+                else if (char.IsControl(c) || c == '\u2028' || c == '\u2029')
+                    sb.AppendFormat("\" & ChrW(&H{0:X}) & \"", (int)c);
                 else
                     sb.Append(c);
             }

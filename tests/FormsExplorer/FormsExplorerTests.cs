@@ -83,13 +83,14 @@ namespace Tests.FormsExplorerTests
             string output = Path.Combine(dir, "filled.pdf");
             FormPdf.Make(input);
             List<FormEntry> entries = Read(input);
-            // Two lines of text, check on, radio Red, a custom combo value, two of the list's items.
-            const string text = "Bob \"B\"\r\nrow\t2";
+            // Two lines of text (and a line separator), check on, radio Red, a custom combo value,
+            // two of the list's items.
+            const string text = "Bob \"B\"\r\nrow\t2\u2028end";
             List<string[]> values = new List<string[]> { new[] { text }, new[] { "Yes" }, new[] { "Red" }, new[] { "XL" }, new[] { "a", "c" } };
 
             string vb = FormCode.Generate("VB.NET", entries, values);
             Assert.Contains("Dim field1 As TextField = CType(doc.FormFields(New NameOrIndex(\"name\")), TextField)", vb);
-            Assert.Contains("field1.Value = \"Bob \"\"B\"\"\" & vbCrLf & \"row\" & vbTab & \"2\"", vb);
+            Assert.Contains("field1.Value = \"Bob \"\"B\"\"\" & vbCrLf & \"row\" & vbTab & \"2\" & ChrW(&H2028) & \"end\"", vb);
             string java = FormCode.Generate("Java", entries, values);
             Assert.Contains("field4.setCustomValue(\"XL\");", java);
             Assert.Contains("field5.setItemSelected(2, true);", java);
