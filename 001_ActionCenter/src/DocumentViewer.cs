@@ -323,9 +323,9 @@ namespace ActionCenter
     /// <summary>
     /// Resolves a link relative to the folder of the current page. Each leading "../" drops one
     /// folder from the current path. For example, current "x/y/p.htm" with "../q.htm" gives
-    /// "x/q.htm".
+    /// "x/q.htm", and with "q.htm" (a link) gives "x/y/q.htm".
     /// </summary>
-    private string AdjustCurrentPath( string url )
+    private string AdjustCurrentPath( string url, bool isLink )
     {
       url = url.Replace( '\\', '/' );
 
@@ -335,7 +335,7 @@ namespace ActionCenter
       if ( this.currentPath == null )
         return url;
 
-      if ( !url.StartsWith( "../" ) )
+      if ( !isLink && !url.StartsWith( "../" ) )
         return url;
 
       int pos = this.currentPath.LastIndexOf( '/' );
@@ -369,10 +369,12 @@ namespace ActionCenter
       {
         // Relative links in a page loaded from a string arrive with an "about:" prefix, which is
         // stripped here.
-        if ( url.StartsWith( "about:" ) )
+        bool isLink = url.StartsWith( "about:" );
+
+        if ( isLink )
           url = url.Substring( 6 );
 
-        url = AdjustCurrentPath( url );
+        url = AdjustCurrentPath( url, isLink );
 
         // Anchors are dropped, so a link to a section opens at the top of the page.
         int pos = url.LastIndexOf( '#' );
